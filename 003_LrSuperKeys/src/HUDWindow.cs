@@ -1,0 +1,242 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Timers;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+
+namespace LrSuperKeys
+{
+	public partial class HUDWindow : FaderPanel
+	{
+        public override void MouseDown(NSEvent theEvent) //process mouse click events
+        {
+            if (Constants.AccId != null)
+                Debug.Print(Constants.AccId.DebugDescription);
+
+            // Only exactly Control plus "c" is ignored; any other modifier combination falls
+            // through.
+            if (theEvent.ModifierFlags == NSEventModifierMask.ControlKeyMask && theEvent.CharactersIgnoringModifiers == "c")
+            {
+                return;
+
+            }
+            //If it is a double-click 
+            if (theEvent.ClickCount == 2)
+            {
+                //center the window, but keep its current size.    
+                CGRect visibleFrame;
+                //As of version 1.5.1 clicking on the hud buttons centers the panel as it takes the screen height of the primary screen not the screen
+                //where the mouse is.
+
+                //On multiple monitors its actually quite annoying.  But there is a fix for this!
+                
+                var screens = NSScreen.Screens;
+                // Convert the click to screen coordinates so the screen under the pointer can be
+                // found.
+                var location = theEvent.LocationInWindow;
+                var locationInScreen = this.ConvertRectToScreen(new CGRect(location, new CGSize(1.0, 1.0)));
+                
+                foreach (var screen in screens)
+                {
+                    Debug.Print("screen : " + screen.Frame.ToString());
+                    Debug.Print("screen : " + screen.Frame.Contains(locationInScreen.Location));
+                    Debug.Print("locationInScreen : " + locationInScreen);
+                }
+
+                //This is superior and means the hud moves where the user wants it to move.
+                var screen2 = screens.FirstOrDefault(s => s.Frame.Contains(locationInScreen.Location));
+
+                //but on Main monitor
+                if (screen2 == null)
+                {
+                    // Fallback when no screen contains the point.
+                    visibleFrame = NSScreen.MainScreen.VisibleFrame;
+                    // Pins the panel to the top-left of the visible area. Example: visible Y 0,
+                    // height 1000, panel height 280 gives Y 720.
+                    visibleFrame.Y += visibleFrame.Height - this.Frame.Height;
+
+                    visibleFrame.Width = this.Frame.Width;
+                    visibleFrame.Height = this.Frame.Height; //causes the hud to reposition at the lft/top of the window
+                    
+                    this.SetFrame(visibleFrame, true);
+                    return;
+                }
+
+                System.Diagnostics.Debug.Print("Double click Frame: " + screen2.VisibleFrame);
+                visibleFrame = screen2.VisibleFrame;
+                visibleFrame.Y += visibleFrame.Height - this.Frame.Height;
+                visibleFrame.Width = this.Frame.Width;
+                visibleFrame.Height = this.Frame.Height;
+
+                System.Diagnostics.Debug.Print("Double click HUD: " + visibleFrame);
+                this.SetFrame(visibleFrame, true);
+                
+            }
+            else
+            {                
+                // A single click is handled the same way as a drag.
+                MouseDragged(theEvent);
+            }
+        }
+        /// <summary>
+        /// Places the panel at the top-left of the main screen, starts the plugin, then hides this
+        /// panel.
+        /// </summary>
+        public override void Center()
+        {
+            if (Constants.AccId!=null)
+                Debug.Print(Constants.AccId.DebugDescription);
+            //we know the dimensions of panels in terms of width so the x position is simple
+            
+            var VisibleFrame = NSScreen.MainScreen.VisibleFrame;
+            System.Diagnostics.Debug.Print("vf:" + VisibleFrame);
+
+            //the Y is easy its the difference between the height of the window and the new start height (it remove the top menu bar automatically :)
+            VisibleFrame.Y += VisibleFrame.Height - Frame.Height;
+
+            VisibleFrame.Width = Frame.Width;
+            VisibleFrame.Height = Frame.Height;
+
+            SetFrame(VisibleFrame, true);
+
+            StartOfUserKeys.ShowPlugin(); //turn on the Lightroom event Vente
+
+            OrderOut(this); //hide the KeyboardMonitor panel which is supposed to be always hidden
+        }
+
+        public override void AwakeFromNib()
+        {
+            base.AwakeFromNib();
+        }
+
+        //implemented for HUD to show and change parameter values
+        public NSButton ClickMeButton { get; set; }
+
+        //the following objects are needed to create the 'usher' in Lightroom parameter value
+        //Yes/No Zoom Affects
+        public NSTextField ParameterLabel { get; set; }
+
+        //That updates the parameter value itself
+        public NSTextField ParamValueLabel { get; set; }
+
+        public NSView ParamValueBar { get; set; } //the red bit at the bottom that shows the relative value of the parameter
+        
+        public override void MouseDragged(NSEvent theEvent)  //process dragging operation
+        {
+            // As key window, a drag only opens the settings sidecar when the panel is hidden.
+            // Otherwise the panel follows the mouse.
+            if (IsKeyWindow)  //we haven't started or currently moving panel
+            {
+                //all we do is display the sidecar showing the 3 main setting values that are defined by panel width. 12'th January
+                if (!IsVisible)
+                {
+                    LrCPanelController.IsSettingsSideCarOpen = true;
+                    LrCPanelController.ShowHideSetupSideCar(LrCPanelController.IsSettingsSideCarOpen);
+
+                    Alpha = (float)HUDOpcitySettingValue;
+                }
+            }
+            else
+            {
+                CGPoint newLocation = NSEvent.CurrentMouseLocation;
+                // Offsets keep the grab point under the cursor while moving.
+                newLocation.Y += WindowOffSet;
+                newLocation.X += MouseOffSet;
+                System.Diagnostics.Debug.Print("dragging window initiated");
+                SetFrameOrigin(newLocation);
+            }
+        }
+
+        public override void MouseUp(NSEvent theEvent) //process mouse up 
+        {
+            System.Diagnostics.Debug.Print("end of mouse dragging process");
+
+            //clears all internal states we are working on
+            
+            //the only thing that matters here is that if we invoked the settings panel we hide it again
+            //whether the settings panel was open or not
+            LrCPanelController.IsSettingsSideCarOpen = false;
+                        
+            //then we refresh the side cars to make sure the layout is correct
+            LrCPanelController.ShowHideSetupSideCar(LrCPanelController.IsSettingsSideCarOpen);
+            // Restores the configured opacity when visible, or full opacity when hidden.
+            Alpha = IsVisible ? (float)HUDOpcitySettingValue : 1;
+        }
+
+
+        public void UpdateHUD (string LrParam, string LrParamDescription, string LrValue, CGColor HUDcolor, decimal minValue, int maxValue)
+        {
+            // LrValue must be integer text, because Convert.ToInt32 below throws otherwise.
+            ParamValueLabel.StringValue = LrValue;  //0 and 5 are special values of Rating and Colour label
+            //this would be good to extend to support Flag information as well(more values just like stars)
+            //with moder UI the colour travels down the panel from the BOTTOM so we need to set at least a 2 pixels colour just in case we have a number = 0
+            ParamValueBar.Frame = new CGRect(3,
+                3, //always use XX space at the bottom of the window frame for the protruding colour bar
+                (nfloat)(174 * ((Convert.ToInt32(LrValue) - minValue) / (maxValue - minValue))),
+                3);//will need to recalculate the rest of the value every time window panel resizes
+
+
+            ParamValueBar.Layer.BackgroundColor = HUDcolor;
+            ParameterLabel.StringValue = LrParam;
+        }
+
+        
+    }
+
+    [Register("FaderPanel")]
+    public partial class FaderPanel : NSPanel
+    {
+        private System.Timers.Timer tmrFade;
+
+        public nfloat MaxOpacity { get; set; }
+
+        public bool DelayFadeIN { get; set; }
+
+        public void FadeIn()
+        {
+            return; //dont do it anymore because it messes up accesibility focus
+        }
+
+
+        /// <summary>
+        /// Returns without fading when Alpha is already at or above the opacity setting.
+        /// </summary>
+        public void FadeOut(bool ReturnFocusToLR)
+        {
+            if(Alpha>= HUDOpcitySettingValue)
+                return; //dont do it anymore causes problems with accessibility itnerop
+
+            //Free up the time to write the new item to HUD and overwrite it without screening
+
+            tmrFade = new System.Timers.Timer(10);
+            tmrFade.Elapsed += tmrFade_Tick;
+            tmrFade.Start();
+        }
+
+        public void DisplayAndFadeOut()
+        {
+            //theres nothing special here so just force on and start fadeout
+            //presumes it must be visible but starts fading from the settings
+            //value for transparency
+            
+            tmrFade = new Timer(10);
+            tmrFade.Elapsed += tmrFade_Tick;
+            tmrFade.Start();
+        }
+
+        private void tmrFade_Tick(object sender, ElapsedEventArgs e)
+        {           
+            // Drops 0.01 per tick, so from 1.0 the fade takes about 100 ticks, roughly one second.
+            Alpha = Alpha -(nfloat) 0.01; //step in 10 ms over 1 seconds (.1 = 1 second)
+
+            if (Alpha <= 0)
+            {
+                // The timer stops once alpha reaches zero.
+                IsVisible = false;
+                tmrFade.Stop();
+            }
+        }
+    }
+}

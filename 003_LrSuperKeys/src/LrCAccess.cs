@@ -1,0 +1,130 @@
+using System;
+using AppKit;
+using Foundation;
+using System.Runtime.CompilerServices;
+
+namespace LrSuperKeys
+{
+    /// <summary>
+    /// Shortcut text for each platform, kept side by side.
+    /// </summary>
+    public struct KeyboardShortCut
+    {
+        public string Description;              //e.g. Jump to preset folder range
+        public string MacCommand;               //e.g. z y command shift option
+        public string WinCommand;               //e.g. z y control shift alt  
+    }
+
+    public struct DevelopPreset
+    {
+        public string Folder;
+        public string Name;
+        public string ID;
+    }
+
+    /// <summary>
+    /// Values go up in steps of 10.
+    /// </summary>
+    public enum MaskingToolTypes
+    {
+        Brush = 10,
+        Radial = 20,
+        Linear = 30,
+        ColorRange = 40,
+        LuminanceRange = 50,
+        Subject = 60,
+        Sky = 70,
+        Background = 80,
+        Objects = 90,
+        People = 100,
+    }
+    public struct MaskingPreset
+    {
+        public MaskingToolTypes MaskingTool;
+        public string PresetFileName;
+    }
+
+    public struct LrFunction
+    {
+        public string Description;
+        public string FunctionCommandString;
+        //e.g. AutoSyncEnabled,true
+    }
+    public enum ActionType
+    {
+        MaskingPreset = 5,
+        DevelopPreset = 10,
+        KeyboardShortCut = 20,
+        LrFunction = 30,
+    }
+    /// <summary>
+    /// One configured action. Type selects which of the nested preset, shortcut or function fields
+    /// applies.
+    /// </summary>
+    public struct Action
+    {
+        public bool IsSingleKeyShortcut;  //false = 2 keys
+        public string ActionKey; //turn the key in the key field into the string value as sent by LrC - also the Value is ordinal not int
+        public ModifierKeyTypes ModifierKey; //turn the key in the modifier field into the string value as sent by LrC
+        public ActionType Type;
+        public KeyboardShortCut keyboardShortCut;
+        public DevelopPreset developPreset;
+        public MaskingPreset maskingPreset;
+        public LrFunction lrFunction;
+        public bool IsBeingUpdated;    
+    }
+
+    /// <summary>
+    /// Each command is "Name,value". bool.ToString sends "True" or "False".
+    /// </summary>
+    public static class LrCSettings
+    {
+        /// <summary>
+        /// Allow or Disallow Presets in Catalog
+        /// default is to Allow - but local plugin rejects all changes anyway
+        /// when Preset in Catalog is disabled (e.g. catalog is stored remotely)
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetPresetsInCatalogFlagInPlugin()
+        {
+            var cmd = "AllowPresetsInCatalog," +  Globals.LrKC_Prefs_AllowPresetsInCatalog.ToString() ;
+
+            LrCAccess.RunFunctionCommand(Constants.LrCSettings, cmd, "");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void UpdatePluginRevealPanels()
+        {
+            var cmd = "RevealPanel," + Globals.LrKC_Prefs_RevealPanelAfterToggle.ToString();
+
+            LrCAccess.RunFunctionCommand(Constants.LrCSettings, cmd, "");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void UpdatePluginConstrainCrop()
+        {
+            var cmd = "ConstrainCrop," + Globals.LrKC_Prefs_ConstrainCrop.ToString();
+
+            LrCAccess.RunFunctionCommand(Constants.LrCSettings, cmd, "");
+        }
+
+    }
+
+    public static class Accessibility
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Check()
+        {
+            // The trusted result is discarded; this call only triggers the system check.
+            IOKit.AXIsProcessTrusted();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Request()
+        {
+            // Asks for permission to listen for input events.
+            IOKit.IOHIDRequestAccess(IOHIDRequestType.kIOHIDRequestTypeListenEvent);
+        }
+    }
+
+}

@@ -1,0 +1,22 @@
+using System.Data;
+
+namespace LrSuperKeys
+{
+	/// <summary>
+	/// Settings are kept as key/value rows in a DataTable.
+	/// </summary>
+	public class UserSettings
+	{
+		DataTable dtUserSettings = new DataTable();
+		void CreateSettingInTable(string key, object value)
+		{}
+		#region usersettings interface
+		public UserSettings()
+		{}
+		public void AppendSetting(string key, object value)
+		{}
+		public void SetSetting(string key, object value)
+		{}
+		#endregion
+	}
+}

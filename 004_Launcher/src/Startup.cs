@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Launcher
+{
+    sealed class Startup
+    {
+        // Methods
+        [STAThread]
+        static int Main(string[] args)
+        {
+            // Both initializers run outside the try, so their exceptions escape uncaught instead
+            // of printing and returning 1.
+            AppConfiguration.Initialize();
+            RuntimeSetup.Initialize();
+            CommandLineParser parser = null;
+            try
+            {
+                parser = CommandLineParser.Parse(args);
+                Runner runner = new Runner(parser);
+                // Returns 0 only when validation passes.
+                if (true == Validator.Validate(runner))
+                {
+                    return 0;
+                }
+                return 1;
+            }
+            catch (Exception exception)
+            {
+                Console.WriteLine(exception.Message);
+                return 1;
+            }
+        }
+    }
+}
