@@ -82,6 +82,24 @@ namespace LogicNP.CryptoObfuscator {
         private string key = "cryptoobfuscator";
 
         /// <summary>
+        /// Called once the package is sited: adds the menu switch and subscribes to the build events.
+        /// </summary>
+        protected override void Initialize() {
+            base.Initialize();
+
+            IMenuCommandService mcs = GetService(typeof(IMenuCommandService)) as IMenuCommandService;
+            MenuCommand menuCommand = new MenuCommand(MenuItemCallback, new CommandID(GuidList.guidCOPkgCmdSet, (int)PkgCmdIDList.cmdidEnableCO));
+            menuCommand.Checked = this.runCryptoObfuscator;
+            mcs.AddCommand(menuCommand);
+
+            dte = (EnvDTE._DTE)GetService(typeof(SDTE));
+            events = dte.Events;
+            buildEvents = events.BuildEvents;
+            buildEvents.OnBuildBegin += buildEvents_OnBuildBegin;
+            buildEvents.OnBuildDone += buildEvents_OnBuildDone;
+        }
+
+        /// <summary>
         /// Runs after every build whatever the setting, so no marker outlives the build that set
         /// it.
         /// </summary>
