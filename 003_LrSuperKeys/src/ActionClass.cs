@@ -45,7 +45,20 @@ namespace LrSuperKeys
         }
 
         public void Reset()
-        { }
+        {
+            position = -1;
+        }
+
+        public bool MoveNext()
+        {
+            position++;
+            return position < KeyboardShortCuts.Count;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return this;
+        }
 
         public object Current
         {

@@ -38,6 +38,18 @@ namespace LrSuperKeys
 		NSTextField lblShortCutPathInfo { get; set; }
 		[Outlet]
 		NSStackView ShortCutsStackView { get; set; }
+		[Outlet]
+		AppKit.NSStackView SK1Grp { get; set; }
+		[Outlet]
+		AppKit.NSStackView SK2Grp { get; set; }
+		[Outlet]
+		AppKit.NSStackView SK3Grp { get; set; }
+		[Outlet]
+		AppKit.NSStackView SK4Grp { get; set; }
+		[Outlet]
+		AppKit.NSStackView SKStackView { get; set; }
+		[Outlet]
+		AppKit.NSButton SpaceBarCheckBox { get; set; }
 
         ///
         /// internal
@@ -64,6 +76,36 @@ namespace LrSuperKeys
             btnAddInBox          = null;
             btnCancel            = null;
             btnAdd               = null;
+
+			if (SK1Grp != null) {
+				SK1Grp.Dispose ();
+				SK1Grp = null;
+			}
+
+			if (SK2Grp != null) {
+				SK2Grp.Dispose ();
+				SK2Grp = null;
+			}
+
+			if (SK3Grp != null) {
+				SK3Grp.Dispose ();
+				SK3Grp = null;
+			}
+
+			if (SK4Grp != null) {
+				SK4Grp.Dispose ();
+				SK4Grp = null;
+			}
+
+			if (SKStackView != null) {
+				SKStackView.Dispose ();
+				SKStackView = null;
+			}
+
+			if (SpaceBarCheckBox != null) {
+				SpaceBarCheckBox.Dispose ();
+				SpaceBarCheckBox = null;
+			}
         }
 
         #region Constructors
@@ -488,7 +530,7 @@ namespace LrSuperKeys
                 }
             };
 
-            superKeyLabel.Action += (object sender, NSKey key, ModifierKeyTypes modifierKey) =>
+            superKeyLabel.Action += (object sender, string key, ModifierKeyTypes modifierKey) =>
             {
                 superKeyLabel.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyLabel, (ModifierKeyTypes)superKeyLabel.flags);
             };

@@ -68,7 +68,7 @@ namespace LrSuperKeys
             // get the orderedSubviews correctly - organize - update variables
             this.Organize();
             // Throws if nothing has subscribed, because the event is raised without a null check.
-            OrderChanged(this.OrderedSubviews);
+            OrderChanged();
         }
 
         /// <summary>
@@ -118,6 +118,13 @@ namespace LrSuperKeys
                 i++;
             }
         }
+        /// <summary>
+        /// Puts the subviews in the order they now stand in.
+        /// </summary>
+        private void Organize()
+        {
+        }
+
         #endregion
     }
 }

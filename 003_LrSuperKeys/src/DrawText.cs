@@ -1,3 +1,4 @@
+using Foundation;
 using AppKit;
 using CoreGraphics;
 using CoreText;

@@ -8,7 +8,7 @@ using ObjCRuntime;
 namespace LrSuperKeys
 {
 	[Register("FaderPanel")]
-	public class FaderPanel : NSWindow
+	public partial class FaderPanel : NSWindow
 	{
 		public delegate void DrawView_Handler (CGContext ctx);
 		#region Locals
@@ -20,6 +20,20 @@ namespace LrSuperKeys
 		#region Events
 		public event DrawView_Handler DrawView;
 		#endregion Events
+
+		#region Constructors
+
+		/// <summary>
+		/// The fade timer runs for the panel's lifetime; a tick fades only while _fade is set.
+		/// </summary>
+		public FaderPanel ()
+		{
+			tmrFade = new Timer(100);
+			tmrFade.Elapsed += tmrFade_Tick;
+			tmrFade.Start();
+		}
+
+		#endregion Constructors
 
 		#region Methods
 
@@ -54,6 +68,7 @@ namespace LrSuperKeys
 		public bool HandleMoving { set;  get; }
 		public string SavePosPrefName { set; get; }
 		public nfloat MaxOpacity { set; get; }
+		public nfloat Alpha { get => AlphaValue; set => AlphaValue = value; }
 
 		bool _delayFadeIN;
 		public bool DelayFadeIN

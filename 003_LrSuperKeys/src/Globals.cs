@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using AppKit;
 using ApplicationServices;
 using LogicNP.CryptoLicensing;
@@ -41,6 +43,28 @@ namespace LrSuperKeys
     public static UserSettings userSettings;
     public static object mainUI;
     public static int PageViewWidth;
+    public static int SendInterval;
+    public static bool LrKC_Prefs_AllowPresetsInCatalog;
+    public static bool LrKC_Prefs_RevealPanelAfterToggle;
+    public static bool LrKC_Prefs_ConstrainCrop;
+    /// <summary>
+    /// Version strings for the news and update checks, and the addresses they ask.
+    /// </summary>
+    public static string LrKCControl_Rev;
+    public static string LrKC_LatestVersion;
+    public static string LrKC_LastBetaVersion;
+    public static string LrKC_LastCompleteRelease;
+    public static string UpdateVersion;
+    public static string NewsURL;
+    public static string UpdateURL;
+
+    /// <summary>
+    /// Compares the running version with the latest one the update check reported.
+    /// </summary>
+    public static int comparePluginVersion()
+    {
+      return 0;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetFocusToLr()
@@ -70,6 +94,8 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     static Globals()
     {
+      // The user's application-data folder (XDG_CONFIG_HOME, else under HOME).
+      rootAppDataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "LrSuperKeys");
     }
 
     /// <summary>
@@ -78,6 +104,7 @@ namespace LrSuperKeys
     /// </summary>
     public enum HSLoptions
     {
+      HIDDEN = -1,
       Hue,
       Sat,
       Lum,
@@ -96,6 +123,9 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       static MenuButton()
       {
+        MarkerWidth = 4;
+        FontSize = 14;
+        Height = 36;
       }
     }
 

@@ -240,8 +240,14 @@ namespace LrSuperKeys
     public static bool Enabled
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return _Enabled;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        _Enabled = value;
       }
     }
 
@@ -268,6 +274,8 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     static KeyboardHook()
     {
+      // The helper starts enabled (see the status menu).
+      _Enabled = true;
     }
   }
 }

@@ -61,7 +61,7 @@ namespace LrSuperKeys
     /// One configured action. Type selects which of the nested preset, shortcut or function fields
     /// applies.
     /// </summary>
-    public struct Action
+    public record Action
     {
         public bool IsSingleKeyShortcut;  //false = 2 keys
         public string ActionKey; //turn the key in the key field into the string value as sent by LrC - also the Value is ordinal not int
@@ -72,6 +72,64 @@ namespace LrSuperKeys
         public MaskingPreset maskingPreset;
         public LrFunction lrFunction;
         public bool IsBeingUpdated;    
+
+        // The shortcuts page's view of an action: where it is stored and how it is shown.
+        public string dictionaryKey;
+        public string actionFilePath;
+        public string actionName;
+        public string actionKey;
+        public ModifierKeyTypes? actionModifiers;
+        public string ShortcutName;
+        public string ActionValue;
+        public string ShiftKey;
+        public string TransferableFilePath;
+        public bool IsEnabled;
+        public string Commands;
+        public bool Group;
+        public string IsInAPackage;
+
+        /// <summary>
+        /// The action in the form it is stored in.
+        /// </summary>
+        public Action Regularize()
+        {
+            return this;
+        }
+
+        /// <summary>
+        /// The action with the properties a new shortcut does not carry cleared.
+        /// </summary>
+        public Action NullifyProps()
+        {
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// The kinds of function command the plug-in takes.
+    /// </summary>
+    public static class Constants
+    {
+        public const string LrCSettings = "LrCSettings";
+        public const string LrCAction = "LrCAction";
+        /// <summary>
+        /// The accessibility element of the editor window, once known.
+        /// </summary>
+        public static NSObject AccId;
+    }
+
+    /// <summary>
+    /// Sends function commands and parameter updates to the plug-in.
+    /// </summary>
+    public static class LrCAccess
+    {
+        /// <summary>
+        /// One line "kind:cmd", with ":extra" when there is one.
+        /// </summary>
+        public static void RunFunctionCommand(string kind, string cmd, string extra)
+        {
+            lrSocketTX.SendCommand(kind + ":" + cmd + (extra == "" ? "" : ":" + extra));
+        }
     }
 
     /// <summary>

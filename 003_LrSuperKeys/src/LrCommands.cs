@@ -27,6 +27,10 @@ namespace LrSuperKeys
     private const int MaxFreeSuperKeys = 5;
     public string lastParam;
     /// <summary>
+    /// The value the plug-in last reported for lastParam, as it sent it.
+    /// </summary>
+    public string lastValue;
+    /// <summary>
     /// minValue is decimal while maxValue is int, so fractional minimums keep their precision but
     /// maximums do not.
     /// </summary>
@@ -52,6 +56,10 @@ namespace LrSuperKeys
     /// </summary>
     private bool FreeEdition;
     public string SuperKeysXMLFile;
+    /// <summary>
+    /// The editor's f-stop values; empty until the editor's settings have arrived.
+    /// </summary>
+    public string FStopValues = "";
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public LrCommands()

@@ -5,8 +5,8 @@ using System.Timers;
 using AppKit;
 using CoreGraphics;
 using Foundation;
-using LrSuperKeys.Code;
 using LrSuperKeys.Exceptions;
+using Serilog;
 
 
 namespace LrSuperKeys
@@ -25,11 +25,11 @@ namespace LrSuperKeys
 		public KeyboardHook kHook;
 
 		public static HUDWindowController HUD;
-		public static SpeedKeysUI speedKeysUI;
-		public static SpeedKeysValuesUI speedKeysValuesUI;
-		public static ActionKeysUI shortCutsUI;
-		public static PreferencesUI preferencesUI;
-		private static LicenseUI licenseUI;
+		public static SpeedKeysUIController speedKeysUI;
+		public static SpeedKeysValuesUIController speedKeysValuesUI;
+		public static ShortCutsUIController shortCutsUI;
+		public static PreferencesUIController preferencesUI;
+		private static LicenseUIController licenseUI;
 
 		private MenuButton activeButton;
 
@@ -53,6 +53,23 @@ namespace LrSuperKeys
 		}		
 
 		#endregion
+
+		// Shared initialization code
+		void Initialize()
+		{
+			Globals.mainUI = this;
+		}
+
+		/// <summary>
+		/// A page button in the menu column; a click shows its page.
+		/// </summary>
+		MenuButton AddMenuButton(string title, MenuButton.ClickedDelegate clicked)
+		{
+			var menuButton = new MenuButton(title, 0, 0, (int)MenuStackView.Frame.Width, Globals.MenuButton.Height, null);
+			menuButton.Clicked = clicked;
+			MenuStackView.AddArrangedSubview(menuButton);
+			return menuButton;
+		}
 		
 		/// <summary>
 		/// Do any additional setup after loading the view.
@@ -63,11 +80,11 @@ namespace LrSuperKeys
 
 			try
 			{
-				speedKeysUI = new SpeedKeysUI();
-				speedKeysValuesUI = new SpeedKeysValuesUI();
-				shortCutsUI = new ActionKeysUI();
-				preferencesUI = new PreferencesUI(AppDelegate.LrSKPreferences);
-				licenseUI = new LicenseUI();
+				speedKeysUI = new SpeedKeysUIController();
+				speedKeysValuesUI = new SpeedKeysValuesUIController();
+				shortCutsUI = new ShortCutsUIController();
+				preferencesUI = new PreferencesUIController();
+				licenseUI = new LicenseUIController();
 			}
 			catch (Exception e)
             {
@@ -93,18 +110,29 @@ namespace LrSuperKeys
 
 			// The two toggle paths are kept apart: the menu view toggles through this controller,
 			// while the keyboard hook only updates the menu.
-			AppDelegate.speedKeysMenuView.SpeedKeys_ToggleLRSKEnabled += SpeedMenuViewController_ToggleLRSKEnabled;
+			SpeedMenuViewController.ToggleLRSKEnabled += SpeedMenuViewController_ToggleLRSKEnabled;
 
-			speedKeysValuesUI.EditSpeedKeysClicked += SpeedKeysValuesUI_EditSpeedKeysClicked;
-			speedKeysUI.EditChangeValuesActivated += SpeedKeysUI_EditChangeValuesActivated;
+			speedKeysValuesUI.View.EditSpeedKeysClicked += SpeedKeysValuesUI_EditSpeedKeysClicked;
+			speedKeysUI.View.EditChangeValuesActivated += SpeedKeysUI_EditChangeValuesActivated;
 
 			btnRegistration.Activated += BtnRegistration_Activated;
+
+			speedKeysMenuButton = AddMenuButton("Speed Keys", btnSpeedKeysClick);
+			shortcutMenuBtn = AddMenuButton("Shortcuts", btnShortcutsClick);
+			AddMenuButton("Preferences", btnPreferencesClick);
+			AddMenuButton("License", btnLicenseClick);
+			activeButton = speedKeysMenuButton;
 
 			// The speed-keys page is shown first. LoadPage needs activeButton set beforehand,
 			// because it clears that button's highlight.
 			btnSpeedKeysClick(speedKeysMenuButton);
 
-			kHook.ToggleLRSKEnabled += KeyboardHook_ToggleLRSKEnabled;
+			KeyboardHook.ToggleLRSKEnabled += KeyboardHook_ToggleLRSKEnabled;
+
+			// The link's events come from socket threads; their UI work runs on the main thread.
+			lrSocketTX.Disconnected += () => AppHelper.RunOnUIThread(SocketTX_Disconnected);
+			lrSocketTX.ConnectionEstablished += () => AppHelper.RunOnUIThread(LrSocketTX_ConnectionEstablished);
+			btnConnectLR.Activated += (sender, e) => ConnectToLR();
 		}
 
 		/// <summary>
@@ -115,7 +143,7 @@ namespace LrSuperKeys
 		{
 			try
 			{
-				Code.SpeedKeys.ToggleLRSKEnabled();
+				SpeedKeys.ToggleLRSKEnabled();
 				if (Enabled)
 				{
 					AppDelegate.SetMenuEnableLrSKMenu(false);
@@ -194,11 +222,11 @@ namespace LrSuperKeys
 				OldView.Hidden = true;
 			}
 
-			activeButton.BGImage = false;
+			activeButton.Active = false;
 			activeButton = (MenuButton)sender;
 
-			this.lblPage.StringValue = activeButton.Title;
-			activeButton.BGImage = true;
+			this.lblPage.StringValue = activeButton.Value;
+			activeButton.Active = true;
 
 			if (OldView == newPage)
             {
@@ -206,7 +234,9 @@ namespace LrSuperKeys
             }
 			else
             { 
-				// A page not yet shown is added below the existing subviews.
+				// A page not yet shown is added below the existing subviews; a page shown before
+				// comes back from where it was hidden.
+				newPage.Hidden = false;
 				PageView.AddSubview(newPage, NSWindowOrderingMode.Out, null);
 			}
 
@@ -237,25 +267,30 @@ namespace LrSuperKeys
         {
 			if ( menuButton != activeButton)
             {
-				activeButton.BGImage = false;
+				activeButton.Active = false;
 				activeButton = menuButton;
-				activeButton.BGImage = true;
+				activeButton.Active = true;
             }
         }
 
 		/// <summary>
-		/// Runs on a timer thread. When the plug-in process has exited, the menu is switched to its
-		/// disabled state and a reconnect is attempted.
+		/// Runs on the main thread (SetTimer hands each tick to it). When the plug-in process has
+		/// exited, the menu is switched to its disabled state and a reconnect is attempted; while
+		/// it runs without a link, the link is made again.
 		/// </summary>
 		private void LrTimer_Elapsed(object sender, ElapsedEventArgs e)
 		{
 			if (lrProcess.HasExited)
             {
-				if (Code.SpeedKeys.Enabled == true)
+				if (SpeedKeys.Enabled == true)
                 {
 					AppDelegate.SetMenuDisableLrSKMenu(true);
                 }
 				ConnectToLR();
+			}
+			else if (lrSocketRX.Connected == false)
+			{
+				MainUI.speedKeysUI.ConnectToLuaPlugin();
 			}
 		}
 
@@ -379,6 +414,18 @@ namespace LrSuperKeys
 			});
     	}
 
+		/// <summary>
+		/// Watches the plug-in process; LrTimer_Elapsed reconnects when it has exited.
+		/// </summary>
+		private void SetTimer(int pid)
+		{
+			lrProcess = System.Diagnostics.Process.GetProcessById(pid);
+			LrTimer?.Dispose();
+			LrTimer = new System.Timers.Timer(1000);
+			LrTimer.Elapsed += (sender, e) => AppHelper.RunOnUIThread(() => LrTimer_Elapsed(sender, e));
+			LrTimer.Start();
+		}
+
 		private void LrSocketTX_ConnectionEstablished()
         {
 			MainUI.speedKeysUI.ConnectToLuaPlugin();
@@ -387,7 +434,7 @@ namespace LrSuperKeys
 		[Action("ExitButtonClicked:")]
 		void ExitButtonClicked(NSObject sender)
         {
-			
+			NSApplication.SharedApplication.Delegate.WillTerminate(null);
         }
 	}
 }

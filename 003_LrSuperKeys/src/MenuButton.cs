@@ -38,8 +38,33 @@ namespace LrSuperKeys
             get { return text.StringValue; }
         }
 
+        /// <summary>
+        /// The marker is a strip at the left edge; the title sits to its right.
+        /// </summary>
         public MenuButton(string title, int x, int y, int width, int height, String icon)
         {
+            Frame = new CGRect(x, y, width, height);
+            markerWidth = Globals.MenuButton.MarkerWidth;
+            fontSize = Globals.MenuButton.FontSize;
+            WantsLayer = true;
+
+            marker = new NSView(new CGRect(0, 0, markerWidth, height)) { WantsLayer = true, Hidden = true };
+            marker.Layer.BackgroundColor = AppColors.HighlightColor.CGColor;
+            AddSubview(marker);
+
+            text = new NSTextField(new CGRect(markerWidth * 3, 0, width - markerWidth * 3, height))
+            {
+                StringValue = title,
+                Editable = false,
+                Selectable = false,
+                Bezeled = false,
+                DrawsBackground = false,
+                Font = NSFont.SystemFontOfSize(fontSize),
+                TextColor = NSColor.White
+            };
+            AddSubview(text);
+
+            AddTrackingArea(new NSTrackingArea(Bounds, NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveInKeyWindow, this, null));
         }
 
         public override void ViewWillDraw()
@@ -52,14 +77,17 @@ namespace LrSuperKeys
 
         public override void MouseUp(NSEvent theEvent)
         {
+            Clicked?.Invoke(this);
         }
 
         public override void MouseEntered(NSEvent theEvent)
         {
+            Layer.BackgroundColor = AppColors.CGActiveButtonColor;
         }
 
         public override void MouseExited(NSEvent theEvent)
         {
+            Layer.BackgroundColor = AppColors.CGClear;
         }
     }
 }

@@ -9,7 +9,7 @@ namespace LrSuperKeys
     /// Panel that shows an HTML notification message
     /// </summary>
     [Register("NotificationsUI")]
-    public class NotificationsUI : NSPanel
+    public partial class NotificationsUI : NSPanel
     {
         /// <summary>
         /// ID of the message on show, kept for later handling of the do-not-display choice.

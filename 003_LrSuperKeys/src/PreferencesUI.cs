@@ -10,6 +10,9 @@ namespace LrSuperKeys
     [Register ("PreferencesUI")]
     public partial class PreferencesUI : NSView
     {
+        // The update rate's top stop, where timed sending turns off (see SpeedKeys.UpdateUpdateLrRate).
+        static int CriticalLrRate => Globals.SendInterval + 2;
+
         #region Constructors
 
         // Called when created from unmanaged code
@@ -290,8 +293,8 @@ namespace LrSuperKeys
 			UpdateLrRate.MaxValue = CriticalLrRate;
 			
 			// Wire up event handlers for the right-hand preferences sliders.
-			DragSensitivity.Scroll += DragSensitivity_Scroll;
-			UpdateLrRate.Scroll += UpdateLrRate_Scroll;
+			DragSensitivity.Activated += DragSensitivity_Scroll;
+			UpdateLrRate.Activated += UpdateLrRate_Scroll;
 			
 			// This takes the users current saved settings and applies them to the UI
 			ApplyUserSettings();

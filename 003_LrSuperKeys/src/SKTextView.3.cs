@@ -6,9 +6,13 @@ using CoreGraphics;
 
 
 namespace LrSuperKeys {
-    [Register("SKTextView")]
-    public class SKTextView : NSView {
-    
+    /// <summary>
+    /// SKTextView is a custom NSView hosting a text view to capture simulated special keypress combinations like Cntrl-Opt+Cmd+K.
+    /// </summary>
+    public partial class SKTextView : NSView {
+
+        #region Inner NSTextView Class
+
         public class myTextView : NSTextView {
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -75,5 +79,7 @@ namespace LrSuperKeys {
             public override void KeyUp(NSEvent theEvent) {
             }
         }
+
+        #endregion
     }
 }

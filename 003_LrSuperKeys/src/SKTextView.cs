@@ -38,6 +38,72 @@ namespace LrSuperKeys
         /// </summary>
         private static SKTextView PrevTextView;
 
+        #region Controls the pages use
+        public delegate void ActionHandler(object sender, string key, ModifierKeyTypes modifierKey);
+        /// <summary>
+        /// Raised with the row and its key when the row is acted on.
+        /// </summary>
+        public event ActionHandler Action;
+
+        public NSTextField TextField { get; set; }
+        public NSTextField SelectableTextField { get; set; }
+        public NSImageView SKButton { get; set; }
+        public NSButton SuperKeyArea { get; private set; }
+        public KeyCapsArea ModifierKeyArea { get; private set; }
+        public NSTextField ShortCutLabel { get; private set; }
+        public NSButton ToggleButton { get; private set; }
+        public ModifierKeyTypes flags;
+        /// <summary>
+        /// 1 marks the active row.
+        /// </summary>
+        public int State { get; set; }
+        public new nint Tag { get; set; }
+
+        /// <summary>
+        /// Shows the modifier keys of a shortcut as key caps.
+        /// </summary>
+        public class KeyCapsArea : NSTextField
+        {
+            public string AddKeyCaps
+            {
+                set { StringValue = value; }
+            }
+        }
+
+        private void CommonInit()
+        {
+            WantsLayer = true;
+            clearKey = new HoverButton { Title = "x", Hidden = true };
+            ClearButton = clearKey;
+            ClearButton.Activated += (sender, e) => clearKeyDown(this);
+            TextField = new NSTextField();
+            SuperKeyArea = new NSButton();
+            ModifierKeyArea = new KeyCapsArea { Hidden = true };
+            ShortCutLabel = new NSTextField();
+            ToggleButton = new NSButton { Hidden = true };
+        }
+
+        public void OpenMenu(NSMenu menu, NSEvent theEvent, NSView view, ModifierKeyTypes modifierKey)
+        {
+            flags = modifierKey;
+            NSMenu.PopUpContextMenu(menu, theEvent, view);
+        }
+
+        public void UpdateControls()
+        {
+        }
+
+        public void OffState()
+        {
+            State = 0;
+        }
+
+        public void SelectText(NSObject sender)
+        {
+            TextField.SelectText(sender);
+        }
+        #endregion
+
         #region Constructors
         public SKTextView()
         {
@@ -135,7 +201,7 @@ namespace LrSuperKeys
             if (this.Key_Down != null)
             {
                 //handle any keys we intercept
-                this.Key_Down(theEvent);
+                this.Key_Down(this, (NSKey)theEvent.KeyCode, flags);
             }
 
             // The key reaches Key_Down listeners even when disabled; only an enabled field stores
@@ -154,7 +220,7 @@ namespace LrSuperKeys
             if (this.Key_Down != null)
             {
                 //handle any keys we intercept
-                this.Key_Down(theEvent);
+                this.Key_Down(this, (NSKey)theEvent.KeyCode, flags);
             }
         }
         #endregion
@@ -173,11 +239,11 @@ namespace LrSuperKeys
                 // userNumber held before, or null.
                 switch (value)
                 {
-                    case ValueType.Key:
+                    case ValueType.SuperKey:
                         userNumber = new UserKeySK(Tag);
                         break;
 
-                    case ValueType.Value:
+                    case ValueType.Number:
                         userNumber = new UserNumberSK(Tag);
                         break;
 
@@ -250,7 +316,7 @@ namespace LrSuperKeys
             {
                 switch (_ValueType)
                 {
-                    case ValueType.Key:
+                    case ValueType.SuperKey:
                         // no clue on why the 20 and 10 are off
                         this.ClearButton.Frame = new CGRect(this.Frame.Width - 20, 8, 10, this.Frame.Height - 16);
 
@@ -267,7 +333,7 @@ namespace LrSuperKeys
                     case ValueType.Percent:
                         break;
 
-                    case ValueType.Value:
+                    case ValueType.Number:
                         // no clue on why the 20 and 10 are off
                         this.ClearButton.Frame = new CGRect(this.Frame.Width - 20, 8, 10, this.Frame.Height - 16);
 

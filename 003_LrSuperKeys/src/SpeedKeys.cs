@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using AppKit;
 using System.Timers;
 using static LrSuperKeys.ActionClass;
+using Lightroom = LrSuperKeys.lrSocketTX;
 
 namespace LrSuperKeys
 {
@@ -11,6 +12,13 @@ namespace LrSuperKeys
     {
         public SpeedKeys()
         {
+            lr_Params = new LrCommands();
+            lr_Params.LoadSuperKeys();
+            sendTimer = new System.Timers.Timer(Math.Max(70, UpdateLrRate));
+            sendTimer.Elapsed += sendTimer_Elapsed;
+
+            lrSocketRX.CommandReceived += SocketRXreceivedCmd;
+            lrSocketRX.ConnectionEstablished += SocketRXConnected;
         }
 
         public static int txPort;
@@ -21,7 +29,7 @@ namespace LrSuperKeys
         public static LrCommands lr_Params;
 
         public static ActionClass action;
-        public static bool LRSKEnabled;
+        public static bool LRSKEnabled = true;
         public static bool SuperKeyDown;
         public static bool SuperMenuKeyDown;
         public static bool bShortcutKeyDown;
@@ -249,6 +257,20 @@ namespace LrSuperKeys
         {
         }
 
+        public static bool Enabled
+        {
+            get { return LRSKEnabled; }
+        }
+
+        /// <summary>
+        /// Switches the helper on or off.
+        /// </summary>
+        public static void ToggleLRSKEnabled()
+        {
+            LRSKEnabled = !LRSKEnabled;
+            KeyboardHook_ToggleLRSKEnabled();
+        }
+
         public static void KeyboardHook_ToggleLRSKEnabled()
         {       
             // Clears the shortcut-key flag so a key held during the toggle does not count as still
@@ -304,15 +326,63 @@ namespace LrSuperKeys
 
         void ExtractMaskingPresets(System.IO.StringReader strReader)
         {
+            // One preset file name a line.
+            var presets = new System.Collections.Generic.List<string>();
+            string line;
+            while ((line = strReader.ReadLine()) != null)
+                presets.Add(line);
+
+            LrCPresets.MaskingPresets = presets;
+            LrCPresets.CompletedMaskingPresets();
         }
 
         void ExtractDevelopPresets(System.IO.StringReader strReader)
         {
+            // One preset a line: Folder|Name|ID.
+            var presets = new System.Collections.Generic.List<DevelopPreset>();
+            string line;
+            while ((line = strReader.ReadLine()) != null)
+            {
+                string[] preset = line.Split('|');
+                presets.Add(new DevelopPreset { Folder = preset[0], Name = preset[1], ID = preset[2] });
+            }
+
+            LrCPresets.DevelopPresets = presets;
+            LrCPresets.CompletedAll();
         }
    
 
          void ExtractParamDetails(string[] rxPacket)
         {
+            // Everything after the command, with its colons, for the one-field messages.
+            string rxData = string.Join(":", rxPacket, 1, rxPacket.Length - 1);
+
+            switch (rxCommand)
+            {
+                case "ParamValue":  // ParamValue:<param>:<value>:<min>:<max>
+                    lr_Params.lastParam = rxPacket[1];
+                    lr_Params.lastValue = rxPacket[2];
+                    lr_Params.minValue = decimal.Parse(rxPacket[3], System.Globalization.CultureInfo.InvariantCulture);
+                    lr_Params.maxValue = (int)decimal.Parse(rxPacket[4], System.Globalization.CultureInfo.InvariantCulture);
+                    break;
+                case "Module":
+                    Globals.CurrentLrModule = rxData;
+                    break;
+                case "Tool":
+                    Globals.CurrentLrTool = rxData;
+                    break;
+                case "AppSettings":
+                    lr_Params.FStopValues = rxData;
+                    break;
+                case "DevelopPresets":
+                    LrCPresets.ReceivingAll = true;
+                    ExtractDevelopPresets(new System.IO.StringReader(rxData));
+                    break;
+                case "MaskingPresets":
+                    LrCPresets.ReceivingMaskingPresets = true;
+                    ExtractMaskingPresets(new System.IO.StringReader(rxData));
+                    break;
+            }
         }
 
     }

@@ -18,6 +18,14 @@ namespace LrSuperKeys
 		/// </summary>
 		public event EditChangeValuesClickedEventHandler EditChangeValuesActivated;
 
+		// Layout of the panel's rows, and the rows of the panel now shown.
+		int checkboxDimension;
+		int horizontalSpacer;
+		System.Collections.Generic.List<SpeedKeysUIRow> SpeedKeysRows = new System.Collections.Generic.List<SpeedKeysUIRow>();
+		// The settings the two development-key rows show.
+		string settingscol70;
+		string settingscol73;
+
         #region Constructors
 
         // Called when created from unmanaged code
@@ -147,7 +155,7 @@ namespace LrSuperKeys
             rowStackView.AddView(dividerLabel, NSStackViewGravity.Top);
             // Custom spacing applies to the gap after this view. The default gap of 5 stays for
             // the other rows.
-            rowStackView.SetCustomSpacing(dividerLabel, 10f); // Adjust the spacing between the checkbox and the divider
+            rowStackView.SetCustomSpacing(10f, dividerLabel); // Adjust the spacing between the checkbox and the divider
 
 			//Speed Menu Cascade Modes Rows Located Here:
 			//cascade1Mode
@@ -174,7 +182,7 @@ namespace LrSuperKeys
                 Alignment = NSTextAlignment.Center
             };			
             rowStackView.AddView(dividerLabel, NSStackViewGravity.Top);
-            rowStackView.SetCustomSpacing(dividerLabel, 10f); // Adjust the spacing between the checkbox and the divider
+            rowStackView.SetCustomSpacing(10f, dividerLabel); // Adjust the spacing between the checkbox and the divider
 
 			//Add the stack row view to the main stack view and set the spacing to it.
 			rowStackView.AddView(rowStackRowView, NSStackViewGravity.Top);
@@ -241,30 +249,6 @@ namespace LrSuperKeys
 			SKScrollView.HasVerticalScroller = true;
 		}
 		
-		// Builds a button for each content view key.
-		void CreateSpeedKeyButtons()
-		{
-			var count = 0;
-			// Makes one button and one SpeedKeyHUD for each ContentViewKey, using the key's title
-			// as both the button title and the HUD name.
-			foreach ( ContentViewKey row in LrSuperKeysApp.sharedMenuBarManager.ContentView )
-			{
-				var ctrl = new NSButton();
-				ctrl.WantsLayer = true;
-				ctrl.Layer.BackgroundColor = NSColor.SystemGreen.CGColor;
-				ctrl.Layer.CornerRadius = 15;
-				// Every button opens or closes the speed menu window, whichever key it belongs to.
-				ctrl.Activated += (sender, e) => View.windowController.ToggleSpeedMenuWindow(this);
-				ctrl.Title = row.Title;
-				var keyHUD = new SpeedKeyHUD(systweakid: count);
-				keyHUD.sKeyButtonName = row.Title;
-				keyHUD.sKey = ctrl;
-			}
-			// Disposes the designer outlets and sets them to null. Any code after this must not
-			// use them.
-			ReleaseDesignerOutlets();
-		}
-
         #region Outlets
 
 		[Outlet]

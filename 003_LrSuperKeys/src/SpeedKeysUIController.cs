@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 
 using Foundation;
 using AppKit;
@@ -54,6 +55,45 @@ namespace LrSuperKeys
             {
                 return (SpeedKeysUI)base.View;
             }
+        }
+
+        /// <summary>
+        /// Size of the speed-keys page; the values page takes the same size.
+        /// </summary>
+        public SizeF AdjustSize()
+        {
+            return new SizeF((float)View.Frame.Width, (float)View.Frame.Height);
+        }
+
+        public void UpdateSpeedKeysUI()
+        {
+        }
+
+        /// <summary>
+        /// Starts the engine once (MainUI.speedKeys) and links it to the plug-in on this machine,
+        /// on the ports the settings give (LRSK_RX_PORT, LRSK_TX_PORT).
+        /// </summary>
+        public void ConnectToLuaPlugin()
+        {
+            var mainUI = (MainUI)Globals.mainUI;
+            if (mainUI.speedKeys == null)
+                mainUI.speedKeys = new SpeedKeys();
+            if (lrSocketRX.Connected)
+                return;
+
+            SpeedKeys.rxPort = int.Parse(Environment.GetEnvironmentVariable("LRSK_RX_PORT") ?? "58765");
+            SpeedKeys.txPort = int.Parse(Environment.GetEnvironmentVariable("LRSK_TX_PORT") ?? "58766");
+            lrSocketRX.ConnectRXSocket(SpeedKeys.rxPort);
+        }
+
+        /// <summary>
+        /// Stops watching the plug-in and closes the link; a second call finds nothing to close.
+        /// </summary>
+        public void CloseLuaConnection()
+        {
+            MainUI.LrTimer?.Stop();
+            lrSocketRX.Close();
+            lrSocketTX.Close();
         }
     }
 }

@@ -61,5 +61,9 @@ namespace LrSuperKeys
             }
         }
 
+        public void UpateUI()
+        {
+        }
+
     }
 }

@@ -104,7 +104,7 @@ namespace LrSuperKeys
             // Do any additional setup after loading the view.
             Debug.LogToFile();
             // Depends on a key window existing when the view loads; with none, this line throws.
-            View.Window.AppearanceSource = NSApplication.SharedApplication.KeyWindow.ContentViewController;
+            View.Window.AppearanceSource = NSApplication.SharedApplication.KeyWindow.ContentViewController.View;
 
             // Runs after AppSettings.Init, because every setting read during load comes from
             // AppSettings.
@@ -435,7 +435,7 @@ namespace LrSuperKeys
                     else
                         superKeyTextView.TextField.StringValue = key;
                     superKeyTextView.TextField.ToolTip = "Drag to reorder items";
-                    superKeyTextView.CloseButton.ToolTip = "Delete";
+                    superKeyTextView.ClearButton.ToolTip = "Delete";
 
                     // State 1 marks the active preset; the row action below uses State to choose
                     // between select and delete.

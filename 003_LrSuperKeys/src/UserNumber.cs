@@ -48,6 +48,44 @@ namespace LrSuperKeys
         {
         }
 
+        /// <summary>
+        /// The key or number waiting to be checked.
+        /// </summary>
+        public uint NumberToValidate
+        {
+            set
+            {
+                Value = value.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Takes a key pressed in the field with the modifiers held.
+        /// </summary>
+        public void SetUserNumber(ushort keyCode, NSEventModifierMask modifierFlags)
+        {
+        }
+
         #endregion
+    }
+
+    /// <summary>
+    /// A field that takes a key.
+    /// </summary>
+    public class UserKeySK : UserNumber
+    {
+        public UserKeySK(nint tag)
+        {
+        }
+    }
+
+    /// <summary>
+    /// A field that takes a number.
+    /// </summary>
+    public class UserNumberSK : UserNumber
+    {
+        public UserNumberSK(nint tag)
+        {
+        }
     }
 }

@@ -17,6 +17,21 @@ namespace LrSuperKeys
 		{}
 		public void SetSetting(string key, object value)
 		{}
+
+		public bool ExistsSetting(string key)
+		{
+			return false;
+		}
+
+		public object GetSetting(string key, object defaultValue)
+		{
+			return defaultValue;
+		}
+
+		/// <summary>
+		/// The editor update rate last set.
+		/// </summary>
+		public double UpdateValue { get; set; }
 		#endregion
 	}
 }

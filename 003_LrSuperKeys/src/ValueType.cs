@@ -9,5 +9,6 @@ namespace LrSuperKeys
     {
         SuperKey = 0,
         Number = 1,
+        Percent = 2,
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using AppKit;
 using Foundation;
-using LrSuperKeys.Code;
+using Serilog;
 
 namespace LrSuperKeys
 {
@@ -12,6 +12,8 @@ namespace LrSuperKeys
 	{
 		static void Main(string[] args)
 		{
+			Log.Logger = new LoggerConfiguration().WriteTo.Console().CreateLogger();
+
 			// Init must run before any AppKit object is created or Main is entered.
 			NSApplication.Init();
 			NSApplication.Main(args);
@@ -92,8 +94,10 @@ namespace LrSuperKeys
 			statusBarItem.Menu = menu;
 
 			// Wire up the events for the menu items.
-			mnuConfigLrSK.Activated += (sender, e) => { NSApplication.SharedApplication.MainWindow.MakeKeyAndOrderFront(null); };
-			mnuRequestPermission.Activated += (sender, e) => { KeyboardHook.CheckForPermissions(); };
+			// The configuration window is reached through its controller: while the window is closed, or
+			// the helper is not the active app, AppKit has no main window.
+			mnuConfigLrSK.Activated += (sender, e) => { ((MainUI)Globals.mainUI).View.Window.MakeKeyAndOrderFront(null); };
+			mnuRequestPermission.Activated += (sender, e) => { Accessibility.Check(); Accessibility.Request(); };
 			mnuEnableLrSK.Activated += (sender, e) => { KeyboardHook_ToggleLRSKEnabled(); };
 			mnuDisableLrSK.Activated += (sender, e) => { KeyboardHook_ToggleLRSKEnabled(); };
 			// Quit goes through WillTerminate so the icon is removed and the Lua connection closed
@@ -111,12 +115,12 @@ namespace LrSuperKeys
 			{
 				// If the toggle throws a ConnectionException, the hook flag and menu items below
 				// are left unchanged and the error is only logged.
-				Code.SpeedKeys.ToggleLRSKEnabled();
+				SpeedKeys.ToggleLRSKEnabled();
 
 				//let the kHook know what we did
-				KeyboardHook.SpeedKeysEnabled = Code.SpeedKeys.Enabled;
+				KeyboardHook.Enabled = SpeedKeys.Enabled;
 
-				if (Code.SpeedKeys.Enabled)
+				if (SpeedKeys.Enabled)
 				{
 					//hide the enable, show the disable button
 					mnuEnableLrSK.Hidden = true;
@@ -148,7 +152,9 @@ namespace LrSuperKeys
 			// close the LUA connection
 			MainUI.speedKeysUI.CloseLuaConnection();
 
-			NSApplication.SharedApplication.Terminate(this);
+			// AppKit calls this again, with its notification, while Terminate runs.
+			if (notification == null)
+				NSApplication.SharedApplication.Terminate(this);
 		}
 	}
 }

@@ -1,9 +1,9 @@
 using Foundation;
 using System.CodeDom.Compiler;
 
-namespace SpeedKeysCocoaApp
+namespace LrSuperKeys
 {
-	internal class FaderPanel
+	partial class FaderPanel
 	{
 		void ReleaseDesignerOutlets ()
 		{
