@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using AppKit;
 using Foundation;
 using System.Data;
+using System.IO;
+using Newtonsoft.Json;
 
 namespace LrSuperKeys
 {
@@ -26,22 +28,53 @@ namespace LrSuperKeys
         /// </summary>
         static int position = -1;
 
+        /// <summary>
+        /// The action keys' store is AppSettings.DataStore (the shortcuts page's too), kept as JSON
+        /// in Globals.ShortCutsXMLFile.
+        /// </summary>
         public static void LoadShortcuts()
         {
+            AppSettings.DataStore = File.Exists(Globals.ShortCutsXMLFile)
+                ? JsonConvert.DeserializeObject<Actions>(File.ReadAllText(Globals.ShortCutsXMLFile))
+                : new Actions();
+        }
+
+        public static void SaveShortcuts()
+        {
+            File.WriteAllText(Globals.ShortCutsXMLFile, JsonConvert.SerializeObject(AppSettings.DataStore));
+        }
+
+        /// <summary>
+        /// The action bound to this key with this modifier, or null.
+        /// </summary>
+        public static Action Find(NSKey key, ModifierKeyTypes modifierKey)
+        {
+            return AppSettings.DataStore?.Items.Find(a => a.IsEnabled && a.ModifierKey == modifierKey && Enum.TryParse(a.ActionKey, out NSKey actionKey) && actionKey == key);
         }
 
         #region Interface
 
         public static void Remove(Action action)
         {
+            AppSettings.DataStore.Items.RemoveAll(a => a.ActionKey == action.ActionKey && a.ModifierKey == action.ModifierKey);
+            SaveShortcuts();
         }
 
+        /// <summary>
+        /// Keyed by ActionKey and ModifierKey: an action already on that key is replaced.
+        /// </summary>
         public static void Add(Action action)
         {
+            Remove(action);
+            AppSettings.DataStore.Items.Add(action);
+            SaveShortcuts();
         }
 
         public static void Update(string actionKey, string newActionKey)
         {
+            foreach (var action in AppSettings.DataStore.Items.FindAll(a => a.ActionKey == actionKey))
+                action.ActionKey = newActionKey;
+            SaveShortcuts();
         }
 
         public void Reset()

@@ -138,6 +138,8 @@ namespace LrSuperKeys
 
         private void InitShortcutUI()
         {
+            ShortCutsUI_Load(this, EventArgs.Empty);
+            CreateActionsContextMenu();
             RedrawShortcuts();
 
             // Handlers are attached in AwakeFromNib, so each is attached once per nib load.
@@ -178,7 +180,8 @@ namespace LrSuperKeys
             else     
             {
                 // ShortcutName carries over from any earlier newAction; the remaining fields are
-                // filled in by MatchAction.
+                // filled in by MatchAction. A new action is no edit of an earlier one.
+                actionToUpdate = null;
                 newAction = new()
                 {
                     dictionaryKey = null,
@@ -187,7 +190,7 @@ namespace LrSuperKeys
                     actionKey = null,
                     actionModifiers = null,
                     ShortcutName = newAction?.ShortcutName,
-                    ModifierKey = superKeyLabel.flags,
+                    ModifierKey = superKeyLabel?.flags ?? ModifierKeyTypes.None,
                     ActionValue = null,
                     ShiftKey = null,
                     TransferableFilePath = null
@@ -216,6 +219,7 @@ namespace LrSuperKeys
             btnCancel.Hidden = false;
             btnAdd.Hidden = true;
             btnAddInBox.Hidden = false;
+            btnSaveShortCut.Hidden = false;
             AddNewShortcutView.Hidden = false;
 
         }
@@ -244,13 +248,34 @@ namespace LrSuperKeys
 
         #region Control Behaviors
 
+        /// <summary>
+        /// The menu a shortcut row opens (lblShortCutPathInfo.Tag holds the row): edit its
+        /// keystroke, remove it, enable or disable it.
+        /// </summary>
         private void CreateActionsContextMenu()
         {
+            actionsMenu = new NSMenu();
+            actionsMenu.AddItem(new NSMenuItem("Edit", (sender, e) =>
+            {
+                newAction = null;
+                actionToUpdate = AppActions.GetAllActions()[(int)lblShortCutPathInfo.Tag];
+                UpdateShortCutPathInfo();
+                CreateShortcutStackView();
+                BtnAdd_Activated(sender, e);
+            }));
+            actionsMenu.AddItem(new NSMenuItem("Remove", RemoveShortcut_Activated));
+            actionsMenu.AddItem(new NSMenuItem("Enable/Disable", (sender, e) =>
+            {
+                actionToUpdate = AppActions.GetAllActions()[(int)lblShortCutPathInfo.Tag];
+                newAction = actionToUpdate with { IsEnabled = !actionToUpdate.IsEnabled };
+                BtnSaveAction_Activated(sender, e);
+                (newAction, actionToUpdate) = (null, null);
+            }));
         }
 
         public void BtnCancel_Activated(object sender, EventArgs e)
         {
-            superKeyLabel.ToggleButton.Hidden = true;
+            superKeyLabel?.ToggleButton.Hidden = true;
             newAction = null;
             AddNewShortcutView.Hidden = true;
 
@@ -353,6 +378,7 @@ namespace LrSuperKeys
 
                 superKeyTextView.Action += (sender, key, modifierKey) =>
                 {
+                    lblShortCutPathInfo.Tag = superKeyTextView.Tag;
                     superKeyTextView.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyTextView, (ModifierKeyTypes)superKeyTextView.flags);
                 };
 
@@ -361,10 +387,10 @@ namespace LrSuperKeys
 
             }
 
-            // First throws when no action has IsInAPackage null; i1 and i2 are positions in the
-            // unsorted Actions list.
-            var i1 = Actions.IndexOf(ActionsSorter.First(w => w.IsInAPackage is null));
-            var i2 = Actions.IndexOf(ActionsSorter.Last(w => w.IsInAPackage is null)) + 1;
+            // i1 and i2 are positions in the unsorted Actions list (-1 and 0 when no action has
+            // IsInAPackage null).
+            var i1 = Actions.IndexOf(ActionsSorter.FirstOrDefault(w => w.IsInAPackage is null));
+            var i2 = Actions.IndexOf(ActionsSorter.LastOrDefault(w => w.IsInAPackage is null)) + 1;
 
             PackageTextCollection packageTextCollection = new(ShortCutsStackView, i1, i2);
 
@@ -412,6 +438,9 @@ namespace LrSuperKeys
             Actions ActionsObj;
             // The cast throws if the Tag is not an int.
             var selectedIdx = (int)lblShortCutPathInfo.Tag;
+            // A new shortcut is named by the text typed in its label.
+            if (actionToUpdate is null)
+                newAction = newAction with { ShortcutName = superKeyLabel.TextField.StringValue, IsEnabled = true };
             var menuChoices = new List<int>() { 0, ShortCutsStackView.ArrangedSubviews.Length - 1 };
 
             // The first row saves as onShortcutsStart.sh and the last as onShortcutsEnd.sh; any
@@ -497,7 +526,7 @@ namespace LrSuperKeys
         {
             ShortCutsStackView.ArrangedSubviews.ToList().ForEach(it =>
             {
-                if ((it as SKTextView).SelectableTextField is not null)
+                if ((it as SKTextView)?.SelectableTextField is not null)
                     (it as SKTextView).OffState();
             });
 
@@ -530,6 +559,8 @@ namespace LrSuperKeys
                 }
             };
 
+            // A keystroke in the label is the shortcut's key and modifier.
+            superKeyLabel.Key_Down += (sender, key, modifierKey) => UpdateActionKeyPress(sender, key.ToString(), modifierKey);
             superKeyLabel.Action += (object sender, string key, ModifierKeyTypes modifierKey) =>
             {
                 superKeyLabel.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyLabel, (ModifierKeyTypes)superKeyLabel.flags);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
@@ -13,13 +14,30 @@ namespace LrSuperKeys
 	}
 
 	/// <summary>
-	/// The shortcuts page's work on the action store (AppSettings.DataStore).
+	/// The shortcuts page's work on the action store (AppSettings.DataStore), the one the action
+	/// keys read (ActionClass.LoadShortcuts/SaveShortcuts keep it in its file).
 	/// </summary>
 	public static class AppActions
 	{
+		/// <summary>
+		/// Reads the store from its file: SuccessObj, or ReadFileError/JsonError (the store then
+		/// stays as it was).
+		/// </summary>
 		public static object ReadActionsFile()
 		{
-			return AppSettings.DataStore;
+			try
+			{
+				ActionClass.LoadShortcuts();
+				return new FileIOObject.SuccessObj { Real = Globals.ShortCutsXMLFile };
+			}
+			catch (JsonException e)
+			{
+				return new FileIOObject.JsonError { Error = e };
+			}
+			catch (Exception e)
+			{
+				return new FileIOObject.ReadFileError { Error = e };
+			}
 		}
 
 		public static List<Action> GetAllActions()
@@ -37,19 +55,25 @@ namespace LrSuperKeys
 			return new Wrapper(action);
 		}
 
+		/// <summary>
+		/// The store with the action added under a new dictionary key.
+		/// </summary>
 		public static Actions SaveAction(Action action)
 		{
 			var actions = new Actions { Items = GetAllActions().ToList() };
-			actions.Items.Add(action);
+			actions.Items.Add(action.Regularize() with { dictionaryKey = action.dictionaryKey ?? Guid.NewGuid().ToString("N") });
 			return actions;
 		}
 
+		/// <summary>
+		/// The store with the action of actionObj's dictionary key replaced.
+		/// </summary>
 		public static Actions EditAction(Action action, Action actionObj)
 		{
 			var actions = new Actions { Items = GetAllActions().ToList() };
-			var idx = actions.Items.IndexOf(actionObj);
+			var idx = actions.Items.FindIndex(a => a.dictionaryKey == actionObj.dictionaryKey);
 			if (idx >= 0)
-				actions.Items[idx] = action;
+				actions.Items[idx] = action.Regularize() with { dictionaryKey = actionObj.dictionaryKey };
 			return actions;
 		}
 

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Net.Http;
 using System.Net.Sockets;
 using AppKit;
 using Foundation;
@@ -7,7 +10,7 @@ namespace LrSuperKeys
 {
 	/// <summary>
 	/// The app delegate's shared members: the status menu's Enable/Disable state for callers that
-	/// hold no delegate, and the licence options the registration dialog reads and writes.
+	/// hold no delegate, and the licence options, trial and key check the registration dialog uses.
 	/// </summary>
 	public partial class AppDelegate
 	{
@@ -51,32 +54,73 @@ namespace LrSuperKeys
 
 		#region Licence options
 
+		// The licence options are kept in the user's defaults.
 		public static string GetLicenseOption(string key, string defaultValue)
 		{
-			return defaultValue;
+			return NSUserDefaults.StandardUserDefaults.StringForKey(key) ?? defaultValue;
 		}
 
 		public static void SetLicenseOption(string key, string value)
 		{
+			NSUserDefaults.StandardUserDefaults.SetString(value, key);
 		}
 
 		/// <summary>
-		/// Index 0 of the result is the server's message, index 1 the licensed name.
+		/// Asks the licence server (Globals.LicenseServiceURL) about the key. Index 0 of the result
+		/// is the server's message, index 1 the licensed name; a server that can't be reached
+		/// throws the SocketException.
 		/// </summary>
 		public static NSMutableArray VerifyKeyWithServer(string serialNumber, string email)
 		{
-			// No licence server is configured yet, so the request is refused.
-			throw new SocketException((int)SocketError.ConnectionRefused);
+			string answer;
+			try
+			{
+				using (var http = new HttpClient())
+				{
+					var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "key", serialNumber }, { "email", email } });
+					answer = http.PostAsync(Globals.LicenseServiceURL, form).GetAwaiter().GetResult().Content.ReadAsStringAsync().GetAwaiter().GetResult();
+				}
+			}
+			catch (HttpRequestException e) when (e.InnerException is SocketException socketError)
+			{
+				throw socketError;
+			}
+
+			var lines = answer.Split('\n');
+			var messages = new NSMutableArray();
+			messages.Add(new NSString(lines[0].TrimEnd('\r')));
+			messages.Add(new NSString(lines.Length > 1 ? lines[1].TrimEnd('\r') : ""));
+			return messages;
 		}
 
+		/// <summary>
+		/// Ends the trial for good once a key is registered: no later start gives trial days back.
+		/// </summary>
 		public static void CloseTrialExtensions()
 		{
+			SetLicenseOption("TrialClosed", "1");
 		}
 
 		public static bool CheckTrialHasExpired()
 		{
-			// No trial is recorded yet, so there is no trial time left.
-			return true;
+			return TrialDaysRemaining() <= 0;
+		}
+
+		/// <summary>
+		/// The trial days left, counted from the first start (recorded by the first call), kept as
+		/// the "DaysRemaining" option the registration dialog shows.
+		/// </summary>
+		static int TrialDaysRemaining()
+		{
+			var firstStart = GetLicenseOption("FirstStart", null);
+			if (firstStart == null)
+				SetLicenseOption("FirstStart", firstStart = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
+
+			int days = 0;
+			if (GetLicenseOption("TrialClosed", null) == null && DateTime.TryParse(firstStart, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var start))
+				days = Math.Clamp(LicenseConfig.TRIAL_DAYS - (int)(DateTime.UtcNow - start).TotalDays, 0, LicenseConfig.TRIAL_DAYS);
+			SetLicenseOption("DaysRemaining", days.ToString(CultureInfo.InvariantCulture));
+			return days;
 		}
 
 		#endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using AppKit;
 using CoreGraphics;
 using Foundation;
@@ -30,6 +31,8 @@ namespace LrSuperKeys
         public DragStackView(CGRect rect)
         {
             Frame = rect;
+            // The drag highlight is drawn on the layer.
+            WantsLayer = true;
         }
 
         public DragStackView(Foundation.NSCoder coder) : base(coder)
@@ -123,6 +126,13 @@ namespace LrSuperKeys
         /// </summary>
         private void Organize()
         {
+            // Top first: a vertical stack's first row has the greatest Y, a horizontal one's the least X.
+            var ordered = ArrangedSubviews.OrderBy(v => Orientation == NSUserInterfaceLayoutOrientation.Vertical ? -v.Frame.Y : v.Frame.X).ToList();
+            foreach (var view in ordered)
+            {
+                RemoveArrangedSubview(view);
+                AddArrangedSubview(view);
+            }
         }
 
         #endregion

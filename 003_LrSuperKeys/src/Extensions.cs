@@ -31,25 +31,17 @@ namespace LrSuperKeys
 		}
 
 		/// <summary>
-		/// Runs a script in the control panel's web page.
+		/// The control panel's calls (mask selections, control refreshes) go to the plug-in, one
+		/// line each.
 		/// </summary>
-		public static (bool State, string Result) EvaluateJavaScript(this NSView view, string script)
-		{
-			return (false, "");
-		}
-
 		public static void SendMessageToWebView_func(object sender, string message)
 		{
+			lrSocketTX.SendCommand(message);
 		}
 
 		#endregion
 
 		#region Text and JSON
-
-		public static string JoinByString(this IEnumerable<string> items, string separator)
-		{
-			return string.Join(separator, items);
-		}
 
 		/// <summary>
 		/// The UTF-16 units of the string.
@@ -106,22 +98,25 @@ namespace LrSuperKeys
 		#region Prompts
 
 		/// <summary>
-		/// Asks the user; the answer is the chosen button's title in brackets, e.g. "[OK]".
+		/// Asks the user; the answer is the chosen button's title in brackets followed by the text
+		/// typed in the prompt's box, e.g. "[OK]Portrait" ("[Yes]" when nothing was typed).
 		/// </summary>
 		public static Task<string> DialogPrompt(string message, string title, string okTitle, string cancelTitle, NSAlertStyle style)
 		{
+			var input = new NSTextField(new CoreGraphics.CGRect(0, 0, 240, 24));
 			var alert = new NSAlert
 			{
 				MessageText = title,
 				InformativeText = message,
-				AlertStyle = style
+				AlertStyle = style,
+				AccessoryView = input
 			};
 			alert.AddButton(okTitle);
 			alert.AddButton(cancelTitle);
 
 			// The first button answers 1000 (NSAlertFirstButtonReturn).
 			var response = alert.RunModal();
-			return Task.FromResult("[" + (response == 1000 ? okTitle : cancelTitle) + "]");
+			return Task.FromResult("[" + (response == 1000 ? okTitle : cancelTitle) + "]" + input.StringValue);
 		}
 
 		public static void PrepareAndSendPrompt(string title, string header, string message)
@@ -140,11 +135,11 @@ namespace LrSuperKeys
 		#region Shortcuts page
 
 		/// <summary>
-		/// The folder the shortcut files live in, or ExistsError when it is not there.
+		/// The folder the shortcut file lives in, or ExistsError when it is not there.
 		/// </summary>
 		public static object GetShortCutsFolder()
 		{
-			var path = Path.Combine(Globals.rootAppDataDirectory, "Shortcuts");
+			var path = Path.GetDirectoryName(Globals.ShortCutsXMLFile);
 			if (!Directory.Exists(path))
 				return new FileIOObject.ExistsError { Error = new DirectoryNotFoundException(path) };
 			return path;
@@ -179,13 +174,21 @@ namespace LrSuperKeys
 		/// </summary>
 		public static class Debug
 		{
+			static string logFile;
+
+			/// <summary>
+			/// From now on the log also goes to ControlPanel.log in the data folder.
+			/// </summary>
 			public static void LogToFile()
 			{
+				logFile = Path.Combine(Globals.rootAppDataDirectory, "ControlPanel.log");
 			}
 
 			public static void Log(string message)
 			{
 				Serilog.Log.Error(message);
+				if (logFile != null)
+					File.AppendAllText(logFile, DateTime.Now.ToString("s") + " " + message + Environment.NewLine);
 			}
 		}
 	}

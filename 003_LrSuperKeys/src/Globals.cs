@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using AppKit;
 using ApplicationServices;
+using CoreGraphics;
 using LogicNP.CryptoLicensing;
 using LrSuperKeys;
 using Newtonsoft.Json;
@@ -36,8 +37,8 @@ namespace LrSuperKeys
     public static string CurrentLrTool;
     public static string LicensedTo;
     /// <summary>
-    /// Holds one of Hue, Sat, Lum or BW. As the default enum value, Hue is selected until something
-    /// assigns another option.
+    /// Holds one of Hue, Sat, Lum or BW; HIDDEN, the default enum value, until something assigns
+    /// an option.
     /// </summary>
     public static Globals.HSLoptions HSLSelection;
     public static UserSettings userSettings;
@@ -63,7 +64,9 @@ namespace LrSuperKeys
     /// </summary>
     public static int comparePluginVersion()
     {
-      return 0;
+      // Both as "major minor" (the running one from LrKCControl_Rev, as FormatVersionString makes it).
+      var running = LrKCControl_Rev.Split(' ', '.');
+      return new Version(UpdateVersion.Replace(' ', '.')).CompareTo(new Version(running[1] + "." + running[2]));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -74,21 +77,47 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SendShortcutToLr(string shortCut)
     {
+      SetFocusToLr();
+      MacSendShortCut(shortCut);
     }
 
+    /// <summary>
+    /// Posts "z y command shift option" as key events: each key in turn, down and up, with the named
+    /// modifiers. They carry this process's id as user data, so the keyboard hook lets them pass.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void MacSendShortCut(string shortcut)
     {
+      var modifiers = new System.Collections.Generic.Dictionary<string, CGEventFlags> { ["command"] = CGEventFlags.Command,
+        ["shift"] = CGEventFlags.Shift, ["option"] = CGEventFlags.Alternate, ["control"] = CGEventFlags.Control };
+      var words = shortcut.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+      CGEventFlags flags = 0;
+      foreach (var word in words)
+        if (modifiers.TryGetValue(word, out var flag))
+          flags |= flag;
+      KeyboardHook.sendingKeyboardShortCut = true;
+      foreach (var word in words)
+        if (!modifiers.ContainsKey(word) && Enum.TryParse(char.IsDigit(word[0]) ? "D" + word : word, true, out NSKey key))
+          foreach (bool down in new[] { true, false })
+          {
+            var keyEvent = new CGEvent(null, (ushort)key, down) { Flags = flags };
+            keyEvent.SetLongValueField(CGEventField.EventSourceUserData, Environment.ProcessId);
+            CGEvent.Post(keyEvent, CGEventTapLocation.HID);
+          }
+      KeyboardHook.sendingKeyboardShortCut = false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void ShowHTMLMsg(int msgID, string title, string message)
     {
+      // The notifications panel comes forward once its page has loaded.
+      ((NotificationsUI)new NotificationsUIController().Window).ShowHTMLMessage(msgID, title, message, false);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void ShowMsg(string title, string message)
     {
+      new NSAlert { MessageText = title, InformativeText = message }.RunModal();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,15 +125,27 @@ namespace LrSuperKeys
     {
       // The user's application-data folder (XDG_CONFIG_HOME, else under HOME).
       rootAppDataDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "LrSuperKeys");
+      // The settings file and the one settings store the screens share.
+      UserSettingsXMLFile = Path.Combine(rootAppDataDirectory, "UserSettings.xml");
+      SuperKeysXMLFile = Path.Combine(rootAppDataDirectory, "SuperKeys.xml");
+      ShortCutsXMLFile = Path.Combine(rootAppDataDirectory, "ShortCuts.json");
+      // The update-rate slider's top stop, SendInterval + 2 = 100, sends each step; below it steps are buffered.
+      SendInterval = 98;
+      userSettings = new UserSettings();
+      // The running version, and where the update check asks (setting LRSK_UPDATE_URL, on this machine by default).
+      LrKCControl_Rev = "LrSuperKeys " + typeof(Globals).Assembly.GetName().Version.ToString(2);
+      UpdateURL = Environment.GetEnvironmentVariable("LRSK_UPDATE_URL") ?? "http://localhost:8791/LrSuperKeys/version?";
+      // The licence server that verifies serial numbers (setting LRSK_LICENSE_URL, on this machine by default).
+      LicenseServiceURL = Environment.GetEnvironmentVariable("LRSK_LICENSE_URL") ?? "http://localhost:8790/";
     }
 
     /// <summary>
-    /// Underlying values run from 0 to 3 in declaration order. Reordering the members changes any
-    /// stored numeric value.
+    /// HIDDEN is 0; the options run from 1 to 4 in declaration order, as the HSL selector's subview
+    /// identifiers "1".."4". Reordering the members changes any stored numeric value.
     /// </summary>
     public enum HSLoptions
     {
-      HIDDEN = -1,
+      HIDDEN = 0,
       Hue,
       Sat,
       Lum,

@@ -15,6 +15,23 @@ namespace LrSuperKeys
         public nfloat WindowOffSet;
         public nfloat MouseOffSet;
 
+        /// <summary>
+        /// The HUD made in code: the parameter's name over its value, and the value bar below.
+        /// </summary>
+        public HUDWindow()
+        {
+            SetFrame(new CGRect(0, 0, 180, 60), false);
+            ParameterLabel = new NSTextField(new CGRect(3, 34, 174, 20));
+            ParamValueLabel = new NSTextField(new CGRect(3, 10, 174, 20));
+            ParamValueBar = new NSView(new CGRect(3, 3, 0, 3)) { WantsLayer = true };
+            ContentView.AddSubview(ParameterLabel);
+            ContentView.AddSubview(ParamValueLabel);
+            ContentView.AddSubview(ParamValueBar);
+            // It comes up at once at full opacity, and fades out.
+            MaxOpacity = (nfloat)HUDOpcitySettingValue;
+            DelayFadeIN = true;
+        }
+
         public override void MouseDown(NSEvent theEvent) //process mouse click events
         {
             if (Constants.AccId != null)
@@ -173,13 +190,12 @@ namespace LrSuperKeys
 
         public void UpdateHUD (string LrParam, string LrParamDescription, string LrValue, CGColor HUDcolor, decimal minValue, int maxValue)
         {
-            // LrValue must be integer text, because Convert.ToInt32 below throws otherwise.
             ParamValueLabel.StringValue = LrValue;  //0 and 5 are special values of Rating and Colour label
             //this would be good to extend to support Flag information as well(more values just like stars)
             //with moder UI the colour travels down the panel from the BOTTOM so we need to set at least a 2 pixels colour just in case we have a number = 0
             ParamValueBar.Frame = new CGRect(3,
                 3, //always use XX space at the bottom of the window frame for the protruding colour bar
-                (nfloat)(174 * ((Convert.ToInt32(LrValue) - minValue) / (maxValue - minValue))),
+                (nfloat)(174 * ((decimal.Parse(LrValue, System.Globalization.CultureInfo.InvariantCulture) - minValue) / (maxValue - minValue))),
                 3);//will need to recalculate the rest of the value every time window panel resizes
 
 

@@ -13,6 +13,7 @@ namespace LrSuperKeys
         #region Constructors
         public HUDWindowController () 
         {
+            Window = new HUDWindow();
         }
 
         #endregion

@@ -56,6 +56,8 @@ namespace LrSuperKeys
     private static DownArrowHandler downArrowHandler;
     private static LeftArrowHandler leftArrowHandler;
     private static RightArrowHandler rightArrowHandler;
+    private static SpeedKeyDownHandler speedKeyDownHandler;
+    private static Mouse_WheelHandler mouse_WheelHandler;
     /// <summary>
     /// Keeps the native tap callback referenced for the tap's lifetime, because native code holds
     /// only a pointer to it.
@@ -68,6 +70,7 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        _sendingKeyboardShortCut = value;
       }
     }
 
@@ -76,25 +79,26 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        toggleLRSKEnabledHandler = (ToggleLRSKEnabledHandler) Delegate.Combine(toggleLRSKEnabledHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        toggleLRSKEnabledHandler = (ToggleLRSKEnabledHandler) Delegate.Remove(toggleLRSKEnabledHandler, value);
       }
     }
 
-    /// <summary>
-    /// SpeedKeyDown has no backing handler field here, unlike SpeedKeyUp.
-    /// </summary>
     public static event SpeedKeyDownHandler SpeedKeyDown
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        speedKeyDownHandler = (SpeedKeyDownHandler) Delegate.Combine(speedKeyDownHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        speedKeyDownHandler = (SpeedKeyDownHandler) Delegate.Remove(speedKeyDownHandler, value);
       }
     }
 
@@ -103,10 +107,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        speedKeyUpHandler = (SpeedKeyUpHandler) Delegate.Combine(speedKeyUpHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        speedKeyUpHandler = (SpeedKeyUpHandler) Delegate.Remove(speedKeyUpHandler, value);
       }
     }
 
@@ -115,10 +121,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        increaseKeyHandler = (IncreaseKeyHandler) Delegate.Combine(increaseKeyHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        increaseKeyHandler = (IncreaseKeyHandler) Delegate.Remove(increaseKeyHandler, value);
       }
     }
 
@@ -127,10 +135,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        decreaseKeyHandler = (DecreaseKeyHandler) Delegate.Combine(decreaseKeyHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        decreaseKeyHandler = (DecreaseKeyHandler) Delegate.Remove(decreaseKeyHandler, value);
       }
     }
 
@@ -142,10 +152,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        mouse_WheelHandler = (Mouse_WheelHandler) Delegate.Combine(mouse_WheelHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        mouse_WheelHandler = (Mouse_WheelHandler) Delegate.Remove(mouse_WheelHandler, value);
       }
     }
 
@@ -154,10 +166,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        actionActivatedHandler = (ActionActivatedHandler) Delegate.Combine(actionActivatedHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        actionActivatedHandler = (ActionActivatedHandler) Delegate.Remove(actionActivatedHandler, value);
       }
     }
 
@@ -166,10 +180,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        ctrlKeyHandler = (CTRLKeyHandler) Delegate.Combine(ctrlKeyHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        ctrlKeyHandler = (CTRLKeyHandler) Delegate.Remove(ctrlKeyHandler, value);
       }
     }
 
@@ -178,10 +194,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        upArrowHandler = (UpArrowHandler) Delegate.Combine(upArrowHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        upArrowHandler = (UpArrowHandler) Delegate.Remove(upArrowHandler, value);
       }
     }
 
@@ -190,10 +208,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        downArrowHandler = (DownArrowHandler) Delegate.Combine(downArrowHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        downArrowHandler = (DownArrowHandler) Delegate.Remove(downArrowHandler, value);
       }
     }
 
@@ -202,10 +222,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        leftArrowHandler = (LeftArrowHandler) Delegate.Combine(leftArrowHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        leftArrowHandler = (LeftArrowHandler) Delegate.Remove(leftArrowHandler, value);
       }
     }
 
@@ -214,10 +236,12 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        rightArrowHandler = (RightArrowHandler) Delegate.Combine(rightArrowHandler, value);
       }
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        rightArrowHandler = (RightArrowHandler) Delegate.Remove(rightArrowHandler, value);
       }
     }
 
@@ -229,13 +253,14 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        KeyDownBeforeKeyUp = value;
       }
     }
 
     /// <summary>
     /// Read-only outside the class; it reports the key held in _CurrentSuperKey.
     /// </summary>
-    public static NSKey CurrentSuperKey { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    public static NSKey CurrentSuperKey { [MethodImpl(MethodImplOptions.NoInlining)] get { return _CurrentSuperKey; } }
 
     public static bool Enabled
     {
@@ -261,7 +286,10 @@ namespace LrSuperKeys
     {
     }
 
-    public static bool ActionKeyDown { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    /// <summary>
+    /// The action speed key is held: the modifier of the action keys.
+    /// </summary>
+    public static bool ActionKeyDown { [MethodImpl(MethodImplOptions.NoInlining)] get { return Enum.TryParse(LrCommands.ActionSpeedKey, out NSKey key) && SuperKeysInDownState.ContainsKey(key); } }
 
     /// <summary>
     /// Static, so calling it again acts on the same single eventTap field.
@@ -269,6 +297,95 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void CreateKeyboardHook()
     {
+      SuperKeysInDownState.Clear();
+      eventTap = CGEvent.CreateTap(CGEventTapLocation.Session, CGEventTapPlacement.HeadInsert, CGEventTapOptions.Default,
+        CGEventMask.KeyDown | CGEventMask.KeyUp | CGEventMask.FlagsChanged, callEventTap, data);
+      CFRunLoop.Main.AddSource(eventTap.CreateRunLoopSource(), CFRunLoop.ModeCommon);
+      CGEvent.TapEnable(eventTap);
+      _IsHooked = true;
+    }
+
+    /// <summary>
+    /// A stored key (an NSKey name, or its code) is this key.
+    /// </summary>
+    public static bool IsKey(string keyName, NSKey key)
+    {
+      return Enum.TryParse(keyName, out NSKey named) && named == key;
+    }
+
+    /// <summary>
+    /// The tap: returns the event to pass it on, IntPtr.Zero to swallow it.
+    /// </summary>
+    static IntPtr KeyboardTapCallback(IntPtr proxy, CGEventType type, IntPtr eventRef, IntPtr userInfo)
+    {
+      var keyEvent = new CGEvent(eventRef);
+      // Disabled, or the helper's own shortcut (marked with this process's id): passed untouched.
+      if (!_Enabled || _sendingKeyboardShortCut || keyEvent.GetLongValueField(CGEventField.EventSourceUserData) == Environment.ProcessId)
+        return eventRef;
+      ShiftKeyDown = (keyEvent.Flags & CGEventFlags.Shift) != 0;
+      if (type == CGEventType.FlagsChanged)
+        return eventRef;
+
+      var key = (NSKey) keyEvent.GetLongValueField(CGEventField.KeyboardEventKeycode);
+      bool down = type == CGEventType.KeyDown;
+      // The speed-menu key brings the control panel up or puts it away.
+      if (IsKey(LrCommands.SpeedMenuKey, key))
+      {
+        if (down && !SpeedKeys.SuperMenuKeyDown)
+          LrSuperKeysApp.ToggleSpeedMenuWindow();
+        SpeedKeys.SuperMenuKeyDown = down;
+        return IntPtr.Zero;
+      }
+      // Speed keys and the action speed key are held: the first down is kept until the key is up.
+      if (IsKey(LrCommands.ActionSpeedKey, key) || LrCommands.SuperKeys.Exists(k => IsKey(k.superKey, key)))
+      {
+        if (down && !SuperKeysInDownState.ContainsKey(key))
+        {
+          SuperKeysInDownState[key] = keyEvent;
+          if (!IsKey(LrCommands.ActionSpeedKey, key))
+          {
+            _CurrentSuperKey = key;
+            speedKeyDownHandler?.Invoke(key, keyEvent.Location);
+          }
+        }
+        else if (!down && SuperKeysInDownState.Remove(key) && !IsKey(LrCommands.ActionSpeedKey, key))
+          speedKeyUpHandler?.Invoke(key);
+        return IntPtr.Zero;
+      }
+
+      // While a speed key is held: its increase and decrease keys, and the arrows.
+      if (SuperKeysInDownState.ContainsKey(_CurrentSuperKey))
+      {
+        var speedKey = LrCommands.SuperKeys.Find(k => IsKey(k.superKey, _CurrentSuperKey));
+        System.Action step = IsKey(speedKey.IncreaseKey, key) ? () => increaseKeyHandler?.Invoke(_CurrentSuperKey)
+          : IsKey(speedKey.DecreaseKey, key) ? () => decreaseKeyHandler?.Invoke(_CurrentSuperKey)
+          : key == NSKey.UpArrow ? () => upArrowHandler?.Invoke()
+          : key == NSKey.DownArrow ? () => downArrowHandler?.Invoke()
+          : key == NSKey.LeftArrow ? () => leftArrowHandler?.Invoke()
+          : key == NSKey.RightArrow ? () => rightArrowHandler?.Invoke()
+          : null;
+        if (step != null)
+        {
+          if (down)
+            step();
+          return IntPtr.Zero;
+        }
+      }
+
+      // An action key with its modifier.
+      var flags = keyEvent.Flags;
+      var modifier = ActionKeyDown ? ModifierKeyTypes.ActionKey
+        : (flags & CGEventFlags.Command) != 0 ? ModifierKeyTypes.Command
+        : (flags & CGEventFlags.Alternate) != 0 ? ModifierKeyTypes.Option
+        : (flags & CGEventFlags.Control) != 0 ? ModifierKeyTypes.Control
+        : ShiftKeyDown ? ModifierKeyTypes.Shift : ModifierKeyTypes.None;
+      if (ActionClass.Find(key, modifier) != null)
+      {
+        if (down)
+          actionActivatedHandler?.Invoke(key, modifier);
+        return IntPtr.Zero;
+      }
+      return eventRef;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -276,6 +393,8 @@ namespace LrSuperKeys
     {
       // The helper starts enabled (see the status menu).
       _Enabled = true;
+      SuperKeysInDownState = new Dictionary<NSKey, CGEvent>();
+      callEventTap = KeyboardTapCallback;
     }
   }
 }

@@ -1,7 +1,7 @@
 namespace LrSuperKeys
 {
 	/// <summary>
-	/// Titles and texts of the licence messages, and how the purchase page is opened.
+	/// Titles and texts of the licence messages, the trial length and the purchase page.
 	/// </summary>
 	public static class LicenseConfig
 	{
@@ -15,7 +15,8 @@ namespace LrSuperKeys
 		public const string THANKS_MSG_SERIAL = "Thank you for registering LR SpeedKeys.";
 		public const string KEY_EXPIRED_TITLE = "Trial Expired";
 		public const string KEY_EXPIRED_MSG = "Your trial has expired. Please purchase a licence to keep using LR SpeedKeys.";
-		public const string LAUNCH_CMD = "open";
+		// Days the trial runs, counted from the first start.
+		public const int TRIAL_DAYS = 30;
 		public const string WEBPAGE_PURCHASE = "https://licensing.vendor.example/shop";
 	}
 }

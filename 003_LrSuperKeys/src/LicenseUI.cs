@@ -13,7 +13,7 @@ namespace LrSuperKeys
     public class LicenseUI : NSView
     {
         /// <summary>
-        /// Never assigned in this class; the handlers that use it need it set first.
+        /// The program's licence, taken when the page loads.
         /// </summary>
         CryptoLicense lic;
 
@@ -48,21 +48,35 @@ namespace LrSuperKeys
         // Shared initialization code
         public override void AwakeFromNib()
         {
-
+            btnOk.Activated += BtnRefreshLicense_Activated;
+            btnRegisterLicense.Activated += BtnRegisterLicense_Click;
+            lblPurchase.Activated += lblPurchase_Click;
+            LicenseUI_Load(this, EventArgs.Empty);
         }
 
         #region Custom Actions
 
         private void LicenseUI_Load(object sender, EventArgs e)
         {
+            // The licence is checked again, so the page shows the trial as it stands now.
+            Licensing.ValidateLicense();
+            this.lic = Licensing.theLicense;
+            this.txtLicensedTo.StringValue = Globals.LicensedTo;
+            this.txtSerial.StringValue = this.lic.SerialNumber;
+            this.lblDaysRemaining.StringValue = AppDelegate.GetLicenseOption("DaysRemaining", "0") + " days";
+            this.SetUIforLicense(this.lic.IsCurrent);
         }
 
         private void BtnRefreshLicense_Activated(object sender, EventArgs e)
         {
+            LicenseUI_Load(sender, e);
         }
 
         private void BtnRegisterLicense_Click(object sender, EventArgs e)
         {
+            // A key is registered through the registration dialog, as from the main window.
+            var mainUI = (MainUI)Globals.mainUI;
+            mainUI.PresentViewControllerAsModalWindow((NSViewController)mainUI.Storyboard.InstantiateControllerWithIdentifier("RegisterView"));
         }
 
         private void SetUIforLicense(bool isLicensed)
@@ -93,8 +107,8 @@ namespace LrSuperKeys
 
         private void lblPurchase_Click(object sender, EventArgs e)
         {
-            // Opens the store page through Process.Start.
-            System.Diagnostics.Process.Start("https://licensing.vendor.example/shop");
+            // Opens the store page in the user's browser.
+            NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(LicenseConfig.WEBPAGE_PURCHASE));
         }
 
         #endregion

@@ -9,11 +9,13 @@ namespace LrSuperKeys
 	{
 		internal static DateTime build_date;
 
-		static CryptoLicense theLicense;
+		internal static CryptoLicense theLicense;
+
+		static readonly object licenseLock = new object();
 
 		static void InitLicense()
 		{
-			
+			theLicense = new CryptoLicense();
 		}
 
 		static bool noValidTillDateInLicense = false;
@@ -21,6 +23,22 @@ namespace LrSuperKeys
 		// threads safe, can be called from lr call backs with no harm
 		public static void ValidateLicense()
         {
+			lock (licenseLock)
+			{
+				if (theLicense == null)
+					InitLicense();
+
+				// Only a current licence counts; without one the user runs on the trial while it lasts.
+				bool isLicensed = theLicense.State == LicenseState.Licensed && theLicense.IsCurrent;
+				Globals.LicensedTo = isLicensed ? theLicense.LicensedTo : "Unregistered User";
+				Globals.lrSKInfo = new LrSKInfo
+				{
+					AppVersion = typeof(Licensing).Assembly.GetName().Version.ToString(),
+					OS = Environment.OSVersion.VersionString,
+					IsLicensed = isLicensed,
+					IsTrial = !isLicensed && !AppDelegate.CheckTrialHasExpired(),
+				};
+			}
 	    }
 
 		// threads safe, can be called from lr call backs with no harm

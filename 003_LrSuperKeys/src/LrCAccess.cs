@@ -89,19 +89,30 @@ namespace LrSuperKeys
         public string IsInAPackage;
 
         /// <summary>
-        /// The action in the form it is stored in.
+        /// The action in the form it is stored in: the keystroke recorded last (an edit's
+        /// actionKey, else a new shortcut's ActionValue) is the one the action keys match, and a
+        /// shortcut without a type sends its name as an editor keyboard shortcut.
         /// </summary>
         public Action Regularize()
         {
-            return this;
+            var action = this with { ActionKey = actionKey ?? ActionValue, ModifierKey = actionModifiers ?? ModifierKey };
+            if (action.Type == 0)
+                action = action with { Type = ActionType.KeyboardShortCut, keyboardShortCut = new KeyboardShortCut { Description = ShortcutName, MacCommand = ShortcutName } };
+            return action;
         }
 
         /// <summary>
-        /// The action with the properties a new shortcut does not carry cleared.
+        /// The action with its empty texts cleared (null).
         /// </summary>
         public Action NullifyProps()
         {
-            return this;
+            return this with
+            {
+                actionKey = actionKey == "" ? null : actionKey,
+                ActionValue = ActionValue == "" ? null : ActionValue,
+                ShiftKey = ShiftKey == "" ? null : ShiftKey,
+                Commands = Commands == "" ? null : Commands
+            };
         }
     }
 

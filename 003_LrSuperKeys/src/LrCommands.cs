@@ -4,6 +4,8 @@ using ObjCRuntime;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
+using System.IO;
 using System.Runtime.CompilerServices;
 
 namespace LrSuperKeys
@@ -64,6 +66,18 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     public LrCommands()
     {
+      develop_params = new string[] { "Exposure", "Contrast", "Highlights", "Shadows", "Whites", "Blacks", "Temperature", "Tint",
+        "Texture", "Clarity", "Dehaze", "Vibrance", "Saturation", "straightenAngle", "SharpenRadius", "PerspectiveRotate",
+        "PerspectiveX", "PerspectiveY", "DefringePurpleAmount", "DefringeGreenAmount" };
+      SuperKeysXMLFile = Globals.SuperKeysXMLFile;
+      // Without a validated licence the free edition's cap applies.
+      FreeEdition = Globals.lrSKInfo?.IsLicensed != true;
+      dtSuperKeys = new DataTable("SuperKeys") { Locale = CultureInfo.InvariantCulture };
+      foreach (var field in new[] { "Param", "superKey", "Description", "IncreaseKey", "DecreaseKey" })
+        dtSuperKeys.Columns.Add(field, typeof(string));
+      foreach (var field in new[] { "DeltaChange", "DeltaChangeLarge", "DeltaChangeDefault", "DeltaChangeLargeDefault" })
+        dtSuperKeys.Columns.Add(field, typeof(decimal));
+      dtSuperKeys.PrimaryKey = new[] { dtSuperKeys.Columns["Param"] };
     }
 
     public static string ActionSpeedKey { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -73,16 +87,22 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateSpeedKey(string param, string aKeyCode)
     {
+      // The free edition binds no more than MaxFreeSuperKeys speed keys.
+      if (FreeEdition && aKeyCode != "" && SuperKeys.FindAll(k => k.superKey != "" && k.Param != param).Count >= MaxFreeSuperKeys)
+        return;
+      UpdateField(param, "superKey", aKeyCode);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateDecreaseKey(string param, string aKeyCode)
     {
+      UpdateField(param, "DecreaseKey", aKeyCode);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateIncreaseKey(string param, string aKeyCode)
     {
+      UpdateField(param, "IncreaseKey", aKeyCode);
     }
 
     /// <summary>
@@ -91,26 +111,116 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateField(string param, string field, string value)
     {
+      DataRow row = dtSuperKeys.Rows.Find(param);
+      int index = SuperKeys.FindIndex(k => k.Param == param);
+      if (row == null || index < 0)
+        return;
+      row[field] = value;
+      // The row is the changed copy; the list gets it back (SuperKey is a struct).
+      SuperKeys[index] = FromRow(row);
+      dtSuperKeys.WriteXml(SuperKeysXMLFile, XmlWriteMode.WriteSchema);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void LoadSuperKeys()
     {
+      SuperKeys.Clear();
+      if (File.Exists(SuperKeysXMLFile))
+      {
+        dtSuperKeys.Clear();
+        dtSuperKeys.ReadXml(SuperKeysXMLFile);
+        foreach (DataRow row in dtSuperKeys.Rows)
+          SuperKeys.Add(FromRow(row));
+      }
+      else
+        AssignDefaultSuperKeys(develop_params, FreeEdition);
+      FillDataTableFromSuperKeys(FreeEdition);
+      if (!File.Exists(SuperKeysXMLFile))
+      {
+        AppHelper.CreateApplicationDirs();
+        dtSuperKeys.WriteXml(SuperKeysXMLFile, XmlWriteMode.WriteSchema);
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void AssignDefaultSuperKeys(string[] @params, bool FreeEdition)
     {
+      string[] defaultKeys = { "E", "C", "H", "S", "W", "B", "T", "Y" };
+      int keys = FreeEdition ? MaxFreeSuperKeys : defaultKeys.Length;
+      for (int i = 0; i < @params.Length; i++)
+      {
+        string steps = @params[i] switch
+        {
+          "Exposure" => minMaxExposureChange,
+          "Temperature" => minMaxTempChange,
+          "straightenAngle" => minMaxStraightenAngleChange,
+          "SharpenRadius" => minMaxSharpenRadiusChange,
+          "PerspectiveRotate" => minMaxPerspectiveRotateChange,
+          "PerspectiveX" or "PerspectiveY" => minMaxPerspectiveXYChange,
+          "DefringePurpleAmount" or "DefringeGreenAmount" => minMaxDefringeAmountChange,
+          _ => minMaxDefaultChange,
+        };
+        decimal small = decimal.Parse(steps.Split(',')[0], CultureInfo.InvariantCulture);
+        decimal large = decimal.Parse(steps.Split(',')[1], CultureInfo.InvariantCulture);
+        SuperKeys.Add(new SuperKey { Param = @params[i], Description = @params[i], superKey = i < keys ? defaultKeys[i] : "",
+          DeltaChange = small, DeltaChangeLarge = large, DeltaChangeDefault = small, DeltaChangeLargeDefault = large,
+          HUDcolor = NSColor.SystemTeal, IncreaseKey = "Equal", DecreaseKey = "Minus", ChangeValueInfo = StepInfo(small, large) });
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void FillDataTableFromSuperKeys(bool FreeEdition)
     {
+      dtSuperKeys.Clear();
+      int bound = 0;
+      for (int i = 0; i < SuperKeys.Count; i++)
+      {
+        SuperKey key = SuperKeys[i];
+        // Past the free edition's cap a speed key stays unbound.
+        if (key.superKey != "" && FreeEdition && ++bound > MaxFreeSuperKeys)
+        {
+          key.superKey = "";
+          SuperKeys[i] = key;
+        }
+        dtSuperKeys.Rows.Add(key.Param, key.superKey, key.Description, key.IncreaseKey, key.DecreaseKey,
+          key.DeltaChange, key.DeltaChangeLarge, key.DeltaChangeDefault, key.DeltaChangeLargeDefault);
+      }
+    }
+
+    static SuperKey FromRow(DataRow row)
+    {
+      return new SuperKey { Param = (string)row["Param"], superKey = (string)row["superKey"], Description = (string)row["Description"],
+        IncreaseKey = (string)row["IncreaseKey"], DecreaseKey = (string)row["DecreaseKey"],
+        DeltaChange = (decimal)row["DeltaChange"], DeltaChangeLarge = (decimal)row["DeltaChangeLarge"],
+        DeltaChangeDefault = (decimal)row["DeltaChangeDefault"], DeltaChangeLargeDefault = (decimal)row["DeltaChangeLargeDefault"],
+        HUDcolor = NSColor.SystemTeal, ChangeValueInfo = StepInfo((decimal)row["DeltaChangeDefault"], (decimal)row["DeltaChangeLargeDefault"]) };
+    }
+
+    /// <summary>
+    /// A step's range: from one unit in the default small step's last decimal to ten default large steps.
+    /// </summary>
+    static GetNumberInfoStruct StepInfo(decimal small, decimal large)
+    {
+      int decimals = (decimal.GetBits(small)[3] >> 16) & 0xFF;
+      return new GetNumberInfoStruct { DecimalPlaces = decimals, IsInteger = decimals == 0, MinValue = 1m / (decimal)Math.Pow(10, decimals), MaxValue = 10 * large };
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     static LrCommands()
     {
+      // "small,large" steps: DeltaChange and, with shift, DeltaChangeLarge.
+      minMaxDefaultChange = "1,5";
+      minMaxExposureChange = "0.05,0.25";
+      minMaxTempChange = "50,250";
+      minMaxStraightenAngleChange = "0.1,1";
+      minMaxSharpenRadiusChange = "0.1,0.5";
+      minMaxPerspectiveRotateChange = "0.1,1";
+      minMaxPerspectiveXYChange = "1,5";
+      minMaxDefringeAmountChange = "1,5";
+      SuperKeys = new List<LrCommands.SuperKey>();
+      // Held, the action speed key is the modifier of the action keys (ModifierKeyTypes.ActionKey).
+      ActionSpeedKey = "Grave";
+      SpeedMenuKey = "F13";
     }
 
     /// <summary>

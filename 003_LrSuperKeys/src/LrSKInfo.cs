@@ -3,8 +3,8 @@ using System.Runtime.CompilerServices;
 namespace LrSuperKeys
 {
   /// <summary>
-  /// Snapshot of app version, OS, licence, trial and device state. Every property is write-only, so
-  /// values can be set through it but never read back through it.
+  /// Snapshot of app version, OS, licence, trial and device state. Only the licence state can be
+  /// read back (the free edition's cap reads it); the other properties are write-only.
   /// </summary>
   public class LrSKInfo
   {
@@ -22,6 +22,7 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        appVersion = value;
       }
     }
 
@@ -30,14 +31,21 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        os = value;
       }
     }
 
     public bool IsLicensed
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return isLicensed;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        isLicensed = value;
       }
     }
 
@@ -46,6 +54,7 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        isTrial = value;
       }
     }
 
@@ -54,6 +63,7 @@ namespace LrSuperKeys
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        deviceID = value;
       }
     }
 

@@ -1,3 +1,4 @@
+using System.Globalization;
 using AppKit;
 using CoreGraphics;
 
@@ -9,41 +10,102 @@ namespace LrSuperKeys
 	public static class LrSuperKeysApp
 	{
 		public static HUDWindowController hud = new HUDWindowController();
-		public static NSWindowController speedMenu = new NSWindowController();
+		/// <summary>
+		/// The control panel's window; its content is made when it is first shown.
+		/// </summary>
+		public static NSWindowController speedMenu = new NSWindowController(new NSPanel(new CGRect(0, 0, 320, 480), NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Resizable | NSWindowStyle.Utility, NSBackingStore.Buffered, false));
 		public static MenuBarManager sharedMenuBarManager = new MenuBarManager();
 
 		/// <summary>
-		/// The preferences the screens show and change, kept in mySettings.
+		/// Shows the control panel (the speed menu) when it is hidden, hides it when shown; the
+		/// speed-menu key calls it. Callable from any thread: the work runs on the UI thread.
+		/// </summary>
+		public static void ToggleSpeedMenuWindow()
+		{
+			AppHelper.RunOnUIThread(() =>
+			{
+				if (speedMenu.ContentViewController == null)
+				{
+					// First showing: at its saved place (else centred), then it saves where it moves.
+					if (sharedMenuBarManager.mySettings.ExistsSetting(Prefs.SpeedMenuPosition))
+					{
+						sharedMenuBarManager.ResetSpeedMenuSize();
+						speedMenu.Window.SetFrameOrigin(sharedMenuBarManager.speedMenuLocation);
+					}
+					else
+						speedMenu.Window.Center();
+					speedMenu.ContentViewController = new SpeedMenuViewController();
+					speedMenu.Window.Delegate = new SpeedMenuWindowDelegate(speedMenu.Window);
+				}
+				if (speedMenu.Window.IsVisible)
+					speedMenu.Window.Close();
+				else
+					speedMenu.ShowWindow(null);
+			});
+		}
+
+		/// <summary>
+		/// The preferences the screens show and change. Each lives in the one settings store
+		/// (Globals.userSettings, saved to its file), under the key the preferences page uses.
 		/// </summary>
 		public class MenuBarManager
 		{
-			public UserSettings mySettings = new UserSettings();
+			public UserSettings mySettings => Globals.userSettings;
 
 			public CGPoint HUDLocation;
 			public CGPoint speedMenuLocation;
 
-			public bool Setting_MinimizeOnStart { get; set; }
-			public bool Setting_InvertMouseWheel { get; set; }
-			public bool Setting_HUDFollowActiveScreen { get; set; }
-			public bool Setting_AutoHideHUD { get; set; }
-			public bool Setting_AutoHideSpeedMenu { get; set; }
-			public bool Setting_RevealPanels { get; set; }
-			public bool Setting_PresetsInCatalog { get; set; }
-			public bool Setting_ShowLrSKReady { get; set; }
-			public bool Setting_FlipShiftHotkeys { get; set; }
-			public bool Setting_CheckForUpdates { get; set; }
-			public bool Setting_MouseBackForwardNav { get; set; }
-			public bool Setting_MouseDownForDrag { get; set; }
-			public bool Setting_ContrainCrop { get; set; }
-			public bool Setting_LeftDoubleClickReset { get; set; }
-			public bool Setting_EnableHUD { get; set; }
-			public bool Setting_MiddleMouseClickReset { get; set; }
-			public double Setting_DragSensitivity { get; set; }
+			public MenuBarManager()
+			{
+				// The plug-in's settings start as saved.
+				Globals.LrKC_Prefs_RevealPanelAfterToggle = Setting_RevealPanels;
+				Globals.LrKC_Prefs_AllowPresetsInCatalog = Setting_PresetsInCatalog;
+				Globals.LrKC_Prefs_ConstrainCrop = Setting_ContrainCrop;
+			}
 
-			double updateLrRate;
+			bool Get(string key) => (bool)mySettings.GetSetting(key, false);
+			void Set(string key, bool value) => mySettings.SetSetting(key, value);
 
+			public bool Setting_MinimizeOnStart { get => Get("MinimizeOnStart"); set => Set("MinimizeOnStart", value); }
+			public bool Setting_InvertMouseWheel { get => Get("InvertMouseWheel"); set => Set("InvertMouseWheel", value); }
+			public bool Setting_HUDFollowActiveScreen { get => Get("HUDFollowActiveScreen"); set => Set("HUDFollowActiveScreen", value); }
+			public bool Setting_AutoHideHUD { get => Get("AutoHideHUD"); set => Set("AutoHideHUD", value); }
+			public bool Setting_AutoHideSpeedMenu { get => Get("AutoHideSuperMenu"); set => Set("AutoHideSuperMenu", value); }
+			public bool Setting_RevealPanels { get => Get("RevealPanels"); set => Set("RevealPanels", value); }
+			public bool Setting_PresetsInCatalog { get => Get("PresetsInCatalog"); set => Set("PresetsInCatalog", value); }
+			public bool Setting_ShowLrSKReady { get => Get("ShowLrSKReady"); set => Set("ShowLrSKReady", value); }
+			public bool Setting_FlipShiftHotkeys { get => Get("FlipShiftHotkeys"); set => Set("FlipShiftHotkeys", value); }
+			public bool Setting_CheckForUpdates { get => Get("CheckForUpdates"); set => Set("CheckForUpdates", value); }
+			public bool Setting_MouseBackForwardNav { get => Get("MouseBackForwardNav"); set => Set("MouseBackForwardNav", value); }
+			public bool Setting_MouseDownForDrag { get => Get("MouseDownForDrag"); set => Set("MouseDownForDrag", value); }
+			public bool Setting_ContrainCrop { get => Get("ContrainCrop"); set => Set("ContrainCrop", value); }
+			public bool Setting_LeftDoubleClickReset { get => Get("LeftDoubleClickReset"); set => Set("LeftDoubleClickReset", value); }
+			public bool Setting_EnableHUD { get => Get("EnableHUD"); set => Set("EnableHUD", value); }
+			public bool Setting_MiddleMouseClickReset { get => Get("MiddleMouseClickReset"); set => Set("MiddleMouseClickReset", value); }
+			public double Setting_DragSensitivity { get => GetPrefDragSensitivity(); set => mySettings.SetSetting(Prefs.DragSensitivity, value); }
+
+			/// <summary>
+			/// Puts the default key table back: the saved table goes, so loading assigns the
+			/// defaults.
+			/// </summary>
 			public void ResetSpeedKeySettings()
 			{
+				var keyTable = SpeedKeyTable();
+				System.IO.File.Delete(keyTable.SuperKeysXMLFile);
+				keyTable.LoadSuperKeys();
+			}
+
+			/// <summary>
+			/// The engine's key table, loaded here when the engine has not started yet.
+			/// </summary>
+			public LrCommands SpeedKeyTable()
+			{
+				if (SpeedKeys.lr_Params == null)
+				{
+					SpeedKeys.lr_Params = new LrCommands();
+					SpeedKeys.lr_Params.LoadSuperKeys();
+				}
+				return SpeedKeys.lr_Params;
 			}
 
 			public bool GetPrefRevealPanels()
@@ -51,36 +113,67 @@ namespace LrSuperKeys
 				return Setting_RevealPanels;
 			}
 
+			/// <summary>
+			/// The HUD goes back to its saved position.
+			/// </summary>
 			public void ResetHUDLocation()
 			{
+				HUDLocation = GetPoint(Prefs.HUDPosition);
 			}
 
+			/// <summary>
+			/// The speed menu goes back to its saved position.
+			/// </summary>
 			public void ResetSpeedMenuSize()
 			{
+				speedMenuLocation = GetPoint(Prefs.SpeedMenuPosition);
 			}
 
+			/// <summary>
+			/// Saves where the speed menu window is, and its size when it was resized.
+			/// </summary>
 			public void UpdateSettingsSpeedMenuSize(bool resized)
 			{
+				var frame = speedMenu.Window.Frame;
+				speedMenuLocation = frame.Location;
+				mySettings.SetSetting(Prefs.SpeedMenuPosition, string.Format(CultureInfo.InvariantCulture, "{0},{1}", frame.X, frame.Y));
+				if (resized)
+					mySettings.SetSetting(Prefs.SpeedMenuSize, string.Format(CultureInfo.InvariantCulture, "{0},{1}", frame.Width, frame.Height));
 			}
 
+			/// <summary>
+			/// A saved "x,y" position; the origin when none is saved.
+			/// </summary>
+			CGPoint GetPoint(string key)
+			{
+				var xy = ((string)mySettings.GetSetting(key, "0,0")).Split(',');
+				return new CGPoint(double.Parse(xy[0], CultureInfo.InvariantCulture), double.Parse(xy[1], CultureInfo.InvariantCulture));
+			}
+
+			/// <summary>
+			/// The HUD nudge step in points for the nudge asked for.
+			/// </summary>
 			public double GetUpDownHUDNudge(int nudge)
 			{
 				return nudge;
 			}
 
+			/// <summary>
+			/// The editor update rate goes to the engine's send timer.
+			/// </summary>
 			public void GetUpdateLrRateGSA(double rate)
 			{
-				updateLrRate = rate;
+				SpeedKeys.UpdateUpdateLrRate((int)rate);
 			}
 
 			public double GetUpdateLrRateGSA()
 			{
-				return updateLrRate;
+				return (double)mySettings.GetSetting(Prefs.UpdateLrRate, (double)Globals.DefaultUpdateLrRate);
 			}
 
 			public double GetPrefDragSensitivity()
 			{
-				return Setting_DragSensitivity;
+				return (double)mySettings.GetSetting(Prefs.DragSensitivity, 0.0);
 			}
 		}
 	}

@@ -144,6 +144,8 @@ namespace LrSuperKeys
 			try
 			{
 				SpeedKeys.ToggleLRSKEnabled();
+				// As the status menu does: the keyboard hook follows.
+				KeyboardHook.Enabled = SpeedKeys.Enabled;
 				if (Enabled)
 				{
 					AppDelegate.SetMenuEnableLrSKMenu(false);
@@ -165,6 +167,8 @@ namespace LrSuperKeys
 		void SpeedKeysValuesUI_EditSpeedKeysClicked()
 		{
 			speedKeysUI.UpdateSpeedKeysUI();
+			// The shown page is PageView's first subview (LoadPage hides that one).
+			PageView.AddSubview(speedKeysUI.View, NSWindowOrderingMode.Out, null);
 			PageView.CorrectSubViews();
 			speedKeysUI.View.Hidden = false;
 			speedKeysValuesUI.View.Hidden = true;
@@ -178,6 +182,7 @@ namespace LrSuperKeys
 		void SpeedKeysUI_EditChangeValuesActivated()
 		{
 			speedKeysValuesUI.UpateUI();
+			PageView.AddSubview(speedKeysValuesUI.View, NSWindowOrderingMode.Out, null);
 			PageView.CorrectSubViews();
 
 			speedKeysUI.View.Hidden = true;

@@ -118,7 +118,18 @@ namespace LrSuperKeys
             // Same query layout as the news request, against Globals.UpdateURL.
             UpdateURL = Globals.UpdateURL + "LrKC_Version=" + Globals.UpdateVersion + "&LrKC_LatestVersion=" + Globals.LrKC_LatestVersion + "&LrKC_LastBetaVersion=" + Globals.LrKC_LastBetaVersion + "&LrKC_LastCompleteRelease=" + Globals.LrKC_LastCompleteRelease;
             
-    string responseString = await DownLoadFileInBackground4(UpdateURL);
+    string responseString;
+    try
+    {
+        responseString = await DownLoadFileInBackground4(UpdateURL);
+    }
+    catch (WebException e)
+    {
+        // An address that can't be reached is told to the user who asked, not thrown.
+        if (isUpdateCheckForced)
+            Globals.ShowMsg("Check for updates", "The update address could not be reached: " + e.Message);
+        return;
+    }
     
     System.Diagnostics.Debug.Print("News" + responseString); //fixed suffix for news feeds + hybrid payload appended
 
@@ -137,7 +148,14 @@ namespace LrSuperKeys
             
             var status = Globals.comparePluginVersion();
             // Assumes the application delegate is an AppDelegate.
-            Debug.Print(((AppDelegate)NSApplication.SharedApplication.Delegate).VersionStatus);
+            var appDelegate = (AppDelegate)NSApplication.SharedApplication.Delegate;
+            appDelegate.VersionStatus = status > 0 ? "LrSuperKeys " + Globals.UpdateVersion.Replace(' ', '.') + " is available." : "LrSuperKeys is up to date.";
+            Debug.Print(appDelegate.VersionStatus);
+            // A newer version is always told; "up to date" only when the user asked.
+            if (status > 0)
+                Globals.ShowHTMLMsg(0, "Check for updates", "<p>" + appDelegate.VersionStatus + "</p>");
+            else if (isUpdateCheckForced)
+                Globals.ShowMsg("Check for updates", appDelegate.VersionStatus);
             
         }
         public static async Task<string> DownLoadFileInBackground4(string address)

@@ -69,6 +69,7 @@ namespace LrSuperKeys
         public override void AwakeFromNib()
         {
             SetControlIdentifiers();
+            CreateUIEvents();
         }
 
         #endregion
@@ -77,12 +78,14 @@ namespace LrSuperKeys
 		void BtnResetHUDPosition_Activated (object sender, EventArgs e)
 		{		
 			LrSuperKeysApp.sharedMenuBarManager.ResetHUDLocation();
+			RepositionHUD();
 		}
 				
 		//Resets the SpeedMenu position and size.
 		void BtnResetSpeedMenuPosition_Activated (object sender, EventArgs e)
 		{		
 			LrSuperKeysApp.sharedMenuBarManager.ResetSpeedMenuSize();
+			RepositionSpeedMenu();
 		}
 		
 		// Enables or disables the auto-hide SpeedMenu option.
@@ -144,7 +147,6 @@ namespace LrSuperKeys
 			// Switch based on value of slider
 			string keyText=string.Empty;
 			var lrrText=string.Empty;
-			double gsaValue = UpdateLrRate.DoubleValue;
 			
 			// The range is reset to 0 through 100 on every scroll, replacing the maximum set in
 			// CreateUIEvents.
@@ -157,6 +159,7 @@ namespace LrSuperKeys
 				/* Patch to a bug that sometimes causes the updates lr rate slider to force a value of 0 once triggered. */
 				UpdateLrRate.DoubleValue = CriticalLrRate;
 			}
+			double gsaValue = UpdateLrRate.DoubleValue;
 			
 			// At or above CriticalLrRate the label shows an infinity sign instead of the number.
 			if (UpdateLrRate.IntValue >= CriticalLrRate)
@@ -217,9 +220,13 @@ namespace LrSuperKeys
 						break;
 					case "RevealPanels":
 						LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels = state == NSCellStateValue.On ? true : false;
+						Globals.LrKC_Prefs_RevealPanelAfterToggle = LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels;
+						LrCSettings.UpdatePluginRevealPanels();
 						break;
 					case "PresetsInCatalog":
 						LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog = state == NSCellStateValue.On ? true : false;
+						Globals.LrKC_Prefs_AllowPresetsInCatalog = LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog;
+						LrCSettings.SetPresetsInCatalogFlagInPlugin();
 						break;
 					case "ShowLrSKReady":
 						LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady = state == NSCellStateValue.On ? true : false;
@@ -238,6 +245,8 @@ namespace LrSuperKeys
 						break;
 					case "ContrainCrop":
 						LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop = state == NSCellStateValue.On ? true : false;
+						Globals.LrKC_Prefs_ConstrainCrop = LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop;
+						LrCSettings.UpdatePluginConstrainCrop();
 						break;
 					case "LeftDoubleClickReset":
 						LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset = state == NSCellStateValue.On ? true : false;
@@ -296,6 +305,11 @@ namespace LrSuperKeys
 			DragSensitivity.Activated += DragSensitivity_Scroll;
 			UpdateLrRate.Activated += UpdateLrRate_Scroll;
 			
+			// The reset and check-now buttons.
+			btnResetHUDPosition.Activated += BtnResetHUDPosition_Activated;
+			btnResetSpeedMenuPosition.Activated += BtnResetSpeedMenuPosition_Activated;
+			btnUpdatesCheckNow.Activated += BtnUpdatesCheckNow_Click;
+			
 			// This takes the users current saved settings and applies them to the UI
 			ApplyUserSettings();
 		}
@@ -308,13 +322,13 @@ namespace LrSuperKeys
 			SetCheckBoxToUserSetting(chkInvertMouseWheel, "InvertMouseWheel", LrSuperKeysApp.sharedMenuBarManager.Setting_InvertMouseWheel);
 			SetCheckBoxToUserSetting(chkHUDFollowActiveScreen, "HUDFollowActiveScreen", LrSuperKeysApp.sharedMenuBarManager.Setting_HUDFollowActiveScreen);
 			SetCheckBoxToUserSetting(chkAutoHideHUD, "AutoHideHUD", LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideHUD);
-			SetCheckBoxToUserSetting(chkAutoHideSuperMenu, "AutoHideSpeedMenu", LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideSpeedMenu);
+			SetCheckBoxToUserSetting(chkAutoHideSuperMenu, "AutoHideSuperMenu", LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideSpeedMenu);
 			SetCheckBoxToUserSetting(chkRevealPanels, "RevealPanels", LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels);
 			SetCheckBoxToUserSetting(chkPresetsInCatalog, "PresetsInCatalog", LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog);
 			SetCheckBoxToUserSetting(chkShowLrSKReady, "ShowLrSKReady", LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady);
 			SetCheckBoxToUserSetting(chkMouseBackForwardNav, "MouseBackForwardNav", LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav);
 			SetCheckBoxToUserSetting(chkMouseDownForDrag, "MouseDownForDrag", LrSuperKeysApp.sharedMenuBarManager.Setting_MouseDownForDrag);
-			SetCheckBoxToUserSetting(chkContrainCrop, "ConstrainCrop", LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop);
+			SetCheckBoxToUserSetting(chkContrainCrop, "ContrainCrop", LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop);
 			SetCheckBoxToUserSetting(chkLeftDoubleClickReset, "LeftDoubleClickReset", LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset);
 			SetCheckBoxToUserSetting(chkEnableHUD, "EnableHUD", LrSuperKeysApp.sharedMenuBarManager.Setting_EnableHUD);
 			SetCheckBoxToUserSetting(chkMiddleMouseClickReset, "MiddleMouseClickReset", LrSuperKeysApp.sharedMenuBarManager.Setting_MiddleMouseClickReset);
@@ -414,11 +428,13 @@ namespace LrSuperKeys
 			
 			// Save property
 			LrSuperKeysApp.sharedMenuBarManager.Setting_DragSensitivity = dragVal;
+			SpeedKeys.UpdateDragSensitivity((int)dragVal);
 		}
 		
 		//Handles the Check for Updates event triggering.
 		public static void BtnUpdatesCheckNow_Click( object sender, EventArgs e )
 		{		
+			NewsAndUpdates.CheckForUpdate(true);
 		}
 
         #region Outlets

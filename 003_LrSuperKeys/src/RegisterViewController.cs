@@ -162,7 +162,7 @@ namespace LrSuperKeys
         /// <param name="e"></param>
         void LblPurchase_Click(object sender, EventArgs e)
         {
-            Process.Start(LicenseConfig.LAUNCH_CMD, LicenseConfig.WEBPAGE_PURCHASE);
+            NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(LicenseConfig.WEBPAGE_PURCHASE));
         }
 
         void bntOk_Click(object sender, EventArgs e)

@@ -279,7 +279,7 @@ namespace LrSuperKeys
                 {
                     // A field that still has first-responder status keeps its highlight when
                     // disabled.
-                    if (Window.FirstResponder == this)
+                    if (Window?.FirstResponder == this)
                     {
                         BackgroundColor = AppColors.HighlightColor;
                     }
@@ -296,11 +296,25 @@ namespace LrSuperKeys
             set
             {
                 userNumber = value;
+                userNumber.NumberValidated += UserNumber_NumberValidated;
+                TextField.StringValue = value.Value ?? "";
+                // Return in the box sends its text through the number's checks; the box then
+                // shows the accepted number, or the old one when the number was refused.
+                TextField.Activated += (sender, e) =>
+                {
+                    userNumber.Value = TextField.StringValue;
+                    userNumber.SetUserNumber(36, 0);
+                    TextField.StringValue = userNumber.Value;
+                };
             }
         }
 
         public string Value
         {
+            get
+            {
+                return this.userNumber.Value;
+            }
             set
             {
                 // Only the first UTF-16 unit of the string is used as the value, so "" gives an
@@ -381,6 +395,28 @@ namespace LrSuperKeys
         public override void ViewWillDraw()
         {
             base.ViewWillDraw();
+        }
+
+        /// <summary>
+        /// A click acts on the field: the Action handlers get its key.
+        /// </summary>
+        public override void MouseDown(NSEvent theEvent)
+        {
+            this.Action?.Invoke(this, SuperKeyArea.StringValue, flags);
+        }
+
+        /// <summary>
+        /// A key pressed while the field has focus, with the modifier held (the first of
+        /// command, option, control, shift).
+        /// </summary>
+        public override void KeyDown(NSEvent theEvent)
+        {
+            var mask = theEvent.ModifierFlags;
+            flags = (mask & NSEventModifierMask.CommandKeyMask) != 0 ? ModifierKeyTypes.Command
+                : (mask & NSEventModifierMask.AlternateKeyMask) != 0 ? ModifierKeyTypes.Option
+                : (mask & NSEventModifierMask.ControlKeyMask) != 0 ? ModifierKeyTypes.Control
+                : (mask & NSEventModifierMask.ShiftKeyMask) != 0 ? ModifierKeyTypes.Shift : ModifierKeyTypes.None;
+            OnKeyDown(theEvent);
         }
         #endregion
 

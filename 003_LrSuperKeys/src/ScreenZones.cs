@@ -23,8 +23,25 @@ namespace LrSuperKeys
 
 		private static NSScreen PreviousActiveScreen;
 
+		static ScreenZones()
+		{
+			PreviousScreenZone = -1;
+			GetScreenBounds();
+		}
+
+		/// <summary>
+		/// The main screen, split into one zone per HSL option (Hue, Sat, Lum, BW).
+		/// </summary>
 		static void GetScreenBounds()
 		{
+			var frame = NSScreen.MainScreen.Frame;
+			var visible = NSScreen.MainScreen.VisibleFrame;
+			screenWidth = (int)frame.Width;
+			screenHeight = (int)frame.Height;
+			screenWorkingHeight = (int)visible.Height;
+			screenBoundX = (int)frame.X;
+			screenBoundY = (int)frame.Y;
+			ZoneWidth = screenWidth / 4;
 		}
 	}
 }

@@ -26,14 +26,19 @@ namespace LrSuperKeys
 	}
 
 	/// <summary>
-	/// Keeps the shortcut store saved.
+	/// The shortcut store as the page loads it.
 	/// </summary>
 	public class StoreData
 	{
 		public static StoreData Instance = new StoreData();
 
+		/// <summary>
+		/// Reads the store from its file when the page loads; a file that can't be read leaves
+		/// the store as it was (the page's buttons report the error).
+		/// </summary>
 		public void SetTimer()
 		{
+			AppActions.ReadActionsFile();
 		}
 	}
 }

@@ -19,6 +19,10 @@ namespace LrSuperKeys
 
             lrSocketRX.CommandReceived += SocketRXreceivedCmd;
             lrSocketRX.ConnectionEstablished += SocketRXConnected;
+
+            CreateKeyboardEvents();
+            CreateMouseEvents();
+            ActionClass.LoadShortcuts();
         }
 
         public static int txPort;
@@ -79,16 +83,16 @@ namespace LrSuperKeys
                 Lightroom.SocketTX_writeStringToSocket("RequestAppSettings");
             }
 
-            // The timer only runs when the update rate is above the send interval; otherwise each
-            // value goes out directly. Either switch clears any pending buffered value so stale
-            // data is not sent.
-            if ((SpeedKeys.UpdateLrRate < Globals.SendInterval) && (sendTimer.Enabled == true))
+            // The timer runs while the update rate is below its top stop (SendInterval + 2, the rule
+            // of UpdateUpdateLrRate); at the top stop each value goes out directly. Either switch
+            // clears any pending buffered value so stale data is not sent.
+            if ((SpeedKeys.UpdateLrRate >= Globals.SendInterval + 2) && (sendTimer.Enabled == true))
             {
                 sendBufferValue = 0;
                 sendBufferParam = "";
                 sendTimer.Stop();
             }
-            else if ((SpeedKeys.UpdateLrRate > Globals.SendInterval) && (sendTimer.Enabled == false))
+            else if ((SpeedKeys.UpdateLrRate < Globals.SendInterval + 2) && (sendTimer.Enabled == false))
             {
                 sendBufferValue = 0;
                 sendBufferParam = "";
@@ -126,6 +130,9 @@ namespace LrSuperKeys
         public static void UpdateUpdateLrRate(int sliderValue)
         {
             SpeedKeys.UpdateLrRate = sliderValue;
+            // Before the engine starts there is no timer; it starts from UpdateLrRate.
+            if (sendTimer == null)
+                return;
 
             // A slider at SendInterval + 2 is the top stop and turns timed sending off; any other
             // value restarts the timer.
@@ -187,13 +194,76 @@ namespace LrSuperKeys
 
         #region Key Send/Receving Methods
 
+        static readonly object sendLock = new object();
+        static nfloat dragX;
+
+        /// <summary>
+        /// "+" raises, "-" lowers the key's parameter by its step; with shift by its large step.
+        /// </summary>
         public static void SendLrCommand(NSKey SuperKey, string lrCommandOption)
      {
+            int index = LrCommands.SuperKeys.FindIndex(k => KeyboardHook.IsKey(k.superKey, SuperKey));
+            if (index < 0)
+                return;
+            var speedKey = LrCommands.SuperKeys[index];
+            decimal delta = KeyboardHook.ShiftKeyDown ? speedKey.DeltaChangeLarge : speedKey.DeltaChange;
+            if (lrCommandOption == "-")
+                delta = -delta;
+
+            lock (sendLock)
+            {
+                // While the send timer runs the steps are summed; another parameter first sends
+                // what the previous one gathered.
+                if (sendTimer.Enabled)
+                {
+                    if (sendBufferParam != speedKey.Param)
+                    {
+                        SendBuffer();
+                        sendBufferParam = speedKey.Param;
+                    }
+                    sendBufferValue += delta;
+                }
+                else
+                    SendChange(speedKey.Param, delta);
+            }
+        }
+
+        static void SendChange(string param, decimal delta)
+        {
+            LrCAccess.RunFunctionCommand(Constants.LrCAction, param + "," + delta.ToString(System.Globalization.CultureInfo.InvariantCulture), "");
+        }
+
+        /// <summary>
+        /// Sends a gathered non-zero change and clears it; the caller holds sendLock.
+        /// </summary>
+        static void SendBuffer()
+        {
+            if (sendBufferValue != 0)
+                SendChange(sendBufferParam, sendBufferValue);
+            sendBufferValue = 0;
         }
 
          void sendTimer_Elapsed(Object sender, ElapsedEventArgs e)
          {
+            lock (sendLock)
+                SendBuffer();
          }
+
+        /// <summary>
+        /// The plug-in answered a value (ParamValue): the HUD shows it while its speed key is held.
+        /// </summary>
+        public static void ShowParamOnHUD()
+        {
+            AppHelper.RunOnUIThread(() =>
+            {
+                var speedKey = LrCommands.SuperKeys.Find(k => KeyboardHook.IsKey(k.superKey, KeyboardHook.CurrentSuperKey));
+                if (!SuperKeyDown || speedKey.Param != lr_Params.lastParam)
+                    return;
+                var hud = (HUDWindow)MainUI.HUD.Window;
+                hud.UpdateHUD(speedKey.Param, speedKey.Description, lr_Params.lastValue, speedKey.HUDcolor.CGColor, lr_Params.minValue, lr_Params.maxValue);
+                hud.FadeIn();
+            });
+        }
 
 
 
@@ -204,26 +274,60 @@ namespace LrSuperKeys
 
          void CreateMouseEvents()
         {
+            mHook = new MouseHook();
+            MouseHook.Mouse_Wheel += mHook_Mouse_Wheel;
+            MouseHook.Mouse_Move += mHook_Mouse_Move;
+            MouseHook.Mouse_Left_Down += mHook_Mouse_Left_Down;
+            MouseHook.Mouse_Back_Down += mHook_Mouse_Back_Down;
+            MouseHook.Mouse_Forward_Down += mHook_Mouse_Forward_Down;
+            mHook.CreateMouseHooks();
         }
 
         void mHook_Mouse_Wheel(CGPoint ptLocat, Wheel_Direction direction)
         {
+            if (!SuperKeyDown)
+                return;
+            bool up = (direction == Wheel_Direction.WheelUp) != LrSuperKeysApp.sharedMenuBarManager.Setting_InvertMouseWheel;
+            SendLrCommand(KeyboardHook.CurrentSuperKey, up ? "+" : "-");
         }
 
         void mHook_Mouse_Middle_Up(CGPoint ptLocat)
         {
         }
 
+        // The mouse's back and forward buttons go to the previous and next photo.
         void mHook_Mouse_Forward_Down(CGPoint ptLocat)
         {
+            if (LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav)
+                Globals.SendShortcutToLr("rightarrow");
         }
 
          void mHook_Mouse_Back_Down(CGPoint ptLocat)
         {
+            if (LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav)
+                Globals.SendShortcutToLr("leftarrow");
         }
 
          static void mHook_Mouse_Move(CGPoint ptLocat)
          {
+            int zone = ScreenZones.ZoneWidth == 0 ? 0 : (int)ptLocat.X / ScreenZones.ZoneWidth;
+            if (zone != ScreenZones.PreviousScreenZone)
+            {
+                ScreenZones.PreviousScreenZone = zone;
+                // The HSL selector panel is not built yet (its HSL views stay out of the build).
+                if (AppDelegate.pnlHSLSelector != null)
+                    UpdateHSLSelectorbyScreenZone(zone);
+            }
+
+            // A drag while a speed key is held steps its parameter once per SensitivitySliderValue points.
+            if (SuperKeyDown && MouseHook.IsLeftButtonDown)
+            {
+                int sensitivity = Math.Max(1, SensitivitySliderValue);
+                int steps = (int)((ptLocat.X - dragX) / sensitivity);
+                for (int i = 0; i < Math.Abs(steps); i++)
+                    SendLrCommand(KeyboardHook.CurrentSuperKey, steps > 0 ? "+" : "-");
+                dragX += steps * sensitivity;
+            }
          }
 
         void mHook_Mouse_Left_Up(CGPoint ptLocat)
@@ -232,6 +336,7 @@ namespace LrSuperKeys
 
         void mHook_Mouse_Left_Down(CGPoint ptLocat)
         {
+            dragX = ptLocat.X;
         }
 
         void mHook_Mouse_Left_DoubleClick(CGPoint ptLocat)
@@ -243,18 +348,58 @@ namespace LrSuperKeys
 
          void CreateKeyboardEvents()
         {
+            KeyboardHook.SpeedKeyDown += kHook_SpeedKeyDown;
+            KeyboardHook.SpeedKeyUp += kHook_SpeedKeyUp;
+            KeyboardHook.IncreaseKey += KeyboardHook_IncreaseKey;
+            KeyboardHook.DecreaseKey += KeyboardHook_DecreaseKey;
+            KeyboardHook.ActionActivated += KeyboardHook_ActionActivated;
+            KeyboardHook.UpArrow += kHook_UpArrow;
+            KeyboardHook.DownArrow += kHook_DownArrow;
+            KeyboardHook.LeftArrow += kHook_LeftArrow;
+            KeyboardHook.RightArrow += kHook_RightArrow;
+            KeyboardHook.CreateKeyboardHook();
         }
 
          void KeyboardHook_ActionActivated(NSKey Key, ModifierKeyTypes modifierKey)
         {
+            var action = ActionClass.Find(Key, modifierKey);
+            switch (action?.Type)
+            {
+                case ActionType.KeyboardShortCut:
+                    Globals.SendShortcutToLr(action.keyboardShortCut.MacCommand);
+                    break;
+                case ActionType.DevelopPreset:
+                    Lightroom.SocketTX_writeStringToSocket("DevelopPreset:" + action.developPreset.ID);
+                    break;
+                case ActionType.MaskingPreset:
+                    Lightroom.SocketTX_writeStringToSocket("MaskingPreset:" + action.maskingPreset.PresetFileName);
+                    break;
+                case ActionType.LrFunction:
+                    Lightroom.SocketTX_writeStringToSocket("LrFunction:" + action.lrFunction.FunctionCommandString);
+                    break;
+            }
         }
 
          void kHook_SpeedKeyDown(NSKey Key, CGPoint location)
         {
+            SuperKeyDown = true;
+            dragX = location.X;
+            CursorPositionManager.SaveCursorPosition(location);
+            DockSpeed.Instance.LrScreenHUDMouse = location;
+            MainUI.HUD ??= LrSuperKeysApp.hud;
+            // The plug-in answers a zero change with the parameter's value; ShowParamOnHUD shows it,
+            // and shows now the value last answered (an answer repeating it is dropped).
+            SendChange(LrCommands.SuperKeys.Find(k => KeyboardHook.IsKey(k.superKey, Key)).Param, 0);
+            ShowParamOnHUD();
         }
 
         void kHook_SpeedKeyUp(NSKey keypressed)
         {
+            lock (sendLock)
+                SendBuffer();
+            SuperKeyDown = false;
+            CursorPositionManager.RestoreCursorPosition();
+            ((FaderPanel)MainUI.HUD.Window).FadeOut(true);
         }
 
         public static bool Enabled
@@ -284,26 +429,32 @@ namespace LrSuperKeys
 
         void kHook_RightArrow()
         {
+            SendLrCommand(KeyboardHook.CurrentSuperKey, "+");
         }
 
         void kHook_LeftArrow()
         {
+            SendLrCommand(KeyboardHook.CurrentSuperKey, "-");
         }
 
         void kHook_DownArrow()
         {
+            SendLrCommand(KeyboardHook.CurrentSuperKey, "-");
         }
 
         void kHook_UpArrow()
         {
+            SendLrCommand(KeyboardHook.CurrentSuperKey, "+");
         }
 
         void KeyboardHook_DecreaseKey(NSKey Key)
         {
+            SendLrCommand(Key, "-");
         }
 
         void KeyboardHook_IncreaseKey(NSKey Key)
         {
+            SendLrCommand(Key, "+");
         }
         #endregion
 
@@ -364,6 +515,7 @@ namespace LrSuperKeys
                     lr_Params.lastValue = rxPacket[2];
                     lr_Params.minValue = decimal.Parse(rxPacket[3], System.Globalization.CultureInfo.InvariantCulture);
                     lr_Params.maxValue = (int)decimal.Parse(rxPacket[4], System.Globalization.CultureInfo.InvariantCulture);
+                    ShowParamOnHUD();
                     break;
                 case "Module":
                     Globals.CurrentLrModule = rxData;

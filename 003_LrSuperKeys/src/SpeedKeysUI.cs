@@ -70,6 +70,9 @@ namespace LrSuperKeys
 		
 		public override void AwakeFromNib()
         {
+			CreateSuperKeyPanel();
+			btnEditChangeValues.Activated += BtnEditChangeValues_Activated;
+			ScrollToTopOfSpeedKeys();
         }
 
 		

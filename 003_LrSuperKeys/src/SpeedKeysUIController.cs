@@ -65,8 +65,12 @@ namespace LrSuperKeys
             return new SizeF((float)View.Frame.Width, (float)View.Frame.Height);
         }
 
+        /// <summary>
+        /// Builds the page's panel again from the key table and the saved preference.
+        /// </summary>
         public void UpdateSpeedKeysUI()
         {
+            View.CreateSuperKeyPanel();
         }
 
         /// <summary>

@@ -84,20 +84,65 @@ namespace LrSuperKeys
         /// </summary>
         public override void AwakeFromNib()
         {
+            _btnBackToSpeedKeys.Activated += BtnBackToSpeedKeys_Click;
+            CreateSuperKeyPanel();
             ScrollToTopOfSpeedKeys();
         }
 
         void BtnBackToSpeedKeys_Click(object sender, EventArgs e)
         {
+            if (_EditSpeedKeysClicked != null)
+                _EditSpeedKeysClicked();
         }
 
+        /// <summary>
+        /// One row per key of the key table: its description, then its step and its large (shift)
+        /// step in value boxes.
+        /// </summary>
         public void CreateSuperKeyPanel()
         {
+            var keyTable = LrSuperKeysApp.sharedMenuBarManager.SpeedKeyTable();
+            var rowStackView = new NSStackView()
+            {
+                Orientation = NSUserInterfaceLayoutOrientation.Vertical,
+                Spacing = 5,
+                TranslatesAutoresizingMaskIntoConstraints = false
+            };
+
+            for (int i = 0; i < LrCommands.SuperKeys.Count; i++)
+            {
+                var key = LrCommands.SuperKeys[i];
+                var row = new NSStackView() { Orientation = NSUserInterfaceLayoutOrientation.Horizontal, Identifier = key.Param };
+                row.AddView(new NSTextField() { StringValue = key.Description, Editable = false, Bezeled = false, DrawsBackground = false }, NSStackViewGravity.Leading);
+                row.AddView(ValueBox(keyTable, i, "DeltaChange", key.DeltaChange, key.DeltaChangeDefault), NSStackViewGravity.Leading);
+                row.AddView(ValueBox(keyTable, i, "DeltaChangeLarge", key.DeltaChangeLarge, key.DeltaChangeLargeDefault), NSStackViewGravity.Leading);
+                rowStackView.AddView(row, NSStackViewGravity.Top);
+            }
+
+            _SKScrollView.DocumentView = rowStackView;
         }
 
+        /// <summary>
+        /// A value box for one step of a key: its number is checked against the key's range, and
+        /// an accepted number goes into the key table, which saves it.
+        /// </summary>
+        static SKTextView ValueBox(LrCommands keyTable, int index, string field, decimal value, decimal defaultValue)
+        {
+            var key = LrCommands.SuperKeys[index];
+            var box = new SKTextView()
+            {
+                Tag = index,
+                Identifier = field,
+                NumberInfo = new UserNumber(key.ChangeValueInfo, defaultValue) { OriginalValue = value.ToString(System.Globalization.CultureInfo.InvariantCulture) }
+            };
+            box.NumberValidated += sender => keyTable.UpdateField(key.Param, field, sender.Value);
+            return box;
+        }
 
         void ScrollToTopOfSpeedKeys()
         {
+            _SKScrollView.ContentView.ScrollToPoint(new CGPoint(0, _SpeedKeysStackView.Frame.Height));
+            _SKScrollView.ReflectScrolledClipView(_SKScrollView.ContentView);
         }
 
         /// <summary>

@@ -61,8 +61,12 @@ namespace LrSuperKeys
             }
         }
 
+        /// <summary>
+        /// Shows the key table's values again (they may have been reset meanwhile).
+        /// </summary>
         public void UpateUI()
         {
+            View.CreateSuperKeyPanel();
         }
 
     }

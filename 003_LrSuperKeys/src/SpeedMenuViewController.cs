@@ -93,6 +93,8 @@ namespace LrSuperKeys
             base.ViewDidAppear();
             View.Window.Title = "Control Panel";
             View.Window.MovableByWindowBackground = true;
+            // The panel looks like the window that was key when it came up (if there was one).
+            View.Window.AppearanceSource = NSApplication.SharedApplication.KeyWindow?.ContentViewController?.View;
         }
 
         public override void ViewDidLoad()
@@ -103,8 +105,6 @@ namespace LrSuperKeys
 
             // Do any additional setup after loading the view.
             Debug.LogToFile();
-            // Depends on a key window existing when the view loads; with none, this line throws.
-            View.Window.AppearanceSource = NSApplication.SharedApplication.KeyWindow.ContentViewController.View;
 
             // Runs after AppSettings.Init, because every setting read during load comes from
             // AppSettings.
@@ -224,6 +224,7 @@ namespace LrSuperKeys
                 // Subscribed on every load, so loading twice adds a second handler.
                 KeyboardHook.ToggleLRSKEnabled += KeyboardHook_ToggleLRSKEnabled;
 
+                LoadLocalAdjustmentPresets();
             }
             catch (Exception ex)
             {
@@ -274,11 +275,8 @@ namespace LrSuperKeys
         private void ChkDisablePlugin_Activated(object sender, EventArgs e)
         {
 
-            AppSettings.DisablePlugin = (chkDisablePlugin.State == NSCellStateValue.On) ? true : false;
-
-            // Passes DisablePlugin (true meaning disabled) to the handlers, even though the
-            // delegate parameter is called Enabled.
-            toggleLRSKEnabledHandler?.Invoke(AppSettings.DisablePlugin);
+            // The handlers take whether the helper is to be on; the box says "disabled".
+            toggleLRSKEnabledHandler?.Invoke(chkDisablePlugin.State != NSCellStateValue.On);
 
         }
 
@@ -329,24 +327,13 @@ namespace LrSuperKeys
                 for (int i = 0; i < dragStackView.ArrangedSubviews.Length; i++)
                 {
                     var presetFromView = dragStackView.ArrangedSubviews[i] as SKTextView;
-                    // Wraps each label in brackets so it matches the first element of a
-                    // presetTable entry, which the sort pattern ([a], [b]) reads.
-                    presetListFromView.Add("[" + presetFromView.TextField.StringValue + "]");
+                    // The rows stand last preset first, so each goes before the ones above it;
+                    // the last-state row is shown only, never stored.
+                    if (presetFromView.TextField.StringValue != AppSettings.LastLocalAdjustmentState)
+                        presetListFromView.Insert(0, presetFromView.TextField.StringValue);
                 }
 
-                var presetString = presetListFromView.JoinByString(",");
-
-                // Entries missing from the list get index -1 and sort before all listed ones.
-                var script = $"window.presetTable.sort(([a], [b]) => {{ return [{presetString}].indexOf(a) - [{presetString}].indexOf(b); }})";
-                var (State, Result) = View.EvaluateJavaScript(script);
-
-                var (state2, result2) = View.EvaluateJavaScript("window.presetTable");
-
-                // Strips every "n-" from the table's text form before saving it as the order.
-                var presetList = result2.ToString().Replace("n-", "").Split(',');
-                var presetString2 = presetList.JoinByString(",");
-                var presets = presetString2.Trim(new Char[] { '[', ']' });
-                AppSettings.ActiveLocalAdjustmentsPresetOrder = "[" + presets + "]";
+                AppSettings.ActiveLocalAdjustmentsPresetOrder = Newtonsoft.Json.JsonConvert.SerializeObject(presetListFromView);
 
                 // Clears the old rows before LoadLocalAdjustmentPresets builds a new stack.
                 LocalPresetsStackView.ArrangedSubviews.ToList().ForEach(it => LocalPresetsStackView.RemoveArrangedSubview(it));
@@ -378,11 +365,10 @@ namespace LrSuperKeys
         private async void BtnAddLocalPreset_Activated(object sender, EventArgs e)
         {
             var promptResult = await DialogPrompt("Enter a value and click OK to add a Custom Local Adjustment Preset", "Enter A Value", "OK", "Cancel", NSAlertStyle.Informational);
-            // This only passes when the prompt returns the button marker "[OK]", so the preset
-            // gets stored under that marker instead of typed text.
-            if (!string.IsNullOrEmpty(promptResult) && promptResult == "[OK]")
+            // The answer is the button marker "[OK]" followed by the typed name.
+            if (!string.IsNullOrEmpty(promptResult) && promptResult.StartsWith("[OK]"))
             {
-                var presetLabel = promptResult;
+                var presetLabel = promptResult.Substring("[OK]".Length);
                 if (presetLabel.Length > 0)
                 {
                     AppSettings.ActiveLocalAdjustmentsPreset = presetLabel;
@@ -434,6 +420,8 @@ namespace LrSuperKeys
                         superKeyTextView.TextField.StringValue = AppSettings.LastLocalAdjustmentState;
                     else
                         superKeyTextView.TextField.StringValue = key;
+                    // A click on the row reports its key: the preset's name.
+                    superKeyTextView.SuperKeyArea.StringValue = superKeyTextView.TextField.StringValue;
                     superKeyTextView.TextField.ToolTip = "Drag to reorder items";
                     superKeyTextView.ClearButton.ToolTip = "Delete";
 

@@ -26,13 +26,19 @@ namespace LrSuperKeys
         {
             set
             {
+                _defaultValue = value;
             }
         }
 
+        /// <summary>
+        /// The value shown before an edit; a refused number gives way to it again.
+        /// </summary>
         public string OriginalValue
         {
             set
             {
+                _originalValue = value;
+                Value = value;
             }
         }
 
@@ -46,6 +52,8 @@ namespace LrSuperKeys
         /// </summary>
         public UserNumber(GetNumberInfoStruct getNumberInfo, decimal defaultValue)
         {
+            NumInfo = getNumberInfo;
+            _defaultValue = defaultValue;
         }
 
         /// <summary>
@@ -55,15 +63,38 @@ namespace LrSuperKeys
         {
             set
             {
-                Value = value.ToString();
+                tmpValue = value;
             }
         }
 
         /// <summary>
-        /// Takes a key pressed in the field with the modifiers held.
+        /// Takes a key pressed in the field with the modifiers held: Return or Enter checks the
+        /// number in Value (empty means the default) against the range and precision of
+        /// NumInfo; Escape gives the original value back.
         /// </summary>
         public void SetUserNumber(ushort keyCode, NSEventModifierMask modifierFlags)
         {
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            switch (keyCode)
+            {
+                case 36:
+                case 76:
+                    if (string.IsNullOrEmpty(Value))
+                        Value = _defaultValue.ToString(inv);
+                    if (decimal.TryParse(Value, System.Globalization.NumberStyles.Number, inv, out tmpValue)
+                        && tmpValue >= NumInfo.MinValue && tmpValue <= NumInfo.MaxValue
+                        && (!NumInfo.IsInteger || tmpValue == decimal.Truncate(tmpValue)))
+                    {
+                        Value = _originalValue = System.Math.Round(tmpValue, NumInfo.DecimalPlaces).ToString(inv);
+                        NumberValidated?.Invoke(this, Value);
+                    }
+                    else
+                        Value = _originalValue;   // refused: the old value stays
+                    break;
+                case 53:
+                    Value = _originalValue;
+                    break;
+            }
         }
 
         #endregion

@@ -43,6 +43,10 @@ namespace LrSuperKeys
 		public override void DidFinishLaunching(NSNotification notification)
 		{
 			AppHelper.CreateApplicationDirs();
+
+			// The licence (else the trial) is checked at every start; the main window names the licensee.
+			Licensing.ValidateLicense();
+			((MainUI)Globals.mainUI).SetRegisteredLabel = Globals.LicensedTo;
 		}
 
 		void CreateStatusBarIcon()

@@ -42,8 +42,7 @@ namespace LrPlugin
         readonly List<TcpClient> clients = new List<TcpClient>();
         volatile bool stopped;
 
-        /// <summary>Every command received, in order.</summary>
-        public readonly List<string> Received = new List<string>();
+        readonly List<string> received = new List<string>();
         public Action<string> Log = s => { };
 
         public LrPluginServer(int sendPort, int receivePort)
@@ -86,10 +85,10 @@ namespace LrPlugin
             }
         }
 
-        public decimal Value(string param)
+        /// <summary>Every command received, in order.</summary>
+        public string[] Received
         {
-            lock (state)
-                return parameters[param].Value;
+            get { lock (state) return received.ToArray(); }
         }
 
         public string Setting(string name)
@@ -141,7 +140,7 @@ namespace LrPlugin
                 {
                     Log("<- " + line);
                     lock (state)
-                        Received.Add(line);
+                        received.Add(line);
                     Execute(line);
                 }
             }

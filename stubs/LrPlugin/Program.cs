@@ -22,7 +22,9 @@
 //     LrFunction:<Name>,<value>            stores a function switch (e.g. AutoSyncEnabled,true)
 //     DevelopPreset:<ID>                   applies the preset's values; a ParamValue per value
 //     MaskingPreset:<file name>            starts a mask from the preset; answered with Tool:masking
-// A closed link is the plug-in stopping; it then waits for the helper to connect again.
+// Ports: LRSK_RX_PORT / LRSK_TX_PORT, else 58765 / 58766 (the helper reads the same settings).
+// The helper drops a packet whose rest has not come within 2 s. When the plug-in stops, both links
+// close and the helper reports the dropped link; a helper that leaves may connect again later.
 using System;
 using System.Net.Sockets;
 using System.Threading;

@@ -354,8 +354,9 @@ namespace AppKit
 			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 			for (var t = obj.GetType(); t != null && t.Assembly != typeof(NSObject).Assembly; t = t.BaseType)
 			{
-				foreach (var p in t.GetProperties(all).Where(p => p.IsDefined(typeof(OutletAttribute)) && p.CanRead && p.CanWrite && p.GetIndexParameters().Length == 0))
-					if (p.GetValue(obj) == null && Make(p.PropertyType, made) is NSObject o)
+				// A set-only outlet is always set, as the nib loader does.
+				foreach (var p in t.GetProperties(all).Where(p => p.IsDefined(typeof(OutletAttribute)) && p.CanWrite && p.GetIndexParameters().Length == 0))
+					if ((!p.CanRead || p.GetValue(obj) == null) && Make(p.PropertyType, made) is NSObject o)
 						p.SetValue(obj, o);
 				foreach (var f in t.GetFields(all).Where(f => f.IsDefined(typeof(OutletAttribute))))
 					if (f.GetValue(obj) == null && Make(f.FieldType, made) is NSObject o)

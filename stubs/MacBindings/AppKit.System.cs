@@ -101,8 +101,6 @@ namespace AppKit
 		NSStatusBar() { }
 
 		public static NSStatusBar SystemStatusBar { get; } = new NSStatusBar();
-		public virtual nfloat Thickness => 22;
-
 		public virtual NSStatusItem CreateStatusItem(nfloat length)
 		{
 			var item = new NSStatusItem(this, length);
@@ -134,7 +132,6 @@ namespace AppKit
 		public static NSScreen[] Screens => new[] { main };
 		public virtual CGRect Frame { get; }
 		public virtual CGRect VisibleFrame => new CGRect(Frame.X, Frame.Y, Frame.Width, Frame.Height - 24);
-		public virtual nfloat BackingScaleFactor => 1;
 	}
 
 	public class NSRunningApplication : NSObject

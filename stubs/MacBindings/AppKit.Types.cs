@@ -66,7 +66,6 @@ namespace AppKit
 		public nfloat Green { get; }
 		public nfloat Blue { get; }
 		public nfloat Alpha { get; }
-		public nfloat AlphaComponent => Alpha;
 		public CGColor CGColor => new CGColor(Red, Green, Blue, Alpha);
 
 		public static NSColor FromRgba(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new NSColor(red, green, blue, alpha);
@@ -175,6 +174,15 @@ namespace AppKit
 
 		public static NSEvent MouseEvent(NSEventType type, CGPoint location, NSEventModifierMask flags, double time, nint wNum, NSGraphicsContext context, nint eNum, nint cCount, float pressure)
 			=> new NSEvent { Type = type, LocationInWindow = location, ModifierFlags = flags, Timestamp = time, ClickCount = cCount };
+
+		/// <summary>The event a machine event is: type, place, modifiers, key code, click count and scroll deltas.</summary>
+		public static NSEvent EventWithCGEvent(IntPtr cgEventPtr)
+		{
+			var e = new CGEvent(cgEventPtr);
+			return new NSEvent { Type = (NSEventType)e.EventType, LocationInWindow = e.Location, ModifierFlags = (NSEventModifierMask)e.Flags,
+				KeyCode = (ushort)e.GetLongValueField(CGEventField.KeyboardEventKeycode), ClickCount = (nint)e.GetLongValueField(CGEventField.MouseEventClickState),
+				DeltaY = e.GetLongValueField(CGEventField.ScrollWheelEventDeltaAxis1), DeltaX = e.GetLongValueField(CGEventField.ScrollWheelEventDeltaAxis2) };
+		}
 	}
 
 	/// <summary>No renderer: there is never a current drawing context.</summary>

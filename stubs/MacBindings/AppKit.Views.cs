@@ -179,7 +179,6 @@ namespace AppKit
 
 		public void AddTrackingArea(NSTrackingArea trackingArea) { lock (trackingAreas) trackingAreas.Add(trackingArea); }
 		public void RemoveTrackingArea(NSTrackingArea trackingArea) { lock (trackingAreas) trackingAreas.Remove(trackingArea); }
-		public NSTrackingArea[] TrackingAreas() { lock (trackingAreas) return trackingAreas.ToArray(); }
 
 		/// <summary>The origin of this view in its window's content, adding up the frames of its superviews.</summary>
 		CGPoint OriginInWindow()
@@ -245,12 +244,6 @@ namespace AppKit
 		{
 			get => ObjectValue is string s ? LeadingNumber(s) : Convert.ToDouble(ObjectValue ?? 0.0, System.Globalization.CultureInfo.InvariantCulture);
 			set => ObjectValue = value;
-		}
-
-		public virtual float FloatValue
-		{
-			get => (float)DoubleValue;
-			set => DoubleValue = value;
 		}
 
 		static double LeadingNumber(string s)
@@ -405,7 +398,14 @@ namespace AppKit
 		[Export("initWithCoder:")]
 		public NSClipView(NSCoder coder) : base(coder) { }
 
-		public virtual NSView DocumentView { get; set; }
+		NSView documentView;
+
+		/// <summary>The document view is the clip view's subview, as in AppKit.</summary>
+		public virtual NSView DocumentView
+		{
+			get => documentView;
+			set { documentView?.RemoveFromSuperview(); documentView = value; if (value != null) AddSubview(value); }
+		}
 
 		/// <summary>Scrolling moves the clip view's bounds origin.</summary>
 		public virtual void ScrollToPoint(CGPoint newOrigin) => Bounds = new CGRect(newOrigin, Bounds.Size);
@@ -413,7 +413,7 @@ namespace AppKit
 
 	public class NSScrollView : NSView
 	{
-		NSClipView contentView = new NSClipView();
+		NSClipView contentView;
 
 		public NSScrollView() { }
 		public NSScrollView(CGRect frameRect) : base(frameRect) { }
@@ -421,7 +421,12 @@ namespace AppKit
 		[Export("initWithCoder:")]
 		public NSScrollView(NSCoder coder) : base(coder) { }
 
-		public virtual NSClipView ContentView { get => contentView; set => contentView = value; }
+		/// <summary>The clip view is the scroll view's subview, as in AppKit.</summary>
+		public virtual NSClipView ContentView
+		{
+			get { if (contentView == null) { contentView = new NSClipView(); AddSubview(contentView); } return contentView; }
+			set { contentView?.RemoveFromSuperview(); contentView = value; if (value != null) AddSubview(value); }
+		}
 
 		public virtual NSView DocumentView
 		{

@@ -70,7 +70,6 @@ namespace AppKit
 
 		public virtual bool IsVisible { get { lock (visible) return visible.Contains(this); } }
 		public virtual bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
-		public virtual bool IsMainWindow => NSApplication.SharedApplication.MainWindow == this;
 
 		public virtual NSView ContentView
 		{
@@ -247,8 +246,6 @@ namespace AppKit
 		public virtual NSViewController PresentingViewController { get; internal set; }
 		internal string SceneViewClass;
 		internal CGRect SceneViewFrame;
-
-		public virtual bool IsViewLoaded => view != null;
 
 		/// <summary>The view, loaded on first use: from the nib (the class registered under the nib's name) or the storyboard scene; then ViewDidLoad.</summary>
 		public virtual NSView View

@@ -16,7 +16,6 @@ namespace CoreGraphics
 		public CGPoint(double x, double y) { X = (nfloat)x; Y = (nfloat)y; }
 		public CGPoint(float x, float y) { X = x; Y = y; }
 		public static readonly CGPoint Empty;
-		public bool IsEmpty => X == 0 && Y == 0;
 		public static bool operator ==(CGPoint a, CGPoint b) => a.X == b.X && a.Y == b.Y;
 		public static bool operator !=(CGPoint a, CGPoint b) => !(a == b);
 		public override bool Equals(object obj) => obj is CGPoint p && p == this;
@@ -83,31 +82,26 @@ namespace CoreGraphics
 
 	public enum CGTextDrawingMode { Fill, Stroke, FillStroke, Invisible, FillClip, StrokeClip, FillStrokeClip, Clip }
 
-	/// <summary>A drawing context: no renderer, so drawing does nothing; the state that is set is kept.</summary>
+	/// <summary>A drawing context: no renderer, so drawing calls do nothing; the text position is kept.</summary>
 	public class CGContext : INativeObject, IDisposable
 	{
 		public CGContext() { Handle = Runtime.Register(this, IntPtr.Zero); }
 		public IntPtr Handle { get; }
 		public CGPoint TextPosition { get; set; }
-		public nfloat LineWidth { get; private set; } = 1;
-		public CGColor FillColor { get; private set; }
-		public CGColor StrokeColor { get; private set; }
-		public CGTextDrawingMode TextDrawingMode { get; private set; }
-		public CGPoint CurrentPoint { get; private set; }
 
-		public void SetFillColor(CGColor color) => FillColor = color;
-		public void SetFillColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) => FillColor = new CGColor(red, green, blue, alpha);
-		public void SetStrokeColor(CGColor color) => StrokeColor = color;
-		public void SetRGBFillColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) => FillColor = new CGColor(red, green, blue, alpha);
-		public void SetRGBStrokeColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) => StrokeColor = new CGColor(red, green, blue, alpha);
-		public void SetLineWidth(nfloat w) => LineWidth = w;
-		public void SetTextDrawingMode(CGTextDrawingMode mode) => TextDrawingMode = mode;
+		public void SetFillColor(CGColor color) { }
+		public void SetFillColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { }
+		public void SetStrokeColor(CGColor color) { }
+		public void SetRGBFillColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { }
+		public void SetRGBStrokeColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { }
+		public void SetLineWidth(nfloat w) { }
+		public void SetTextDrawingMode(CGTextDrawingMode mode) { }
 		public void SelectFont(string name, nfloat size, CGTextEncoding textEncoding) { }
-		public void MoveTo(nfloat x, nfloat y) => CurrentPoint = new CGPoint(x, y);
-		public void AddLineToPoint(nfloat x, nfloat y) => CurrentPoint = new CGPoint(x, y);
+		public void MoveTo(nfloat x, nfloat y) { }
+		public void AddLineToPoint(nfloat x, nfloat y) { }
 		public void StrokePath() { }
 		public void FillRect(CGRect rect) { }
-		public void ShowTextAtPoint(nfloat x, nfloat y, string str) => TextPosition = new CGPoint(x, y);
+		public void ShowTextAtPoint(nfloat x, nfloat y, string str) { }
 		public void Dispose() { }
 	}
 
@@ -196,6 +190,8 @@ namespace CoreGraphics
 		{
 			data = New(keyDown ? CGEventType.KeyDown : CGEventType.KeyUp);
 			data.Fields[CGEventField.KeyboardEventKeycode] = virtualKey;
+			// As on the Mac, a key event carries where the mouse is.
+			data.Location = AppKit.NSEvent.CurrentMouseLocation;
 		}
 
 		/// <summary>A mouse event at a location.</summary>
@@ -260,6 +256,9 @@ namespace CoreGraphics
 		/// </summary>
 		public static void Post(CGEvent evt, CGEventTapLocation location)
 		{
+			// A posted mouse event moves the mouse there.
+			if (evt.data.Type is >= CGEventType.LeftMouseDown and <= CGEventType.RightMouseDragged or >= CGEventType.OtherMouseDown and <= CGEventType.OtherMouseDragged)
+				AppKit.NSEvent.CurrentMouseLocation = evt.data.Location;
 			MainLoop.Post(() =>
 			{
 				Tap[] chain;

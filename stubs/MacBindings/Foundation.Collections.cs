@@ -30,7 +30,6 @@ namespace Foundation
 		public NSNumber(long v) { value = v; }
 		public NSNumber(double v) { value = v; }
 		public bool BoolValue => Convert.ToBoolean(value);
-		public long Int64Value => Convert.ToInt64(value);
 		public double DoubleValue => Convert.ToDouble(value);
 		public override string Description => value is bool b ? (b ? "1" : "0") : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 	}
@@ -144,11 +143,17 @@ namespace Foundation
 
 		public bool BoolForKey(string defaultName) => values[defaultName] is NSNumber n && n.BoolValue;
 
-		public void SetBool(bool value, string defaultName)
+		public string StringForKey(string defaultName) => values[defaultName] as NSString;
+
+		public void SetBool(bool value, string defaultName) => Store(new NSNumber(value), defaultName);
+
+		public void SetString(string value, string defaultName) => Store(new NSString(value), defaultName);
+
+		void Store(NSObject value, string defaultName)
 		{
 			lock (values)
 			{
-				values.Set(new NSString(defaultName), new NSNumber(value));
+				values.Set(new NSString(defaultName), value);
 				new XDocument(new XElement("plist", new XAttribute("version", "1.0"), PList.Write(values))).Save(file);
 			}
 		}

@@ -24,6 +24,15 @@ namespace Foundation
 			stopped = false;
 			if (queue.IsAddingCompleted)
 				queue = new BlockingCollection<Action>();
+			// As on the real main thread, an await there continues on the main loop.
+			SynchronizationContext.SetSynchronizationContext(new MainLoopContext());
+		}
+
+		sealed class MainLoopContext : SynchronizationContext
+		{
+			public override void Post(SendOrPostCallback d, object state) => MainLoop.Post(() => d(state));
+			public override void Send(SendOrPostCallback d, object state) => MainLoop.Send(() => d(state));
+			public override SynchronizationContext CreateCopy() => this;
 		}
 
 		/// <summary>Runs queued work until Stop; an exception in the work ends the loop and goes to the caller.</summary>
@@ -94,7 +103,7 @@ namespace Foundation
 					if (thread == null) return; // the loop ended before the work ran
 			}
 			if (error != null)
-				throw error;
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw(); // with the work's own stack
 		}
 	}
 }

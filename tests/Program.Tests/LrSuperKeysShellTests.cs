@@ -24,7 +24,7 @@ namespace Program.Tests
 
         // Starts the app, runs the body once launching is done, then ends the app unless the
         // body did; returns when the app's Main has returned.
-        static void RunApp(System.Action body)
+        internal static void RunApp(System.Action body)
         {
             Exception failure = null;
             var main = typeof(AppDelegate).Assembly.EntryPoint;
@@ -50,7 +50,7 @@ namespace Program.Tests
             Assert.Null(failure);
         }
 
-        static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
+        internal static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
 
         static NSStatusItem StatusItem =>
             (NSStatusItem)typeof(AppDelegate).GetField("statusBarItem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
