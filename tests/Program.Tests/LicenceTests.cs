@@ -25,8 +25,9 @@ namespace Program.Tests
         {
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
+            var url = $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}/";
             port.Stop();
-            return $"http://localhost:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            return url;
         }
 
         static void SetFirstStart(int daysAgo) =>
