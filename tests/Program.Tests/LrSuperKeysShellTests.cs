@@ -52,6 +52,29 @@ namespace Program.Tests
 
         internal static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
 
+        internal static void WaitFor(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
+                Thread.Sleep(10);
+            }
+        }
+
+        internal static T Get<T>(object owner, string name)
+        {
+            for (var t = owner.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
+                if (t.GetProperty(name, any) is PropertyInfo p && p.CanRead)
+                    return (T)p.GetValue(owner);
+                if (t.GetField(name, any) is FieldInfo f)
+                    return (T)f.GetValue(owner);
+            }
+            throw new MissingMemberException(name);
+        }
+
         static NSStatusItem StatusItem =>
             (NSStatusItem)typeof(AppDelegate).GetField("statusBarItem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 

@@ -8,6 +8,7 @@ using AppKit;
 using CoreGraphics;
 using LrSuperKeys;
 using Xunit;
+using static Program.Tests.LrSuperKeysShellTests;
 
 namespace Program.Tests
 {
@@ -16,30 +17,6 @@ namespace Program.Tests
     [Collection("Console")]
     public class PagesTests
     {
-        static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
-
-        static void WaitFor(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-                Thread.Sleep(10);
-            }
-        }
-
-        static T Get<T>(object owner, string name)
-        {
-            for (var t = owner.GetType(); t != null; t = t.BaseType)
-            {
-                const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-                if (t.GetProperty(name, any) is PropertyInfo p && p.CanRead)
-                    return (T)p.GetValue(owner);
-                if (t.GetField(name, any) is FieldInfo f)
-                    return (T)f.GetValue(owner);
-            }
-            throw new MissingMemberException(name);
-        }
 
         static NSView PageView => Get<NSView>(Globals.mainUI, "PageView");
 

@@ -9,6 +9,7 @@ using AppKit;
 using LrPlugin;
 using LrSuperKeys;
 using Xunit;
+using static Program.Tests.LrSuperKeysShellTests;
 
 namespace Program.Tests
 {
@@ -60,18 +61,6 @@ namespace Program.Tests
         readonly App app;
 
         public PluginLinkTests(App app) => this.app = app;
-
-        static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
-
-        static void WaitFor(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-                Thread.Sleep(10);
-            }
-        }
 
         static T Outlet<T>(string name) =>
             (T)typeof(MainUI).GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Globals.mainUI);

@@ -12,6 +12,7 @@ using CoreGraphics;
 using LrSuperKeys;
 using WebKit;
 using Xunit;
+using static Program.Tests.LrSuperKeysShellTests;
 
 namespace Program.Tests
 {
@@ -23,21 +24,6 @@ namespace Program.Tests
         readonly SpeedKeysEngineTests.EngineApp app;
 
         public PreferencesTests(SpeedKeysEngineTests.EngineApp app) => this.app = app;
-
-        static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
-
-        static void WaitFor(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-                Thread.Sleep(10);
-            }
-        }
-
-        static T Get<T>(object owner, string name) =>
-            (T)owner.GetType().GetProperty(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 
         static PreferencesUI Page()
         {

@@ -9,6 +9,7 @@ using CoreFoundation;
 using CoreGraphics;
 using LrSuperKeys;
 using Xunit;
+using static Program.Tests.LrSuperKeysShellTests;
 
 namespace Program.Tests
 {
@@ -70,18 +71,6 @@ namespace Program.Tests
         }
 
         public void Dispose() => lrSocketRX.CommandReceived -= Answered;
-
-        static void OnLoop(System.Action work) => NSApplication.SharedApplication.InvokeOnMainThread(work);
-
-        static void WaitFor(Func<bool> done)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-                Thread.Sleep(10);
-            }
-        }
 
         // Posts key downs and ups ("+" prefix: down only, "-": up only); returns once the taps saw them.
         static void Keys(CGEventFlags flags, params string[] keys)
