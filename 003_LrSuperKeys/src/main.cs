@@ -47,6 +47,7 @@ namespace LrSuperKeys
 			// The licence (else the trial) is checked at every start; the main window names the licensee.
 			Licensing.ValidateLicense();
 			((MainUI)Globals.mainUI).SetRegisteredLabel = Globals.LicensedTo;
+			Log.Information("LrSpeedKeys launched");
 		}
 
 		void CreateStatusBarIcon()
