@@ -117,7 +117,8 @@ namespace LrSuperKeys
 				SetLicenseOption("FirstStart", firstStart = DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture));
 
 			int days = 0;
-			if (GetLicenseOption("TrialClosed", null) == null && DateTime.TryParse(firstStart, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var start))
+			// A first start in the future is no trial: a changed date gives no days back.
+			if (GetLicenseOption("TrialClosed", null) == null && DateTime.TryParse(firstStart, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var start) && start <= DateTime.UtcNow)
 				days = Math.Clamp(LicenseConfig.TRIAL_DAYS - (int)(DateTime.UtcNow - start).TotalDays, 0, LicenseConfig.TRIAL_DAYS);
 			SetLicenseOption("DaysRemaining", days.ToString(CultureInfo.InvariantCulture));
 			return days;

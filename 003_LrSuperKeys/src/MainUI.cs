@@ -424,6 +424,9 @@ namespace LrSuperKeys
 		/// </summary>
 		private void SetTimer(int pid)
 		{
+			// A launch that failed passes pid 0: there is no process to watch.
+			if (pid == 0)
+				return;
 			lrProcess = System.Diagnostics.Process.GetProcessById(pid);
 			LrTimer?.Dispose();
 			LrTimer = new System.Timers.Timer(1000);

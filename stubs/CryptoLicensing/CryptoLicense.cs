@@ -1,4 +1,4 @@
-// Stand-in for the LogicNP.CryptoLicensing library (not served here): only the types and members
+// Stand-in for the licensing library the sources name (not served here): only the types and members
 // that 003 calls. A licence from this stand-in is never valid, and its licence server always
 // refuses, so nothing here can pass a licence check.
 namespace LogicNP.CryptoLicensing

@@ -134,6 +134,8 @@ namespace LrPlugin
         {
             try
             {
+                // Answers go to the send port's helper: wait until it is there.
+                SpinWait.SpinUntil(() => sendClient != null || stopped, 5000);
                 var reader = new StreamReader(c.GetStream(), new UTF8Encoding(false));
                 string line;
                 while ((line = reader.ReadLine()) != null)

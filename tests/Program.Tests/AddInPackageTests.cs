@@ -31,8 +31,12 @@ namespace Program.Tests
                 throw new XunitException("mono is needed to run the host (apt-get install mono-complete): " + e.Message);
             }
             var error = process.StandardError.ReadToEndAsync();
-            string output = process.StandardOutput.ReadToEnd().Replace("\r\n", "\n");
-            Assert.True(process.WaitForExit(60000), "host did not exit");
+            var read = process.StandardOutput.ReadToEndAsync();
+            bool exited = process.WaitForExit(60000);
+            if (!exited)
+                process.Kill(true);
+            Assert.True(exited, "host did not exit");
+            string output = read.Result.Replace("\r\n", "\n");
             Assert.True(process.ExitCode == 0, $"host exited {process.ExitCode}:\n{output}{error.Result}");
             return output;
         }

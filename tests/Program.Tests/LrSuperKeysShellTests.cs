@@ -163,11 +163,16 @@ namespace Program.Tests
             {
                 var disable = Click("Disable Lr SpeedKeys");
                 var enable = StatusItem.Menu.ItemWithTitle("Enable Lr SpeedKeys");
-                Assert.True(disable.Hidden);
-                Assert.False(enable.Hidden);
-                Assert.False(KeyboardHook.Enabled);
-
-                Click("Enable Lr SpeedKeys");
+                try
+                {
+                    Assert.True(disable.Hidden);
+                    Assert.False(enable.Hidden);
+                    Assert.False(KeyboardHook.Enabled);
+                }
+                finally
+                {
+                    Click("Enable Lr SpeedKeys");
+                }
                 Assert.False(disable.Hidden);
                 Assert.True(enable.Hidden);
                 Assert.True(KeyboardHook.Enabled);

@@ -232,6 +232,7 @@ namespace Program.Tests
         [Fact]
         public void ShortcutThatCantBeWrittenShowsTheWriteErrorAndIsNotListed()
         {
+            File.Delete(Globals.ShortCutsXMLFile);
             Directory.CreateDirectory(Globals.ShortCutsXMLFile); // the store's file can't be written
             try
             {

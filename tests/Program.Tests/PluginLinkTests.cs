@@ -44,6 +44,7 @@ namespace Program.Tests
                 main = new Thread(() => typeof(AppDelegate).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
                 main.Start();
                 WaitFor(() => NSApplication.SharedApplication?.Delegate != null);
+                WaitFor(() => First.Received.Contains("AppReady")); // this run's engine (an earlier run's statics stay set)
             }
 
             public void Dispose()
@@ -112,11 +113,12 @@ namespace Program.Tests
                 Assert.False(MenuItem("mnuEnableLrSK").Hidden);
                 Assert.True(MenuItem("mnuDisableLrSK").Hidden);
             });
+            WaitFor(() => !lrSocketRX.Connected); // else the click finds the old link still up
 
             app.Plugin = new LrPluginServer(sendPort, receivePort);
             app.Plugin.Start();
             OnLoop(() => Outlet<NSButton>("btnConnectLR").PerformClick(null));
-            WaitFor(() => lrSocketTX.Connected);
+            WaitFor(() => app.Plugin.Received.Contains("AppReady"));
             // Everything sent before this marker has arrived: AppReady, and no second settings request.
             LrCAccess.RunFunctionCommand(Constants.LrCSettings, "RevealPanel,True", "");
             WaitFor(() => app.Plugin.Setting("RevealPanel") == "True");

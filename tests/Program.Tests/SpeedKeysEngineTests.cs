@@ -176,6 +176,9 @@ namespace Program.Tests
             WaitFor(() => app.Plugin.Setting("AutoSyncEnabled") == "true");
             Assert.Contains("DevelopPreset:9A1C2F30-0002", app.Plugin.Received);
             Assert.Equal(2, seen.Count);
+            Values("Vibrance", 1); // the preset's last answer is in, not left for the next test
+            File.Delete(Globals.ShortCutsXMLFile);
+            ActionClass.LoadShortcuts();
         }
 
         [Fact]
@@ -202,6 +205,7 @@ namespace Program.Tests
             new LrCommands().LoadSuperKeys();
             var dehaze = LrCommands.SuperKeys.Single(k => k.Param == "Dehaze");
             Assert.Equal(("RightBracket", 2.5m), (dehaze.IncreaseKey, dehaze.DeltaChange));
+            LrSuperKeysApp.sharedMenuBarManager.ResetSpeedKeySettings();
         }
 
         [Fact]
