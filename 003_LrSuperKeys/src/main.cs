@@ -48,6 +48,10 @@ namespace LrSuperKeys
 			Licensing.ValidateLicense();
 			((MainUI)Globals.mainUI).SetRegisteredLabel = Globals.LicensedTo;
 			Log.Information("LrSpeedKeys launched");
+
+			// The automatic update check the preferences switch on; only a newer version is told.
+			if (LrSuperKeysApp.sharedMenuBarManager.Setting_CheckForUpdates)
+				NewsAndUpdates.CheckForUpdate(false);
 		}
 
 		void CreateStatusBarIcon()
