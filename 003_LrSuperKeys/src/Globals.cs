@@ -72,6 +72,11 @@ namespace LrSuperKeys
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void SetFocusToLr()
     {
+      // The editor's running application (the ids MainUI.ConnectToLR looks for) comes to the front.
+      foreach (var bundleId in new[] { "com.adobe.LightroomClassicCC7", "com.adobe.Lightroom5", "com.adobe.LightroomCC-B" })
+        foreach (var app in NSRunningApplication.GetRunningApplications(bundleId))
+          if (app.Activate(NSApplicationActivationOptions.ActivateIgnoringOtherWindows))
+            return;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -437,6 +437,11 @@ namespace LrSuperKeys
 		private void LrSocketTX_ConnectionEstablished()
         {
 			MainUI.speedKeysUI.ConnectToLuaPlugin();
+			// The link is back: the status menu shows the helper's own state again.
+			if (SpeedKeys.Enabled)
+				AppDelegate.SetMenuEnableLrSKMenu(false);
+			else
+				AppDelegate.SetMenuDisableLrSKMenu(false);
 		}
 
 		[Action("ExitButtonClicked:")]

@@ -22,7 +22,8 @@ namespace LrSuperKeys
 
             CreateKeyboardEvents();
             CreateMouseEvents();
-            ActionClass.LoadShortcuts();
+            // A file that can't be read leaves no action keys; the shortcuts page reports it.
+            AppActions.ReadActionsFile();
         }
 
         public static int txPort;

@@ -153,6 +153,26 @@ namespace AppKit
 		public virtual string BundleIdentifier { get; }
 		public virtual bool Terminated => process.HasExited;
 		public virtual bool Terminate() { if (!process.HasExited) process.Kill(); return true; }
+
+		/// <summary>The running applications (NSWorkspace.RunningApplications) with this bundle identifier.</summary>
+		public static NSRunningApplication[] GetRunningApplications(string bundleIdentifier)
+			=> NSWorkspace.SharedWorkspace.RunningApplications.Where(a => a.BundleIdentifier == bundleIdentifier).ToArray();
+
+		/// <summary>Brings a running application to the front (NSWorkspace.FrontmostApplication).</summary>
+		public virtual bool Activate(NSApplicationActivationOptions options)
+		{
+			if (Terminated)
+				return false;
+			NSWorkspace.SharedWorkspace.FrontmostApplication = this;
+			return true;
+		}
+	}
+
+	[Flags]
+	public enum NSApplicationActivationOptions : ulong
+	{
+		ActivateAllWindows = 1,
+		ActivateIgnoringOtherWindows = 2,
 	}
 
 	/// <summary>
@@ -168,6 +188,9 @@ namespace AppKit
 		NSWorkspace() { }
 
 		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
+
+		/// <summary>The application in front: this one until another is activated.</summary>
+		public virtual NSRunningApplication FrontmostApplication { get; internal set; } = NSRunningApplication.CurrentApplication;
 
 		public virtual NSUrl UrlForApplication(string bundleIdentifier)
 		{

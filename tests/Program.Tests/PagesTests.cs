@@ -255,18 +255,22 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ShortcutFileThatCantBeReadShowsItsErrorPrompt()
+        public void ShortcutFileThatCantBeReadLeavesSpeedKeysWorkingAndShowsItsErrorPrompt()
         {
             File.WriteAllText(Globals.ShortCutsXMLFile, "{ not json");
             AppSettings.DataStore = null;
-            LrSuperKeysShellTests.RunApp(() =>
+            // Started with the editor present: the engine loads the shortcuts at start.
+            using (var app = new SpeedKeysEngineTests.EngineApp())
             {
+                SpeedKeysEngineTests.Keys("+W", "Equal", "-W");
+                WaitFor(() => app.Plugin.Received.Any(r => r.StartsWith("LrCAction:Whites,")));
+                Assert.Null(AppSettings.DataStore);
                 var page = Shortcuts();
                 var texts = Answer(() => AddAndCreate(page));
                 Assert.Equal("Error", texts[0]);
                 Assert.Contains("Invalid", texts[1]);
                 OnLoop(() => Assert.Null(Get<SKTextView>(page, "superKeyLabel")));
-            });
+            }
             File.Delete(Globals.ShortCutsXMLFile);
             AppSettings.DataStore = null;
         }

@@ -101,7 +101,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void DroppedLinkShowsReconnectAndTheButtonLinksAgain()
+        public void DroppedLinkShowsReconnectAndTheButtonLinksAgainWithTheMenuFollowing()
         {
             WaitFor(() => lrSocketTX.Connected && SpeedKeys.lr_Params.FStopValues != "");
             var (sendPort, receivePort) = (app.Plugin.SendPort, app.Plugin.ReceivePort);
@@ -123,6 +123,20 @@ namespace Program.Tests
             LrCAccess.RunFunctionCommand(Constants.LrCSettings, "RevealPanel,True", "");
             WaitFor(() => app.Plugin.Setting("RevealPanel") == "True");
             Assert.Equal(new[] { "AppReady", "LrCSettings:RevealPanel,True" }, app.Plugin.Received);
+
+            // The link is back: the menu offers Disable again, and Disable turns the helper off.
+            OnLoop(() => Assert.True(MenuItem("mnuEnableLrSK").Hidden));
+            Click("Disable Lr SpeedKeys");
+            try
+            {
+                Assert.False(SpeedKeys.Enabled);
+                Assert.False(MenuItem("mnuEnableLrSK").Hidden);
+                Assert.True(MenuItem("mnuDisableLrSK").Hidden);
+            }
+            finally
+            {
+                Click("Enable Lr SpeedKeys");
+            }
         }
     }
 }

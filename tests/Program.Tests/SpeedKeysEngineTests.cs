@@ -7,6 +7,7 @@ using System.Threading;
 using AppKit;
 using CoreFoundation;
 using CoreGraphics;
+using Foundation;
 using LrSuperKeys;
 using Xunit;
 using static Program.Tests.LrSuperKeysShellTests;
@@ -45,6 +46,8 @@ namespace Program.Tests
         readonly EngineApp app;
         // Key events that got past the app's taps, and every message the plug-in sent.
         readonly List<(CGEventType type, NSKey key, CGEventFlags flags)> seen = new List<(CGEventType, NSKey, CGEventFlags)>();
+        // The application in front when each of those keys passed.
+        readonly List<string> inFront = new List<string>();
         readonly List<string> answers = new List<string>();
 
         public SpeedKeysEngineTests(EngineApp app)
@@ -58,6 +61,7 @@ namespace Program.Tests
                     {
                         var e = new CGEvent(eventRef);
                         seen.Add((type, (NSKey)e.GetLongValueField(CGEventField.KeyboardEventKeycode), e.Flags));
+                        inFront.Add(NSWorkspace.SharedWorkspace.FrontmostApplication?.BundleIdentifier);
                         return eventRef;
                     }, IntPtr.Zero);
                 CFRunLoop.Main.AddSource(tap.CreateRunLoopSource(), CFRunLoop.ModeCommon);
@@ -73,7 +77,7 @@ namespace Program.Tests
         public void Dispose() => lrSocketRX.CommandReceived -= Answered;
 
         // Posts key downs and ups ("+" prefix: down only, "-": up only); returns once the taps saw them.
-        static void Keys(CGEventFlags flags, params string[] keys)
+        internal static void Keys(CGEventFlags flags, params string[] keys)
         {
             foreach (var k in keys)
             {
@@ -86,7 +90,7 @@ namespace Program.Tests
             OnLoop(() => { });
         }
 
-        static void Keys(params string[] keys) => Keys(0, keys);
+        internal static void Keys(params string[] keys) => Keys(0, keys);
 
         static void ClickMenu(string title) => OnLoop(() =>
         {
@@ -168,9 +172,26 @@ namespace Program.Tests
             ActionClass.Add(new LrSuperKeys.Action { ActionKey = "J", ModifierKey = ModifierKeyTypes.Option, Type = ActionType.LrFunction, IsEnabled = true,
                 lrFunction = new LrFunction { FunctionCommandString = "AutoSyncEnabled,true" } });
 
-            Keys(CGEventFlags.Command, "K");
-            OnLoop(() => { });
+            // The editor runs (started as a user would); the shortcut goes to it.
+            var editor = Directory.CreateDirectory(Path.Combine(Directory.CreateTempSubdirectory().FullName, "Editor.app", "Contents", "MacOS")).Parent.FullName;
+            File.WriteAllText(Path.Combine(editor, "Info.plist"), "<plist><dict><key>CFBundleIdentifier</key><string>com.adobe.LightroomClassicCC7</string>"
+                + "<key>CFBundleExecutable</key><string>editor</string></dict></plist>");
+            File.WriteAllText(Path.Combine(editor, "MacOS", "editor"), "#!/bin/sh\nexec sleep 60\n");
+            File.SetUnixFileMode(Path.Combine(editor, "MacOS", "editor"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+            Assert.True(NSWorkspace.SharedWorkspace.OpenUrl(NSUrl.FromFilename(Path.GetDirectoryName(editor))));
+            var running = NSRunningApplication.GetRunningApplications("com.adobe.LightroomClassicCC7").Single();
+            try
+            {
+                Assert.NotEqual(running, NSWorkspace.SharedWorkspace.FrontmostApplication);
+                Keys(CGEventFlags.Command, "K");
+                OnLoop(() => { });
+            }
+            finally
+            {
+                running.Terminate();
+            }
             Assert.Equal(new[] { (CGEventType.KeyDown, NSKey.Z, CGEventFlags.Shift), (CGEventType.KeyUp, NSKey.Z, CGEventFlags.Shift) }, seen);
+            Assert.Equal(new[] { "com.adobe.LightroomClassicCC7", "com.adobe.LightroomClassicCC7" }, inFront);
             Keys("+Grave", "P", "-Grave");
             Keys(CGEventFlags.Alternate, "J");
             WaitFor(() => app.Plugin.Setting("AutoSyncEnabled") == "true");
