@@ -197,7 +197,7 @@ namespace AppKit
 		}
 	}
 
-	/// <summary>A storyboard read from its XML file: scenes make the classes registered under their custom class names.</summary>
+	/// <summary>A storyboard read from its XML file: scenes make the classes registered under their custom class names; a view controller loads its scene's views (Nib) when its view is first used.</summary>
 	public class NSStoryboard : NSObject
 	{
 		readonly XDocument doc;
@@ -235,7 +235,7 @@ namespace AppKit
 			=> doc.Descendants("scene").SelectMany(s => s.Element("objects")?.Elements() ?? Enumerable.Empty<XElement>())
 				.FirstOrDefault(e => (e.Name == "windowController" || e.Name == "viewController") && match(e));
 
-		static CGRect Rect(XElement e, string key)
+		internal static CGRect Rect(XElement e, string key)
 		{
 			var r = e?.Elements("rect").FirstOrDefault(x => (string)x.Attribute("key") == key);
 			double v(string a) => double.Parse((string)r?.Attribute(a) ?? "0", System.Globalization.CultureInfo.InvariantCulture);
@@ -256,7 +256,8 @@ namespace AppKit
 				w.Title = (string)we?.Attribute("title") ?? "";
 				w.SetFrame(Rect(we, "contentRect"), false);
 				wc.Window = w;
-				Nib.Awake(wc, w);
+				w.AwakeFromNib();
+				wc.AwakeFromNib();
 				wc.WindowDidLoad();
 				var content = scene.Element("connections")?.Elements("segue")
 					.FirstOrDefault(s => (string)s.Attribute("relationship") == "window.shadowedContentViewController");
@@ -269,21 +270,92 @@ namespace AppKit
 			}
 			var vc = (NSViewController)Nib.Create(type ?? typeof(NSViewController));
 			vc.Storyboard = this;
-			var ve = scene.Element("view");
-			vc.SceneViewClass = (string)ve?.Attribute("customClass");
-			vc.SceneViewFrame = Rect(ve, "frame");
+			vc.Scene = scene;
 			return vc;
 		}
 	}
 
 	/// <summary>
-	/// Loading a nib or storyboard scene: the class registered under a name is made (through its
-	/// initWithCoder: or IntPtr constructor, as AppKit does), each of its outlets that is still
-	/// null gets a new object of the outlet's type, then AwakeFromNib.
+	/// Loading a nib (name.xib beside the program) or a storyboard scene: each object its XML
+	/// declares is made (a customClass picks the registered class, else the element's AppKit class,
+	/// through its initWithCoder: or IntPtr constructor as AppKit does); a keyed child becomes its
+	/// parent's property of that name (a controller's view, a window's contentView, a button's cell)
+	/// and a view under subviews its parent's subview; a check box cell makes its button a switch and
+	/// a cell's minValue/maxValue give the control's range. Then the outlets are connected as the
+	/// file says (an outlet no file declares stays null) and everything made, then the owner, gets
+	/// AwakeFromNib.
 	/// </summary>
 	internal static class Nib
 	{
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		static readonly Dictionary<string, Type> kinds = new Dictionary<string, Type>
+		{
+			["view"] = typeof(NSView), ["customView"] = typeof(NSView), ["button"] = typeof(NSButton), ["buttonCell"] = typeof(NSButtonCell),
+			["textField"] = typeof(NSTextField), ["slider"] = typeof(NSSlider), ["stepper"] = typeof(NSStepper), ["comboBox"] = typeof(NSComboBox),
+			["stackView"] = typeof(NSStackView), ["scrollView"] = typeof(NSScrollView), ["imageView"] = typeof(NSImageView), ["box"] = typeof(NSBox),
+			["window"] = typeof(NSWindow), ["panel"] = typeof(NSPanel), ["wkWebView"] = typeof(WebKit.WKWebView),
+		};
+
+		/// <summary>Loads the nib of that name for its owner (the file's owner, placeholder -2).</summary>
+		internal static void Load(NSObject owner, string nibName)
+		{
+			var path = NSBundle.MainBundle.PathForResource(nibName, "xib") ?? throw new InvalidOperationException($"Could not load the nib '{nibName}'.");
+			var objects = XDocument.Load(path).Root.Element("objects").Elements().ToList();
+			Load(owner, objects.First(e => (string)e.Attribute("id") == "-2"), objects.Where(e => !((string)e.Attribute("id")).StartsWith("-")));
+		}
+
+		/// <summary>Makes the owner element's children and the top-level objects, connects the outlets, wakes them.</summary>
+		internal static void Load(NSObject owner, XElement ownerElement, IEnumerable<XElement> objects)
+		{
+			var ids = new Dictionary<string, NSObject> { [(string)ownerElement.Attribute("id")] = owner };
+			var made = new List<NSObject>();
+			foreach (var e in ownerElement.Elements().Concat(objects))
+				Make(e, owner, ids, made);
+			foreach (var outlet in objects.Prepend(ownerElement).DescendantsAndSelf().Elements("connections").Elements("outlet"))
+				Set(ids[(string)outlet.Parent.Parent.Attribute("id")], (string)outlet.Attribute("property"), ids[(string)outlet.Attribute("destination")]);
+			foreach (var o in made)
+				o.AwakeFromNib();
+			owner.AwakeFromNib();
+		}
+
+		static void Make(XElement e, NSObject parent, Dictionary<string, NSObject> ids, List<NSObject> made)
+		{
+			var type = FindType((string)e.Attribute("customClass")) ?? kinds.GetValueOrDefault(e.Name.LocalName);
+			var o = type == null ? parent : Create(type);
+			if (o != parent)
+			{
+				ids[(string)e.Attribute("id")] = o;
+				made.Add(o);
+				if (o is NSView v && e.Elements("rect").Any())
+					v.Frame = NSStoryboard.Rect(e, "frame");
+				var cell = e.Elements().FirstOrDefault(c => (string)c.Attribute("key") == "cell");
+				if ((string)cell?.Attribute("type") == "check")
+					((NSButton)o).SetButtonType(NSButtonType.Switch);
+				foreach (var range in cell?.Attributes().Where(a => a.Name == "minValue" || a.Name == "maxValue") ?? Enumerable.Empty<XAttribute>())
+					Set(o, range.Name.LocalName, (double)range);
+			}
+			foreach (var child in e.Elements())
+				Make(child, o, ids, made);
+			if (o == parent)
+				return;
+			if (e.Attribute("key") is XAttribute key)
+				Set(parent, key.Value, o);
+			else if (e.Parent.Name == "subviews")
+				((NSView)parent).AddSubview((NSView)o);
+		}
+
+		/// <summary>Sets the object's property of that name (case aside, as an outlet or key names it).</summary>
+		static void Set(object target, string name, object value)
+		{
+			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (var t = target.GetType(); t != null; t = t.BaseType)
+				if (t.GetProperties(all).FirstOrDefault(p => p.CanWrite && string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)) is PropertyInfo p)
+				{
+					p.SetValue(target, value);
+					return;
+				}
+			throw new InvalidOperationException($"{target.GetType().Name} has no outlet '{name}'.");
+		}
 
 		internal static Type FindType(string name)
 		{
@@ -333,45 +405,6 @@ namespace AppKit
 				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 				throw;
 			}
-		}
-
-		/// <summary>Fills the null outlets of the owner and the nib's root object (and of what that makes), then wakes them all.</summary>
-		internal static void Awake(NSObject owner, NSObject root)
-		{
-			var made = new List<NSObject>();
-			Connect(owner, made);
-			if (root != owner)
-				Connect(root, made);
-			foreach (var o in made)
-				o.AwakeFromNib();
-			if (root != owner)
-				root.AwakeFromNib();
-			owner.AwakeFromNib();
-		}
-
-		static void Connect(NSObject obj, List<NSObject> made)
-		{
-			const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-			for (var t = obj.GetType(); t != null && t.Assembly != typeof(NSObject).Assembly; t = t.BaseType)
-			{
-				// A set-only outlet is always set, as the nib loader does.
-				foreach (var p in t.GetProperties(all).Where(p => p.IsDefined(typeof(OutletAttribute)) && p.CanWrite && p.GetIndexParameters().Length == 0))
-					if ((!p.CanRead || p.GetValue(obj) == null) && Make(p.PropertyType, made) is NSObject o)
-						p.SetValue(obj, o);
-				foreach (var f in t.GetFields(all).Where(f => f.IsDefined(typeof(OutletAttribute))))
-					if (f.GetValue(obj) == null && Make(f.FieldType, made) is NSObject o)
-						f.SetValue(obj, o);
-			}
-		}
-
-		static NSObject Make(Type type, List<NSObject> made)
-		{
-			if (!typeof(NSObject).IsAssignableFrom(type) || type.IsAbstract)
-				return null;
-			var o = Create(type);
-			made.Add(o);
-			Connect(o, made);
-			return o;
 		}
 	}
 }

@@ -1,6 +1,9 @@
 // Stand-in for the macOS bindings (AppKit windows and controllers): plain, no renderer; showing a window runs the view-controller lifecycle, nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
 using CoreGraphics;
 using Foundation;
 
@@ -244,10 +247,9 @@ namespace AppKit
 		public virtual NSObject RepresentedObject { get; set; }
 		public virtual NSStoryboard Storyboard { get; internal set; }
 		public virtual NSViewController PresentingViewController { get; internal set; }
-		internal string SceneViewClass;
-		internal CGRect SceneViewFrame;
+		internal XElement Scene;
 
-		/// <summary>The view, loaded on first use: from the nib (the class registered under the nib's name) or the storyboard scene; then ViewDidLoad.</summary>
+		/// <summary>The view, loaded on first use: from the storyboard scene or the nib; then ViewDidLoad.</summary>
 		public virtual NSView View
 		{
 			get
@@ -262,13 +264,13 @@ namespace AppKit
 			set => view = value;
 		}
 
+		/// <summary>Loads the scene, else the nib NibName names (with none, the one named after the registered class), as the file says.</summary>
 		public virtual void LoadView()
 		{
-			var root = (NSView)Nib.Create(Nib.FindType(NibName ?? SceneViewClass) ?? typeof(NSView));
-			if (NibName == null)
-				root.Frame = SceneViewFrame;
-			view = root;
-			Nib.Awake(this, root);
+			if (Scene != null)
+				Nib.Load(this, Scene, Enumerable.Empty<XElement>());
+			else
+				Nib.Load(this, NibName ?? GetType().GetCustomAttribute<RegisterAttribute>(false)?.Name ?? GetType().Name);
 		}
 
 		public virtual void ViewDidLoad() { }
@@ -310,16 +312,14 @@ namespace AppKit
 
 		public virtual NSStoryboard Storyboard { get; internal set; }
 
-		/// <summary>The window, loaded on first use from the nib (the class registered under its name).</summary>
+		/// <summary>The window, loaded on first use from the nib (as the file connects it).</summary>
 		public virtual NSWindow Window
 		{
 			get
 			{
 				if (window == null && windowNibName != null)
 				{
-					var w = (NSWindow)Nib.Create(Nib.FindType(windowNibName) ?? typeof(NSWindow));
-					Window = w;
-					Nib.Awake(this, w);
+					Nib.Load(this, windowNibName);
 					WindowDidLoad();
 				}
 				return window;

@@ -101,7 +101,6 @@ namespace Program.Tests
             OnLoop(() =>
             {
                 var box = Get<NSButton>(panel, "chkDisablePlugin");
-                box.SetButtonType(NSButtonType.Switch);
                 box.State = NSCellStateValue.Off;
                 box.PerformClick(null);
                 Assert.False(SpeedKeys.Enabled || KeyboardHook.Enabled || Item("mnuEnableLrSK").Hidden);
@@ -122,7 +121,6 @@ namespace Program.Tests
                 foreach (var name in new[] { "chkCompactList", "AutoHideSpeedMenuSwitch" })
                 {
                     var box = Get<NSButton>(panel, name);
-                    box.SetButtonType(NSButtonType.Switch);
                     box.State = NSCellStateValue.Off;
                     box.PerformClick(null);
                 }

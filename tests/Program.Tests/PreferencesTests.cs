@@ -50,7 +50,10 @@ namespace Program.Tests
             WaitFor(() => lrSocketTX.Connected);
             for (int round = 0; round < 2; round++)
             {
-                OnLoop(() => Array.ForEach(boxes, b => { b.SetButtonType(NSButtonType.Switch); b.PerformClick(null); }));
+                var before = boxes.Select(b => b.State).ToArray();
+                OnLoop(() => Array.ForEach(boxes, b => b.PerformClick(null)));
+                // Each click ticks or unticks its box.
+                Assert.All(boxes.Zip(before), b => Assert.NotEqual(b.Second, b.First.State));
                 // The settings file as the next start reads it.
                 var saved = new UserSettings();
                 Assert.All(boxes, b => Assert.Equal<object>((b.State == NSCellStateValue.On).ToString(), saved.GetSetting(b.Identifier.Replace("CheckBox", ""), null)));
@@ -78,7 +81,6 @@ namespace Program.Tests
             OnLoop(() =>
             {
                 var drag = Get<NSSlider>(page, "DragSensitivity");
-                drag.MaxValue = 7;
                 drag.DoubleValue = 5;
                 drag.PerformClick(null);
                 Assert.Equal(5, SpeedKeys.SensitivitySliderValue);
@@ -101,6 +103,15 @@ namespace Program.Tests
             });
             var saved = new UserSettings();
             Assert.Equal((5.0, 100.0, 3.0), ((double)saved.GetSetting(Prefs.DragSensitivity, 0.0), (double)saved.GetSetting(Prefs.UpdateLrRate, 0.0), (double)saved.GetSetting("HUDMoveHUDHorizontalMinus", 0.0)));
+
+            // A restart (the engine as in a new process) reads the file again: the slider and the engine are at 5.
+            OnLoop(() =>
+            {
+                SpeedKeys.UpdateDragSensitivity(0);
+                Globals.userSettings = new UserSettings();
+                Assert.Equal(5, Get<NSSlider>(new PreferencesUIController().View, "DragSensitivity").DoubleValue);
+                Assert.Equal(5, SpeedKeys.SensitivitySliderValue);
+            });
         }
 
         [Fact]
