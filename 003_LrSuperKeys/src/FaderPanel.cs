@@ -14,7 +14,9 @@ namespace LrSuperKeys
 		#region Locals
 		bool _fade;
 		nfloat _fadeMultiplier;
-		int _sleepHUDSeconds;
+		int _sleepHUDSeconds = 7;
+		// No fade step before this time (the hold of DisplayAndFadeOut).
+		DateTime _fadeFrom;
 		Timer tmrFade;
 		#endregion Locals
 		#region Events
@@ -52,7 +54,7 @@ namespace LrSuperKeys
 			BeginInvokeOnMainThread(() =>
 			{
 				InvalidateShadow();
-				if (_fade)
+				if (_fade && DateTime.UtcNow >= _fadeFrom)
 					DoFade();
 			});
 		}
@@ -135,15 +137,17 @@ namespace LrSuperKeys
 			// A 0.1 ms interval makes ticks as fast as the timer allows; each tick then runs one
 			// fade step on the main thread.
 			tmrFade.Interval = 0.1;
+			_fadeFrom = DateTime.MinValue;
 			_fade = true;
 		}
 
 		public void DisplayAndFadeOut()
         {
 			OrderFront(this);
-			// The panel is held fully visible for _sleepHUDSeconds seconds, then the first tick
-			// starts the fade.
-			tmrFade.Interval = _sleepHUDSeconds * 1000;
+			// The panel is held fully visible for _sleepHUDSeconds seconds (the ticks, one already on
+			// its way too, wait until then), then the ticks fade it.
+			_fadeFrom = DateTime.UtcNow.AddSeconds(_sleepHUDSeconds);
+			tmrFade.Interval = 100;
 			_fade = true;
 		}
 

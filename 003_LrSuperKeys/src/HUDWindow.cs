@@ -188,6 +188,20 @@ namespace LrSuperKeys
         }
 
 
+        /// <summary>
+        /// Comes up at its place moved by the saved nudges; when it follows the active screen, at
+        /// that place on the screen with the pointer.
+        /// </summary>
+        public void ShowAtPlace(CGPoint pointer)
+        {
+            var place = LrSuperKeysApp.sharedMenuBarManager.HUDLocation;
+            var nudge = LrSuperKeysApp.sharedMenuBarManager.HUDNudge();
+            var home = NSScreen.Screens.FirstOrDefault(s => s.Frame.Contains(place)) ?? NSScreen.MainScreen;
+            var screen = LrSuperKeysApp.sharedMenuBarManager.Setting_HUDFollowActiveScreen ? NSScreen.Screens.FirstOrDefault(s => s.Frame.Contains(pointer)) ?? home : home;
+            SetFrameOrigin(new CGPoint(place.X + nudge.X + screen.Frame.X - home.Frame.X, place.Y + nudge.Y + screen.Frame.Y - home.Frame.Y));
+            FadeIn();
+        }
+
         public void UpdateHUD (string LrParam, string LrParamDescription, string LrValue, CGColor HUDcolor, decimal minValue, int maxValue)
         {
             ParamValueLabel.StringValue = LrValue;  //0 and 5 are special values of Rating and Colour label

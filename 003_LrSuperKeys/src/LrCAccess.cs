@@ -123,6 +123,7 @@ namespace LrSuperKeys
     {
         public const string LrCSettings = "LrCSettings";
         public const string LrCAction = "LrCAction";
+        public const string LrCReset = "LrCReset";
         /// <summary>
         /// The accessibility element of the editor window, once known.
         /// </summary>

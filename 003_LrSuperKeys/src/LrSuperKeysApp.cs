@@ -13,8 +13,10 @@ namespace LrSuperKeys
 		/// <summary>
 		/// The control panel's window; its content is made when it is first shown.
 		/// </summary>
-		public static NSWindowController speedMenu = new NSWindowController(new NSPanel(new CGRect(0, 0, 320, 480), NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Resizable | NSWindowStyle.Utility, NSBackingStore.Buffered, false));
+		public static NSWindowController speedMenu = new NSWindowController(new NSPanel(new CGRect(CGPoint.Empty, SpeedMenuSize), NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Resizable | NSWindowStyle.Utility, NSBackingStore.Buffered, false));
 		public static MenuBarManager sharedMenuBarManager = new MenuBarManager();
+		// The control panel's default size.
+		static CGSize SpeedMenuSize => new CGSize(320, 480);
 
 		/// <summary>
 		/// Shows the control panel (the speed menu) when it is hidden, hides it when shown; the
@@ -28,10 +30,7 @@ namespace LrSuperKeys
 				{
 					// First showing: at its saved place (else centred), then it saves where it moves.
 					if (sharedMenuBarManager.mySettings.ExistsSetting(Prefs.SpeedMenuPosition))
-					{
-						sharedMenuBarManager.ResetSpeedMenuSize();
 						speedMenu.Window.SetFrameOrigin(sharedMenuBarManager.speedMenuLocation);
-					}
 					else
 						speedMenu.Window.Center();
 					speedMenu.ContentViewController = new SpeedMenuViewController();
@@ -61,15 +60,18 @@ namespace LrSuperKeys
 				Globals.LrKC_Prefs_RevealPanelAfterToggle = Setting_RevealPanels;
 				Globals.LrKC_Prefs_AllowPresetsInCatalog = Setting_PresetsInCatalog;
 				Globals.LrKC_Prefs_ConstrainCrop = Setting_ContrainCrop;
+				// The windows' saved places; the HUD's default place when none is saved.
+				speedMenuLocation = GetPoint(Prefs.SpeedMenuPosition);
+				HUDLocation = mySettings.ExistsSetting(Prefs.HUDPosition) ? GetPoint(Prefs.HUDPosition) : DefaultHUDLocation;
 			}
 
-			bool Get(string key) => (bool)mySettings.GetSetting(key, false);
+			bool Get(string key, bool byDefault = false) => (bool)mySettings.GetSetting(key, byDefault);
 			void Set(string key, bool value) => mySettings.SetSetting(key, value);
 
 			public bool Setting_MinimizeOnStart { get => Get("MinimizeOnStart"); set => Set("MinimizeOnStart", value); }
 			public bool Setting_InvertMouseWheel { get => Get("InvertMouseWheel"); set => Set("InvertMouseWheel", value); }
 			public bool Setting_HUDFollowActiveScreen { get => Get("HUDFollowActiveScreen"); set => Set("HUDFollowActiveScreen", value); }
-			public bool Setting_AutoHideHUD { get => Get("AutoHideHUD"); set => Set("AutoHideHUD", value); }
+			public bool Setting_AutoHideHUD { get => Get("AutoHideHUD", true); set => Set("AutoHideHUD", value); }
 			public bool Setting_AutoHideSpeedMenu { get => Get("AutoHideSuperMenu"); set => Set("AutoHideSuperMenu", value); }
 			public bool Setting_RevealPanels { get => Get("RevealPanels"); set => Set("RevealPanels", value); }
 			public bool Setting_PresetsInCatalog { get => Get("PresetsInCatalog"); set => Set("PresetsInCatalog", value); }
@@ -77,10 +79,10 @@ namespace LrSuperKeys
 			public bool Setting_FlipShiftHotkeys { get => Get("FlipShiftHotkeys"); set => Set("FlipShiftHotkeys", value); }
 			public bool Setting_CheckForUpdates { get => Get("CheckForUpdates"); set => Set("CheckForUpdates", value); }
 			public bool Setting_MouseBackForwardNav { get => Get("MouseBackForwardNav"); set => Set("MouseBackForwardNav", value); }
-			public bool Setting_MouseDownForDrag { get => Get("MouseDownForDrag"); set => Set("MouseDownForDrag", value); }
+			public bool Setting_MouseDownForDrag { get => Get("MouseDownForDrag", true); set => Set("MouseDownForDrag", value); }
 			public bool Setting_ContrainCrop { get => Get("ContrainCrop"); set => Set("ContrainCrop", value); }
 			public bool Setting_LeftDoubleClickReset { get => Get("LeftDoubleClickReset"); set => Set("LeftDoubleClickReset", value); }
-			public bool Setting_EnableHUD { get => Get("EnableHUD"); set => Set("EnableHUD", value); }
+			public bool Setting_EnableHUD { get => Get("EnableHUD", true); set => Set("EnableHUD", value); }
 			public bool Setting_MiddleMouseClickReset { get => Get("MiddleMouseClickReset"); set => Set("MiddleMouseClickReset", value); }
 			public double Setting_DragSensitivity { get => GetPrefDragSensitivity(); set => mySettings.SetSetting(Prefs.DragSensitivity, value); }
 
@@ -114,19 +116,36 @@ namespace LrSuperKeys
 			}
 
 			/// <summary>
-			/// The HUD goes back to its saved position.
+			/// The HUD's default place: the top left of the main screen, as HUDWindow.Center puts it.
+			/// </summary>
+			CGPoint DefaultHUDLocation => new CGPoint(NSScreen.MainScreen.VisibleFrame.X, NSScreen.MainScreen.VisibleFrame.GetMaxY() - hud.Window.Frame.Height);
+
+			/// <summary>
+			/// The HUD goes back to its default place, which is saved.
 			/// </summary>
 			public void ResetHUDLocation()
 			{
-				HUDLocation = GetPoint(Prefs.HUDPosition);
+				HUDLocation = DefaultHUDLocation;
+				mySettings.SetSetting(Prefs.HUDPosition, string.Format(CultureInfo.InvariantCulture, "{0},{1}", HUDLocation.X, HUDLocation.Y));
 			}
 
 			/// <summary>
-			/// The speed menu goes back to its saved position.
+			/// How far the saved nudges move the HUD from its place, in points (right and up).
+			/// </summary>
+			public CGPoint HUDNudge()
+			{
+				double Nudge(string key) => (double)mySettings.GetSetting(key, 0.0);
+				return new CGPoint(Nudge("HUDMoveHUDHorizontalPlus") - Nudge("HUDMoveHUDHorizontalMinus"), Nudge("HUDMoveHUDVerticalMinus") - Nudge("HUDMoveHUDVerticalPlus"));
+			}
+
+			/// <summary>
+			/// The speed menu goes back to its default size, centred, which is saved.
 			/// </summary>
 			public void ResetSpeedMenuSize()
 			{
-				speedMenuLocation = GetPoint(Prefs.SpeedMenuPosition);
+				speedMenu.Window.SetFrame(new CGRect(speedMenu.Window.Frame.Location, SpeedMenuSize), true);
+				speedMenu.Window.Center();
+				UpdateSettingsSpeedMenuSize(true);
 			}
 
 			/// <summary>
@@ -151,11 +170,11 @@ namespace LrSuperKeys
 			}
 
 			/// <summary>
-			/// The HUD nudge step in points for the nudge asked for.
+			/// The HUD nudge in points for this many steps of the nudge stepper, 4 points a step.
 			/// </summary>
 			public double GetUpDownHUDNudge(int nudge)
 			{
-				return nudge;
+				return nudge * 4.0;
 			}
 
 			/// <summary>

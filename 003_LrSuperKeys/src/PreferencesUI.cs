@@ -297,6 +297,8 @@ namespace LrSuperKeys
 			// The stepper's maximum comes from the manager's response to a +4 nudge.
 			var plusVal = LrSuperKeysApp.sharedMenuBarManager.GetUpDownHUDNudge(4);
 			upDownHUDNudge.MaxValue = plusVal;
+			// The stepper moves by one nudge step.
+			upDownHUDNudge.Increment = LrSuperKeysApp.sharedMenuBarManager.GetUpDownHUDNudge(1);
 			
 			//Setup Max Values Slider/Scroll for UpdateLrRate
 			UpdateLrRate.MaxValue = CriticalLrRate;

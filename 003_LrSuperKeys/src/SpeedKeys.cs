@@ -16,6 +16,9 @@ namespace LrSuperKeys
             lr_Params.LoadSuperKeys();
             sendTimer = new System.Timers.Timer(Math.Max(70, UpdateLrRate));
             sendTimer.Elapsed += sendTimer_Elapsed;
+            // The saved update rate and drag sensitivity apply from the start.
+            UpdateUpdateLrRate((int)LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRateGSA());
+            UpdateDragSensitivity((int)LrSuperKeysApp.sharedMenuBarManager.GetPrefDragSensitivity());
 
             lrSocketRX.CommandReceived += SocketRXreceivedCmd;
             lrSocketRX.ConnectionEstablished += SocketRXConnected;
@@ -65,6 +68,8 @@ namespace LrSuperKeys
             if (Lightroom.bLightroom_Connected == false)
                 return;
 
+            if (LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady)
+                AppHelper.RunOnUIThread(ShowReadyOnHUD);
             SendAppReadyToLrC();
         }
 
@@ -198,7 +203,8 @@ namespace LrSuperKeys
         static nfloat dragX;
 
         /// <summary>
-        /// "+" raises, "-" lowers the key's parameter by its step; with shift by its large step.
+        /// "+" raises, "-" lowers the key's parameter by its step; with shift by its large step (the
+        /// other way round when the preferences flip the shift hotkeys).
         /// </summary>
         public static void SendLrCommand(NSKey SuperKey, string lrCommandOption)
      {
@@ -206,7 +212,7 @@ namespace LrSuperKeys
             if (index < 0)
                 return;
             var speedKey = LrCommands.SuperKeys[index];
-            decimal delta = KeyboardHook.ShiftKeyDown ? speedKey.DeltaChangeLarge : speedKey.DeltaChange;
+            decimal delta = KeyboardHook.ShiftKeyDown != LrSuperKeysApp.sharedMenuBarManager.Setting_FlipShiftHotkeys ? speedKey.DeltaChangeLarge : speedKey.DeltaChange;
             if (lrCommandOption == "-")
                 delta = -delta;
 
@@ -250,19 +256,32 @@ namespace LrSuperKeys
          }
 
         /// <summary>
-        /// The plug-in answered a value (ParamValue): the HUD shows it while its speed key is held.
+        /// The plug-in answered a value (ParamValue): the HUD shows it while its speed key is held,
+        /// unless the preferences turn the HUD off.
         /// </summary>
         public static void ShowParamOnHUD()
         {
             AppHelper.RunOnUIThread(() =>
             {
                 var speedKey = LrCommands.SuperKeys.Find(k => KeyboardHook.IsKey(k.superKey, KeyboardHook.CurrentSuperKey));
-                if (!SuperKeyDown || speedKey.Param != lr_Params.lastParam)
+                if (!SuperKeyDown || speedKey.Param != lr_Params.lastParam || !LrSuperKeysApp.sharedMenuBarManager.Setting_EnableHUD)
                     return;
                 var hud = (HUDWindow)MainUI.HUD.Window;
                 hud.UpdateHUD(speedKey.Param, speedKey.Description, lr_Params.lastValue, speedKey.HUDcolor.CGColor, lr_Params.minValue, lr_Params.maxValue);
-                hud.FadeIn();
+                hud.ShowAtPlace(DockSpeed.Instance.LrScreenHUDMouse);
             });
+        }
+
+        /// <summary>
+        /// The link is made: the HUD says the helper is ready for a while, then fades.
+        /// </summary>
+        static void ShowReadyOnHUD()
+        {
+            var hud = (HUDWindow)LrSuperKeysApp.hud.Window;
+            hud.ParameterLabel.StringValue = "LrSpeedKeys ready";
+            hud.ParamValueLabel.StringValue = "";
+            hud.ShowAtPlace(NSEvent.CurrentMouseLocation);
+            hud.DisplayAndFadeOut();
         }
 
 
@@ -280,6 +299,8 @@ namespace LrSuperKeys
             MouseHook.Mouse_Left_Down += mHook_Mouse_Left_Down;
             MouseHook.Mouse_Back_Down += mHook_Mouse_Back_Down;
             MouseHook.Mouse_Forward_Down += mHook_Mouse_Forward_Down;
+            MouseHook.Mouse_Middle_Up += mHook_Mouse_Middle_Up;
+            MouseHook.Mouse_Left_DoubleClick += mHook_Mouse_Left_DoubleClick;
             mHook.CreateMouseHooks();
         }
 
@@ -293,6 +314,21 @@ namespace LrSuperKeys
 
         void mHook_Mouse_Middle_Up(CGPoint ptLocat)
         {
+            if (LrSuperKeysApp.sharedMenuBarManager.Setting_MiddleMouseClickReset)
+                ResetParam();
+        }
+
+        /// <summary>
+        /// The held speed key's parameter goes back to the editor's default, after what was
+        /// gathered is sent.
+        /// </summary>
+        static void ResetParam()
+        {
+            if (!SuperKeyDown)
+                return;
+            lock (sendLock)
+                SendBuffer();
+            LrCAccess.RunFunctionCommand(Constants.LrCReset, LrCommands.SuperKeys.Find(k => KeyboardHook.IsKey(k.superKey, KeyboardHook.CurrentSuperKey)).Param, "");
         }
 
         // The mouse's back and forward buttons go to the previous and next photo.
@@ -319,8 +355,9 @@ namespace LrSuperKeys
                     UpdateHSLSelectorbyScreenZone(zone);
             }
 
-            // A drag while a speed key is held steps its parameter once per SensitivitySliderValue points.
-            if (SuperKeyDown && MouseHook.IsLeftButtonDown)
+            // A drag while a speed key is held steps its parameter once per SensitivitySliderValue
+            // points; without the left button too when the preferences say so.
+            if (SuperKeyDown && (MouseHook.IsLeftButtonDown || !LrSuperKeysApp.sharedMenuBarManager.Setting_MouseDownForDrag))
             {
                 int sensitivity = Math.Max(1, SensitivitySliderValue);
                 int steps = (int)((ptLocat.X - dragX) / sensitivity);
@@ -341,6 +378,8 @@ namespace LrSuperKeys
 
         void mHook_Mouse_Left_DoubleClick(CGPoint ptLocat)
         {
+            if (LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset)
+                ResetParam();
         }
         #endregion
 
@@ -399,7 +438,8 @@ namespace LrSuperKeys
                 SendBuffer();
             SuperKeyDown = false;
             CursorPositionManager.RestoreCursorPosition();
-            ((FaderPanel)MainUI.HUD.Window).FadeOut(true);
+            if (LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideHUD)
+                ((FaderPanel)MainUI.HUD.Window).FadeOut(true);
         }
 
         public static bool Enabled

@@ -49,6 +49,10 @@ namespace LrSuperKeys
 			((MainUI)Globals.mainUI).SetRegisteredLabel = Globals.LicensedTo;
 			Log.Information("LrSpeedKeys launched");
 
+			// The main window stays down at start when the preferences say so; Configure brings it.
+			if (LrSuperKeysApp.sharedMenuBarManager.Setting_MinimizeOnStart)
+				((MainUI)Globals.mainUI).View.Window.OrderOut(null);
+
 			// The automatic update check the preferences switch on; only a newer version is told.
 			if (LrSuperKeysApp.sharedMenuBarManager.Setting_CheckForUpdates)
 				NewsAndUpdates.CheckForUpdate(false);

@@ -19,7 +19,7 @@ namespace LrPlugin
 
         class Param
         {
-            public decimal Value, Min, Max;
+            public decimal Value, Min, Max, Default;
         }
 
         class DevelopPreset
@@ -52,7 +52,7 @@ namespace LrPlugin
             foreach (var p in new[] { "Contrast", "Highlights", "Shadows", "Whites", "Blacks", "Texture", "Clarity", "Dehaze", "Vibrance", "Saturation" })
                 parameters[p] = new Param { Min = -100, Max = 100 };
             parameters["Exposure"] = new Param { Min = -5, Max = 5 };
-            parameters["Temperature"] = new Param { Value = 5500, Min = 2000, Max = 50000 };
+            parameters["Temperature"] = new Param { Value = 5500, Default = 5500, Min = 2000, Max = 50000 };
             parameters["Tint"] = new Param { Min = -150, Max = 150 };
             developPresets.Add(new DevelopPreset { Folder = "User Presets", Name = "Bright", ID = "9A1C2F30-0001", Values = new Dictionary<string, decimal> { ["Exposure"] = 0.5m, ["Shadows"] = 20 } });
             developPresets.Add(new DevelopPreset { Folder = "User Presets", Name = "Punchy", ID = "9A1C2F30-0002", Values = new Dictionary<string, decimal> { ["Contrast"] = 30, ["Vibrance"] = 25 } });
@@ -176,6 +176,10 @@ namespace LrPlugin
                     case "LrCAction":
                         if (pair.Length == 2 && parameters.ContainsKey(pair[0]))
                             Change(pair[0], parameters[pair[0]].Value + decimal.Parse(pair[1], CultureInfo.InvariantCulture));
+                        break;
+                    case "LrCReset":
+                        if (parameters.ContainsKey(arg))
+                            Change(arg, parameters[arg].Default);
                         break;
                     case "LrCSettings":
                     case "LrFunction":

@@ -18,6 +18,8 @@
 //     RequestAppSettings                   answered with AppSettings
 //     LrCAction:<Param>,<delta>            changes the parameter by delta within its range;
 //                                          answered with ParamValue
+//     LrCReset:<Param>                     puts the parameter back to its default (the editor's
+//                                          own); answered with ParamValue
 //     LrCSettings:<Name>,<value>           stores a plug-in setting (AllowPresetsInCatalog, ...)
 //     LrFunction:<Name>,<value>            stores a function switch (e.g. AutoSyncEnabled,true)
 //     DevelopPreset:<ID>                   applies the preset's values; a ParamValue per value

@@ -115,21 +115,28 @@ namespace AppKit
 		internal void Clear() { lock (items) items.Clear(); }
 	}
 
-	/// <summary>The one screen: its size comes from MACBINDINGS_SCREEN ("WIDTHxHEIGHT", default 1440x900); the menu bar takes 24 points at the top.</summary>
+	/// <summary>
+	/// The screens as MACBINDINGS_SCREEN lists them when asked ("WIDTHxHEIGHT", several separated by
+	/// ",", side by side from the left; default 1440x900); the first is the main screen. The menu bar
+	/// takes 24 points at the top.
+	/// </summary>
 	public class NSScreen : NSObject
 	{
 		NSScreen(CGRect frame) { Frame = frame; }
 
-		static readonly NSScreen main = new NSScreen(ScreenFrame());
+		public static NSScreen MainScreen => Screens[0];
 
-		static CGRect ScreenFrame()
+		public static NSScreen[] Screens
 		{
-			var s = (Environment.GetEnvironmentVariable("MACBINDINGS_SCREEN") ?? "").Split('x');
-			return s.Length == 2 && int.TryParse(s[0], out var w) && int.TryParse(s[1], out var h) ? new CGRect(0, 0, w, h) : new CGRect(0, 0, 1440, 900);
+			get
+			{
+				var screens = new List<NSScreen>();
+				foreach (var s in (Environment.GetEnvironmentVariable("MACBINDINGS_SCREEN") ?? "").Split(',').Select(s => s.Split('x')))
+					if (s.Length == 2 && int.TryParse(s[0], out var w) && int.TryParse(s[1], out var h))
+						screens.Add(new NSScreen(new CGRect(screens.Sum(o => (double)o.Frame.Width), 0, w, h)));
+				return screens.Count > 0 ? screens.ToArray() : new[] { new NSScreen(new CGRect(0, 0, 1440, 900)) };
+			}
 		}
-
-		public static NSScreen MainScreen => main;
-		public static NSScreen[] Screens => new[] { main };
 		public virtual CGRect Frame { get; }
 		public virtual CGRect VisibleFrame => new CGRect(Frame.X, Frame.Y, Frame.Width, Frame.Height - 24);
 	}

@@ -78,7 +78,7 @@ namespace Program.Tests
         static NSStatusItem StatusItem =>
             (NSStatusItem)typeof(AppDelegate).GetField("statusBarItem", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-        static NSMenuItem Click(string title)
+        internal static NSMenuItem Click(string title)
         {
             NSMenuItem item = null;
             OnLoop(() =>

@@ -25,7 +25,7 @@ namespace Program.Tests
 
         public PreferencesTests(SpeedKeysEngineTests.EngineApp app) => this.app = app;
 
-        static PreferencesUI Page()
+        internal static PreferencesUI Page()
         {
             PreferencesUI page = null;
             OnLoop(() =>
@@ -101,20 +101,6 @@ namespace Program.Tests
             });
             var saved = new UserSettings();
             Assert.Equal((5.0, 100.0, 3.0), ((double)saved.GetSetting(Prefs.DragSensitivity, 0.0), (double)saved.GetSetting(Prefs.UpdateLrRate, 0.0), (double)saved.GetSetting("HUDMoveHUDHorizontalMinus", 0.0)));
-        }
-
-        [Fact]
-        public void ResetHUDPositionPutsTheHUDBackWhereItWasSaved()
-        {
-            var page = Page();
-            LrSuperKeysApp.sharedMenuBarManager.mySettings.SetSetting(Prefs.HUDPosition, "300,200");
-            OnLoop(() =>
-            {
-                var hud = LrSuperKeysApp.hud.Window;
-                hud.SetFrame(new CGRect(50, 60, hud.Frame.Width, hud.Frame.Height), false);
-                Get<NSButton>(page, "btnResetHUDPosition").PerformClick(null);
-                Assert.Equal(new CGPoint(300, 200), hud.Frame.Location);
-            });
         }
 
         [Fact]

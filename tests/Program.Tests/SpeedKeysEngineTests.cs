@@ -73,7 +73,7 @@ namespace Program.Tests
         public void Dispose() => lrSocketRX.CommandReceived -= Answered;
 
         // Posts key downs and ups ("+" prefix: down only, "-": up only); returns once the taps saw them.
-        static void Keys(CGEventFlags flags, params string[] keys)
+        internal static void Keys(CGEventFlags flags, params string[] keys)
         {
             foreach (var k in keys)
             {
@@ -86,7 +86,7 @@ namespace Program.Tests
             OnLoop(() => { });
         }
 
-        static void Keys(params string[] keys) => Keys(0, keys);
+        internal static void Keys(params string[] keys) => Keys(0, keys);
 
         static void ClickMenu(string title) => OnLoop(() =>
         {
