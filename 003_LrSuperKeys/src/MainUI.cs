@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Timers;
 using AppKit;
 using CoreGraphics;
@@ -94,16 +95,16 @@ namespace LrSuperKeys
 			// The speed-key and value pages share one size and position, so switching between them
 			// does not shift the layout.
 			SizeF winSize = speedKeysUI.AdjustSize();
-			// The horizontal offset is half of the window X plus the spare width. For example, X
-			// 0, width 800 and a 600-wide page give (0 + 200) / 2 = 100.
+			// The horizontal offset is the window X plus half the spare width. For example, X 0,
+			// width 800 and a 600-wide page give 0 + 200 / 2 = 100.
 			var scrnFrame = this.PageView.ConvertRectToView(this.View.Frame, null);
 			speedKeysUI.View.Frame = new CGRect(
-											(scrnFrame.X + (scrnFrame.Width - winSize.Width)) / 2,
+											scrnFrame.X + (scrnFrame.Width - winSize.Width) / 2,
 											scrnFrame.Y + 15.0f,
 											winSize.Width,
 											winSize.Height);
 			speedKeysValuesUI.View.Frame = new CGRect(
-											(scrnFrame.X + (scrnFrame.Width - winSize.Width)) / 2,
+											scrnFrame.X + (scrnFrame.Width - winSize.Width) / 2,
 											scrnFrame.Y + 15.0f,
 											winSize.Width,
 											winSize.Height);
@@ -194,7 +195,10 @@ namespace LrSuperKeys
 		/// </summary>
 		public void KeyboardHook_ToggleLRSKEnabled()
 		{
-			AppDelegate.SetMenuDisableLrSKMenu(false);
+			if (SpeedKeys.Enabled)
+				AppDelegate.SetMenuEnableLrSKMenu(false);
+			else
+				AppDelegate.SetMenuDisableLrSKMenu(false);
 		}
 
         /// <summary>
@@ -390,11 +394,12 @@ namespace LrSuperKeys
 						{
 							NSWorkspace.SharedWorkspace.OpenUrl(LrSKLRPluginFile);
 
-							// The pid and name are read from the first entry in the
-							// running-applications list. If the launch throws, pid stays 0 and
-							// that is what gets passed to the timer.
-							lrProcId = NSWorkspace.SharedWorkspace.RunningApplications[0].ProcessIdentifier;
-							appName = NSWorkspace.SharedWorkspace.RunningApplications[0].LocalizedName;
+							// The pid and name are read from the running application that the
+							// plug-in file started. If the launch throws, pid stays 0 and that is
+							// what gets passed to the timer.
+							var lrApp = NSWorkspace.SharedWorkspace.RunningApplications.First(app => app.ExecutableUrl?.Path == LrSKLRPluginFile.Path);
+							lrProcId = lrApp.ProcessIdentifier;
+							appName = lrApp.LocalizedName;
 
 							Log.Information("Plugin loaded - pid {0}", lrProcId);
 						}

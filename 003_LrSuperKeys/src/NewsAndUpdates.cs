@@ -97,8 +97,17 @@ namespace LrSuperKeys
 
             Debug.Print("use have control");
 
-            // async void: an exception from the download cannot be caught by the caller.
-            string responseString = await DownLoadFileInBackground4(NewsURL);
+            // async void: an exception from the download cannot be caught by the caller, so an
+            // address that can't be reached ends the check here.
+            string responseString;
+            try
+            {
+                responseString = await DownLoadFileInBackground4(NewsURL);
+            }
+            catch (WebException)
+            {
+                return;
+            }
     
     System.Diagnostics.Debug.Print("News" + responseString); //fixed suffix for news feeds + hybrid payload appended
 
@@ -137,7 +146,18 @@ namespace LrSuperKeys
 
             //new code to read the json received and set the feedback version
             
-            JObject json = JObject.Parse(responseString);
+            JObject json;
+            try
+            {
+                json = JObject.Parse(responseString);
+            }
+            catch (Newtonsoft.Json.JsonReaderException e)
+            {
+                // A reply that is no version is told like an address that can't be reached.
+                if (isUpdateCheckForced)
+                    Globals.ShowMsg("Check for updates", "The update address gave no version: " + e.Message);
+                return;
+            }
                 
             //this code is specific to the current reporting scheme
             
@@ -161,8 +181,8 @@ namespace LrSuperKeys
         public static async Task<string> DownLoadFileInBackground4(string address)
         {
            
-            // A new WebClient is created for each request.
-            var client = new WebClient();
+            // A new WebClient is created for each request and released when it is done.
+            using var client = new WebClient();
             
             return await client.DownloadStringTaskAsync(address);
         }

@@ -145,19 +145,21 @@ namespace AppKit
 	{
 		readonly Process process;
 
-		internal NSRunningApplication(Process process, string name, string bundleId)
+		internal NSRunningApplication(Process process, string name, string bundleId, string executable)
 		{
 			this.process = process;
 			LocalizedName = name;
 			BundleIdentifier = bundleId;
+			ExecutableUrl = NSUrl.FromFilename(executable);
 		}
 
 		public static NSRunningApplication CurrentApplication { get; } = new NSRunningApplication(Process.GetCurrentProcess(),
-			System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name, null);
+			System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name, null, Environment.ProcessPath);
 
 		public virtual int ProcessIdentifier => process.Id;
 		public virtual string LocalizedName { get; }
 		public virtual string BundleIdentifier { get; }
+		public virtual NSUrl ExecutableUrl { get; }
 		public virtual bool Terminated => process.HasExited;
 		public virtual bool Terminate() { if (!process.HasExited) process.Kill(); return true; }
 
@@ -207,7 +209,7 @@ namespace AppKit
 			return path != null && (Directory.Exists(path) || File.Exists(path)) ? NSUrl.FromFilename(path) : null;
 		}
 
-		/// <summary>The running applications, the ones this workspace started (newest first, while they run), then this one.</summary>
+		/// <summary>The running applications in launch order: this one, then the ones this workspace started (while they run).</summary>
 		public virtual NSRunningApplication[] RunningApplications
 		{
 			get
@@ -215,7 +217,7 @@ namespace AppKit
 				lock (launched)
 				{
 					launched.RemoveAll(a => a.Terminated);
-					return launched.AsEnumerable().Reverse().Append(NSRunningApplication.CurrentApplication).ToArray();
+					return launched.Prepend(NSRunningApplication.CurrentApplication).ToArray();
 				}
 			}
 		}
@@ -254,7 +256,7 @@ namespace AppKit
 			}
 			start.UseShellExecute = false;
 			var p = Process.Start(start);
-			lock (launched) launched.Add(new NSRunningApplication(p, name, bundleId));
+			lock (launched) launched.Add(new NSRunningApplication(p, name, bundleId, start.FileName));
 			return true;
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using AppKit;
@@ -108,6 +109,37 @@ namespace Program.Tests
                 Assert.Same(MainUI.speedKeysUI.View, Outlet<NSView>("PageView").Subviews[0]);
                 Assert.Equal("Speed Keys", Outlet<NSTextField>("lblPage").StringValue);
             }));
+        }
+
+        [Fact]
+        public void StartOpensThePluginFileAndShowsTheStartedPluginsNameAndId()
+        {
+            // The editor's helper bundle names another executable, so the plug-in file is started.
+            var editor = Directory.CreateTempSubdirectory().FullName;
+            var contents = Directory.CreateDirectory(Path.Combine(editor, "Contents/LrSuperKeys/LrSuperKeys.app/Contents")).FullName;
+            File.WriteAllText(Path.Combine(contents, "Info.plist"), "<plist><dict><key>CFBundleExecutable</key><string>LrSuperKeys</string></dict></plist>");
+            var plugin = Path.Combine(editor, "LrSKPlugin");
+            File.WriteAllText(plugin, "#!/bin/sh\nexec sleep 30\n");
+            File.SetUnixFileMode(plugin, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            Environment.SetEnvironmentVariable("MACBINDINGS_APPS", "com.adobe.LightroomClassicCC7=" + editor);
+            Environment.SetEnvironmentVariable("LRSK_PLUGIN_FILE", plugin);
+            try
+            {
+                RunApp(() =>
+                {
+                    NSRunningApplication started = null;
+                    WaitFor(() => (started = NSWorkspace.SharedWorkspace.RunningApplications.FirstOrDefault(a => a.LocalizedName == "LrSKPlugin")) != null);
+                    string status = null;
+                    WaitFor(() => { OnLoop(() => status = Outlet<NSTextField>("lblLRConnectionStatus").StringValue); return status == "LrSKPlugin " + started.ProcessIdentifier; });
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MACBINDINGS_APPS", null);
+                Environment.SetEnvironmentVariable("LRSK_PLUGIN_FILE", null);
+                foreach (var started in NSWorkspace.SharedWorkspace.RunningApplications.Where(a => a.LocalizedName == "LrSKPlugin"))
+                    started.Terminate();
+            }
         }
 
         [Fact]

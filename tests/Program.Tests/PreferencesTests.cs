@@ -115,10 +115,11 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void CheckNowReportsANewerVersionUpToDateAndAnUnreachableAddress()
+        public void CheckNowReportsANewerVersionUpToDateNoVersionAndAnUnreachableAddress()
         {
             var page = Page();
             var version = "9 1";
+            string reply = null;
             var port = FreePort();
             using var server = new HttpListener();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -128,7 +129,7 @@ namespace Program.Tests
                 while (server.IsListening)
                 {
                     var context = await server.GetContextAsync();
-                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"UpdateVersion\":\"" + version + "\"}"));
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(reply ?? "{\"UpdateVersion\":\"" + version + "\"}"));
                     context.Response.Close();
                 }
             });
@@ -145,6 +146,10 @@ namespace Program.Tests
             // The running version (the assembly's 1.0): an alert says it is up to date.
             version = "1 0";
             Assert.Contains("LrSuperKeys is up to date.", Alert(checkNow));
+
+            // A reply that is no version is told, and the app goes on.
+            reply = "<html>offline</html>";
+            Assert.Contains("gave no version", Alert(checkNow));
 
             server.Stop();
             Assert.Contains("could not be reached", Alert(checkNow));
