@@ -12,7 +12,7 @@ namespace LrSuperKeys
 	[Register("ClipViewFlipped")]
 	public class ClipViewFlipped : NSClipView
 	{
-		public ClipViewFlipped(CGRect rect)
+		public ClipViewFlipped(CGRect rect) : base(rect)
 		{
 		}
 

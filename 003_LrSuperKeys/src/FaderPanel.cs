@@ -88,7 +88,7 @@ namespace LrSuperKeys
 			{
 				// Moves the mouse away if the panel spans the mouse X, so the pointer entering the
 				// panel cannot cancel the fade.
-				if (cposition.Right > DockSpeed.Instance.LrScreenHUDMouse.X || cposition.X > DockSpeed.Instance.LrScreenHUDMouse.X)
+				if (cposition.Right >= DockSpeed.Instance.LrScreenHUDMouse.X && cposition.X <= DockSpeed.Instance.LrScreenHUDMouse.X)
 				{
 					// attempt to move the mouse out the way of the panel, if the mouse enters the panel it will cause the FadeOut to cancel the fade effect
 					// needed for Revel because barrel moves the mouse back over the panel before it fades out...possibly to keep the point of focus with the mouse point

@@ -64,7 +64,7 @@ namespace LrSuperKeys
         void OnDraw(CGContext ctx)
         {
             ctx.SetRGBFillColor(0.0f, 0.0f, 0.0f, 1.0f);
-            ctx.FillRect(Frame);
+            ctx.FillRect(new CGRect(0, 0, Frame.Width, Frame.Height));
 
             DrawCentralCircle(ctx, (float)INNER_RADIUS);
 

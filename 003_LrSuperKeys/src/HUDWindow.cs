@@ -37,9 +37,9 @@ namespace LrSuperKeys
             if (Constants.AccId != null)
                 Debug.Print(Constants.AccId.DebugDescription);
 
-            // Only exactly Control plus "c" is ignored; any other modifier combination falls
-            // through.
-            if (theEvent.ModifierFlags == NSEventModifierMask.ControlKeyMask && theEvent.CharactersIgnoringModifiers == "c")
+            // Only a click with exactly Control held is ignored; any other modifier combination
+            // falls through.
+            if (theEvent.ModifierFlags == NSEventModifierMask.ControlKeyMask)
             {
                 return;
 

@@ -64,9 +64,7 @@ namespace LrSuperKeys
             base.AlternateImage = NSImage.ImageNamed(imageFileName);
 
 			this.AutoresizingMask = NSViewResizingMask.MinXMargin | NSViewResizingMask.MaxXMargin;
-			// This plain assignment replaces the X margins set on the line above; only the Y
-			// margins and the sizable flags that follow remain.
-			this.AutoresizingMask = NSViewResizingMask.MinYMargin | NSViewResizingMask.MaxYMargin;
+			this.AutoresizingMask |= NSViewResizingMask.MinYMargin | NSViewResizingMask.MaxYMargin;
 			this.AutoresizingMask |= NSViewResizingMask.WidthSizable;
 			this.AutoresizingMask |= NSViewResizingMask.HeightSizable;
 
@@ -83,13 +81,16 @@ namespace LrSuperKeys
 
         #endregion
 
+        NSTrackingArea trackingArea;
+
         public override void UpdateTrackingAreas()
         {
             base.UpdateTrackingAreas();
 
-            // A new tracking area is added on every update and earlier ones are not removed, so
-            // they accumulate over time.
-            NSTrackingArea trackingArea = new NSTrackingArea(this.Bounds, (NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveInKeyWindow | NSTrackingAreaOptions.InVisibleRect), this, null);
+            // The area added on the previous update is replaced, so only one is ever tracked.
+            if (trackingArea != null)
+                this.RemoveTrackingArea(trackingArea);
+            trackingArea = new NSTrackingArea(this.Bounds, (NSTrackingAreaOptions.MouseEnteredAndExited | NSTrackingAreaOptions.ActiveInKeyWindow | NSTrackingAreaOptions.InVisibleRect), this, null);
             this.AddTrackingArea(trackingArea);
 
         }

@@ -22,15 +22,12 @@ namespace LrSuperKeys
         }
 
         /// <summary>
-        /// Setting MoveToActiveSpace first makes the window follow the active space before it is
-        /// minimized.
+        /// Setting MoveToActiveSpace as the window is minimized makes it follow the active space.
         /// </summary>
         public override void WillMiniaturize (NSNotification notification)
         {
             // Move the window back to the space it opened on
-            NSApplication.SharedApplication.MainWindow.CollectionBehavior = NSWindowCollectionBehavior.MoveToActiveSpace;
-            // Minimize the window to the dock
-            NSApplication.SharedApplication.MainWindow.Miniaturize(this.mainWindow);
+            this.mainWindow.CollectionBehavior = NSWindowCollectionBehavior.MoveToActiveSpace;
 
         }
 
@@ -42,7 +39,7 @@ namespace LrSuperKeys
             if (SpeedKeysValueCell.hudMenu_item_id != null)
             {
                 //move the HUD
-                SpeedKeysValueCell.hudMenu_item_id.HUDMenuMove(this.mainWindow.ConvertRectFromScreen(this.mainWindow.Frame), menuBarHeight);
+                SpeedKeysValueCell.hudMenu_item_id.HUDMenuMove(this.mainWindow.Frame, menuBarHeight);
             }
         }
     }

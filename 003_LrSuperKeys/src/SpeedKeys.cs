@@ -140,9 +140,9 @@ namespace LrSuperKeys
             if (sendTimer == null)
                 return;
 
-            // A slider at SendInterval + 2 is the top stop and turns timed sending off; any other
-            // value restarts the timer.
-            if (sliderValue == (Globals.SendInterval + 2))
+            // A slider at SendInterval + 2 (the top stop) or above turns timed sending off; any
+            // other value restarts the timer.
+            if (sliderValue >= (Globals.SendInterval + 2))
             {
                 sendTimer.Stop();
             }
@@ -178,9 +178,9 @@ namespace LrSuperKeys
                 {
                     if (((HSLOption == Globals.HSLoptions.HIDDEN) || (subview.Identifier == ((int)HSLOption).ToString())))
                     {
-                        // Flips visibility rather than setting it, so calling twice with the same
-                        // option restores the previous state.
-                        subview.Hidden = (subview.Hidden == true) ? false : true;
+                        // HIDDEN hides every subview; an option flips its own visibility, so
+                        // calling twice with the same option restores the previous state.
+                        subview.Hidden = (HSLOption == Globals.HSLoptions.HIDDEN || subview.Hidden == false) ? true : false;
                     }
                 }
                 catch

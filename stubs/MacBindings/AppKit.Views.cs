@@ -394,6 +394,7 @@ namespace AppKit
 	public class NSClipView : NSView
 	{
 		public NSClipView() { }
+		public NSClipView(CGRect frameRect) : base(frameRect) { }
 		protected internal NSClipView(IntPtr handle) : base(handle) { }
 		[Export("initWithCoder:")]
 		public NSClipView(NSCoder coder) : base(coder) { }
