@@ -303,9 +303,9 @@ namespace LrSuperKeys
             if (AppSettings.DataStore is null)
                 return;
 
-            // Clears the stack first, so the redraw does not stack new rows on top of the old
-            // ones.
-            ShortCutsStackView.ArrangedSubviews.ToList().ForEach(it => ShortCutsStackView.RemoveArrangedSubview(it));
+            // Clears the stack first (its layout and its subviews), so the redraw does not stack
+            // new rows on top of the old ones.
+            ShortCutsStackView.ArrangedSubviews.ToList().ForEach(it => { ShortCutsStackView.RemoveArrangedSubview(it); it.RemoveFromSuperview(); });
             var Actions = AppActions.GetAllActions();
             var ActionsSorter = AppActions.AlwaysSortActionsFilesFirst(Actions).ToList();
 
@@ -387,10 +387,10 @@ namespace LrSuperKeys
 
             }
 
-            // i1 and i2 are positions in the unsorted Actions list (-1 and 0 when no action has
-            // IsInAPackage null).
-            var i1 = Actions.IndexOf(ActionsSorter.FirstOrDefault(w => w.IsInAPackage is null));
-            var i2 = Actions.IndexOf(ActionsSorter.LastOrDefault(w => w.IsInAPackage is null)) + 1;
+            // i1 and i2 are positions in the sorted list, as the rows stand (-1 and 0 when no
+            // action has IsInAPackage null).
+            var i1 = ActionsSorter.IndexOf(ActionsSorter.FirstOrDefault(w => w.IsInAPackage is null));
+            var i2 = ActionsSorter.IndexOf(ActionsSorter.LastOrDefault(w => w.IsInAPackage is null)) + 1;
 
             PackageTextCollection packageTextCollection = new(ShortCutsStackView, i1, i2);
 
@@ -398,7 +398,8 @@ namespace LrSuperKeys
 
         private void UpdateAction()
         {
-            var w = AppActions.GetActionObject(actionToUpdate);
+            // With no edit in progress, the action being created is the one updated.
+            var w = AppActions.GetActionObject(actionToUpdate ?? newAction);
 
             if (w is FileIOObject.ReadFileError || w is FileIOObject.JsonError)
             {
@@ -409,7 +410,7 @@ namespace LrSuperKeys
             else
             {
                 newAction = ((Wrapper)w).Obj;
-                newAction = newAction with { actionKey = actionToUpdate.actionKey, actionModifiers = actionToUpdate.actionModifiers };
+                newAction = newAction with { actionKey = (actionToUpdate ?? newAction).actionKey, actionModifiers = (actionToUpdate ?? newAction).actionModifiers };
 
                 AddNewShortcutView.Hidden = false;
                 btnCancel.Hidden = false;

@@ -60,7 +60,8 @@ namespace LrSuperKeys
         /// <param name="theEvent"></param>
         public override void MouseDragged(NSEvent theEvent)
         {
-            this.reorder(this.HitTest(theEvent.LocationInWindow), theEvent);
+            // HitTest takes a point in the superview's coordinates.
+            this.reorder(this.HitTest(this.Superview.ConvertPointFromView(theEvent.LocationInWindow, null)), theEvent);
         }
 
         public override void MouseUp(NSEvent theEvent)
@@ -82,6 +83,11 @@ namespace LrSuperKeys
         private void reorder(NSView view, NSEvent theEvent)
         {
             var i = 0;
+            // The pointer is outside this view: nothing to reorder.
+            if (view == null)
+                return;
+            // The subviews' frames are in this view's coordinates.
+            var location = this.ConvertPointFromView(theEvent.LocationInWindow, null);
 
             //check the group drag view
             //for each "row" of grouped views, ignore the stackitem itself.
@@ -89,7 +95,7 @@ namespace LrSuperKeys
             {
                 // This branch swaps frame origins only for plain views. Items with the "StackItem"
                 // identifier are handled by the second branch.
-                if ((aView.Identifier != "StackItem") && (aView.Frame.Contains(theEvent.LocationInWindow)) && (aView != view) && (view.Identifier != "StackItem"))
+                if ((aView.Identifier != "StackItem") && (aView.Frame.Contains(location)) && (aView != view) && (view.Identifier != "StackItem"))
                 {
 
                     if (this.prevView != null)
@@ -104,7 +110,7 @@ namespace LrSuperKeys
                 }
 
                 // The bound i < count - 1 keeps Subviews[i + 1] within range.
-                if ((aView.Identifier != "StackItem") && (aView.Frame.Contains(theEvent.LocationInWindow)) && (aView != view) && (view.Identifier == "StackItem") && (i < Subviews.GetLength(0) - 1))
+                if ((aView.Identifier != "StackItem") && (aView.Frame.Contains(location)) && (aView != view) && (view.Identifier == "StackItem") && (i < Subviews.GetLength(0) - 1))
                 {
                     view.ReplaceSubviewWith(Subviews[i + 1], Subviews[i]);
                     if (this.prevView != null)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using AppKit;
 using CoreGraphics;
 using Foundation;
@@ -317,9 +318,8 @@ namespace LrSuperKeys
             }
             set
             {
-                // Only the first UTF-16 unit of the string is used as the value, so "" gives an
-                // empty array and indexing it throws.
-                this.userNumber.NumberToValidate = (uint)value.ToUnicodeArray()[0];
+                // Only the first UTF-16 unit of the string is used as the value; "" gives 0.
+                this.userNumber.NumberToValidate = (uint)value.ToUnicodeArray().FirstOrDefault();
                 this.Enabled = false;
             }
         }
@@ -433,14 +433,14 @@ namespace LrSuperKeys
             this.Value = value;
 
             //fire off the handler we defined
-            NumberValidated(this);
+            NumberValidated?.Invoke(this);
         }
         #endregion
 
         private void clearKeyDown(object sender)
         {
             this.Value = "";
-            this.OnClear(sender);
+            this.OnClear?.Invoke(sender);
         }
         private void SKTextView_OnLostFocus(object sender, EventArgs e)
         {

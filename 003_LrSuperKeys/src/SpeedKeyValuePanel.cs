@@ -48,16 +48,16 @@ namespace LrSuperKeys
 
             foreach (var x in l)  //remove all current controls of either type
             {
-                // This only takes the view out of the stack's layout. AppKit leaves it in the
-                // view's subviews.
+                // Out of the stack's layout, and out of its subviews, which AppKit would keep.
                 skViewers.RemoveArrangedSubview((NSView)x);
+                ((NSView)x).RemoveFromSuperview();
             }
             skViewers.InvalidateIntrinsicContentSize();
             Debug.Print("removed existing subviews and added blank ones");
 
-            // One slot per possible key, covering min plus max user keys. Hidden or disabled keys
-            // leave their slot null.
-            NSView[] AppliedSpeedKeys = new NSView[Globals.maxUserKeys + Globals.minUserKeys];
+            // Two slots (the pair of boxes) per possible key, covering min plus max user keys.
+            // Hidden or disabled keys leave their slots null.
+            NSView[] AppliedSpeedKeys = new NSView[2 * (Globals.maxUserKeys + Globals.minUserKeys)];
             int SpeedKeyCount = 0;
 
             bool focusset = false;
@@ -217,9 +217,9 @@ namespace LrSuperKeys
                             sKTextView2.SpeedKeyActivated += (key, modifierKey) => { StartOfUserKeys.KeyDown(key); };
                         }
 
-                        // Store the pair at consecutive slots i and i+1.
-                        AppliedSpeedKeys[i] = sKTextView1;
-                        AppliedSpeedKeys[i + 1] = sKTextView2;
+                        // Store the pair at consecutive slots 2i and 2i+1.
+                        AppliedSpeedKeys[2 * i] = sKTextView1;
+                        AppliedSpeedKeys[2 * i + 1] = sKTextView2;
 
                     } //controls enabled section end
                 } //ignore this control
@@ -235,11 +235,11 @@ namespace LrSuperKeys
             } //null or to be ignored control in original list
 
             // Reorders the slots by each key's Order, looked up through the box Tag.
-            for (int i = 0; i < Globals.minUserKeys + Globals.maxUserKeys; i++)
+            for (int i = 0; i < AppliedSpeedKeys.Length; i++)
             {
                 if (AppliedSpeedKeys[i] != null)
                 {
-                    for (int j = 0; j < Globals.minUserKeys + Globals.maxUserKeys; j++)
+                    for (int j = 0; j < AppliedSpeedKeys.Length; j++)
                         if (AppliedSpeedKeys[j] != null)
                         {
                             if (Globals.SpeedKey[(int)AppliedSpeedKeys[j].Tag].Order > Globals.SpeedKey[(int)AppliedSpeedKeys[i].Tag].Order)
@@ -252,7 +252,7 @@ namespace LrSuperKeys
                 }
             } //reorders the array for displa in the correct order
 
-            for (int i = 0; i < Globals.minUserKeys + Globals.maxUserKeys; i++)
+            for (int i = 0; i < AppliedSpeedKeys.Length; i++)
             {
                 if (AppliedSpeedKeys[i] != null)
                 {
@@ -324,11 +324,11 @@ namespace LrSuperKeys
         /// </summary>
         private static void DeltaChangeShift_NumberValidated(SKTextView sender)  //this is big  delta wheel dragfunction control 2, 3 & shift+wheel
         {
-            //force rounding and formatting
-            sender.StringValue = sender.IntValue.ToString();
+            //force rounding and formatting to the key's decimal places
+            sender.StringValue = Math.Round(sender.DoubleValue, (int)Globals.SpeedKey[(int)sender.Tag].DecimalPlaces).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             int ctrl = (int)((NSView)sender).Tag;  //box caller
-            var cmd = Globals.SpeedKey[ctrl].Parameter + "," + sender.IntValue.ToString();
+            var cmd = Globals.SpeedKey[ctrl].Parameter + "," + sender.StringValue;
             LrCAccess.RunFunctionCommand(Constants.LrCAction, cmd, "");
          
             //We tell Lr the new number value is and it should adjust it slightly instantly 

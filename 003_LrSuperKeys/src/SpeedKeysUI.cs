@@ -101,16 +101,17 @@ namespace LrSuperKeys
 		//scrolls to the top of panel on open.
 		private void ScrollToTopOfSpeedKeys()
 		{
-			// Scrolls to a y equal to the stack view's height. ReflectScrolledClipView then moves
-			// the scroller to match the new clip position.
-			SKScrollView.ContentView.ScrollToPoint(new CGPoint(0, SpeedKeysStackView.Frame.Height));
+			// The top of a non-flipped document view sits at its height minus the visible height.
+			// ReflectScrolledClipView then moves the scroller to match the new clip position.
+			SKScrollView.ContentView.ScrollToPoint(new CGPoint(0, SKScrollView.DocumentView.Frame.Height - SKScrollView.ContentView.Bounds.Height));
 			SKScrollView.ReflectScrolledClipView(SKScrollView.ContentView);
 		}
 			
         // The below function creates the Speed Menu panel that resides inside of the Preferences window.
 		public void CreateSuperKeyPanel()
 		{			
-			// Reset SpeedKeysRows
+			// Reset SpeedKeysRows, and the Edit handlers of the rows it held
+			SpeedKeysRows.ForEach(row => EditChangeValuesActivated -= row.CheckBoxEnableSpeedKeyRow);
 			SpeedKeysRows.Clear();
 			
 			// Create a stack view so we can add individual rows

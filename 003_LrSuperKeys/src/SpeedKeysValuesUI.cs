@@ -141,7 +141,7 @@ namespace LrSuperKeys
 
         void ScrollToTopOfSpeedKeys()
         {
-            _SKScrollView.ContentView.ScrollToPoint(new CGPoint(0, _SpeedKeysStackView.Frame.Height));
+            _SKScrollView.ContentView.ScrollToPoint(new CGPoint(0, _SKScrollView.DocumentView.Frame.Height - _SKScrollView.ContentView.Bounds.Height));
             _SKScrollView.ReflectScrolledClipView(_SKScrollView.ContentView);
         }
 

@@ -160,6 +160,10 @@ namespace Program.Tests
             OnLoop(() => Get<NSButton>(page, "btnCreateAction").PerformClick(null));
         }
 
+        // Waits for the save button that creating a shortcut brings up.
+        static void SaveShown(ActionKeysUI page) =>
+            WaitFor(() => { var shown = false; OnLoop(() => shown = !Get<NSButton>(page, "btnSaveShortCut").Hidden); return shown; });
+
         // Types the keystroke into the shortcut label (the page's nib views are in no window here,
         // so the key goes to the label as its window would hand it).
         static void Keystroke(ActionKeysUI page, ushort keyCode, NSEventModifierMask modifiers) => OnLoop(() =>
@@ -183,12 +187,14 @@ namespace Program.Tests
             {
                 var page = Shortcuts();
                 AddAndCreate(page);
-                WaitFor(() => { var shown = false; OnLoop(() => shown = !Get<NSButton>(page, "btnSaveShortCut").Hidden); return shown; });
+                SaveShown(page);
                 OnLoop(() => Get<SKTextView>(page, "superKeyLabel").TextField.StringValue = "r command");
                 Keystroke(page, 40, NSEventModifierMask.CommandKeyMask);
 
                 Assert.Contains("Shortcuts saved", Save(page));
                 var row = Assert.Single(Rows(page));
+                // The redraw takes the old rows and the label out of the stack's subviews too.
+                OnLoop(() => Assert.Equal(new NSView[] { row }, Get<NSStackView>(page, "ShortCutsStackView").Subviews));
                 Assert.Equal("r command", row.TextField.StringValue);
                 Assert.Equal("K", row.SuperKeyArea.StringValue);
                 Assert.Same(AppSettings.DataStore.Items[0], ActionClass.Find(NSKey.K, ModifierKeyTypes.Command));
@@ -198,6 +204,24 @@ namespace Program.Tests
             {
                 Assert.Equal("r command", Assert.Single(Rows(Shortcuts())).TextField.StringValue);
                 Assert.Equal("r command", ActionClass.Find(NSKey.K, ModifierKeyTypes.Command).keyboardShortCut.MacCommand);
+            });
+            File.Delete(Globals.ShortCutsXMLFile);
+            AppSettings.DataStore = null;
+        }
+
+        [Fact]
+        public void InBoxAddWhileCreatingAShortcutKeepsItsKeystroke()
+        {
+            File.Delete(Globals.ShortCutsXMLFile);
+            LrSuperKeysShellTests.RunApp(() =>
+            {
+                var page = Shortcuts();
+                AddAndCreate(page);
+                SaveShown(page);
+                Keystroke(page, 40, NSEventModifierMask.CommandKeyMask);
+                OnLoop(() => Get<NSButton>(page, "btnAddInBox").PerformClick(null));
+                Assert.Contains("Shortcuts saved", Save(page));
+                Assert.Equal("K", Assert.Single(Rows(page)).SuperKeyArea.StringValue);
             });
             File.Delete(Globals.ShortCutsXMLFile);
             AppSettings.DataStore = null;
@@ -240,7 +264,7 @@ namespace Program.Tests
                 {
                     var page = Shortcuts();
                     AddAndCreate(page);
-                    WaitFor(() => { var shown = false; OnLoop(() => shown = !Get<NSButton>(page, "btnSaveShortCut").Hidden); return shown; });
+                    SaveShown(page);
                     Keystroke(page, 40, 0);
                     Assert.Equal("Write Error", Save(page)[0]);
                     Assert.Empty(Rows(page));
@@ -252,6 +276,29 @@ namespace Program.Tests
                 Directory.Delete(Globals.ShortCutsXMLFile);
                 AppSettings.DataStore = null;
             }
+        }
+
+        [Fact]
+        public void DraggingOverAPresetRowTheStackHasNotLaidOutLeavesTheRows()
+        {
+            LrSuperKeysShellTests.RunApp(() =>
+            {
+                OnLoop(() => LrSuperKeysApp.ToggleSpeedMenuWindow());
+                WaitFor(() => { var shown = false; OnLoop(() => shown = LrSuperKeysApp.speedMenu.Window.IsVisible); return shown; });
+                OnLoop(() =>
+                {
+                    // The rows have their places; the stack's own frame is still empty, so the
+                    // pointer is past its bounds and the hit test finds no view.
+                    var stack = (DragStackView)Get<NSScrollView>(LrSuperKeysApp.speedMenu.ContentViewController, "LocalPresetsScrollView").DocumentView;
+                    var rows = stack.ArrangedSubviews;
+                    for (int i = 0; i < rows.Length; i++)
+                        rows[i].Frame = new CGRect(0, 30 * (rows.Length - 1 - i), 200, 30);
+                    var drag = NSEvent.MouseEvent(NSEventType.LeftMouseDragged, new CGPoint(5, 5), 0, 0, 0, null, 0, 1, 1);
+                    stack.MouseDown(drag);
+                    stack.MouseDragged(drag);
+                    Assert.Equal(rows, stack.ArrangedSubviews);
+                });
+            });
         }
 
         [Fact]
