@@ -399,7 +399,8 @@ namespace LrSuperKeys
         private void UpdateAction()
         {
             // With no edit in progress, the action being created is the one updated.
-            var w = AppActions.GetActionObject(actionToUpdate ?? newAction);
+            var updated = actionToUpdate ?? newAction;
+            var w = AppActions.GetActionObject(updated);
 
             if (w is FileIOObject.ReadFileError || w is FileIOObject.JsonError)
             {
@@ -410,7 +411,7 @@ namespace LrSuperKeys
             else
             {
                 newAction = ((Wrapper)w).Obj;
-                newAction = newAction with { actionKey = (actionToUpdate ?? newAction).actionKey, actionModifiers = (actionToUpdate ?? newAction).actionModifiers };
+                newAction = newAction with { actionKey = updated.actionKey, actionModifiers = updated.actionModifiers };
 
                 AddNewShortcutView.Hidden = false;
                 btnCancel.Hidden = false;
