@@ -1,11 +1,9 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace Launcher
 {
     sealed class Startup
     {
-        // Methods
         [STAThread]
         static int Main(string[] args)
         {
@@ -13,13 +11,12 @@ namespace Launcher
             // of printing and returning 1.
             AppConfiguration.Initialize();
             RuntimeSetup.Initialize();
-            CommandLineParser parser = null;
             try
             {
-                parser = CommandLineParser.Parse(args);
+                CommandLineParser parser = CommandLineParser.Parse(args);
                 Runner runner = new Runner(parser);
                 // Returns 0 only when validation passes.
-                if (true == Validator.Validate(runner))
+                if (Validator.Validate(runner))
                 {
                     return 0;
                 }
