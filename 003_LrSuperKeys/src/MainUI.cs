@@ -291,13 +291,13 @@ namespace LrSuperKeys
 		{
 			if (lrProcess.HasExited)
             {
-				if (SpeedKeys.Enabled == true)
+				if (SpeedKeys.Enabled)
                 {
 					AppDelegate.SetMenuDisableLrSKMenu(true);
                 }
 				ConnectToLR();
 			}
-			else if (lrSocketRX.Connected == false)
+			else if (!lrSocketRX.Connected)
 			{
 				MainUI.speedKeysUI.ConnectToLuaPlugin();
 			}
@@ -373,7 +373,7 @@ namespace LrSuperKeys
 					return;
                 }
 
-				if (File.Exists(LrSKLRPluginFile.Path) == false)
+				if (!File.Exists(LrSKLRPluginFile.Path))
 				{
 					lblLRConnectionStatus.StringValue = "No LrSuperKeys in LR - turn off and on LrSuperKeys plugin in Lightroom";
 					btnConnectLR.Hidden = false;

@@ -26,7 +26,7 @@ namespace LrSuperKeys
                 _Active = value;
 
                 // The marker shows only while active; the text colour is the same in both states.
-                marker.Hidden = (value == false);
+                marker.Hidden = !value;
                 text.TextColor = NSColor.White;
                 // Asks for a redraw so the marker change appears.
                 NeedsDisplay = true;
