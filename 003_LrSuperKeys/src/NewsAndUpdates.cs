@@ -64,19 +64,19 @@ namespace LrSuperKeys
         private static void FormatVersionString()
         {
             //version should be 1.n P.N CAUTION - internal version may include newer alpha code not reflected in the official release versions!
-            string[] tmp;
-            string[] tmp2;
+            string[] revParts;
+            string[] latestParts;
             char[] splitChars = new char[] { ' ', '.' };
-            tmp = Globals.LrKCControl_Rev.Split(splitChars);
+            revParts = Globals.LrKCControl_Rev.Split(splitChars);
             if (Globals.LrKC_LatestVersion==null)  //no news has been loaded so grab the version from the stored strings
             {
-                Globals.UpdateVersion = string.Concat(tmp[1], " ", tmp[2]);
+                Globals.UpdateVersion = string.Concat(revParts[1], " ", revParts[2]);
             }
             else
             {
                 //the latest version 
-                tmp2 = Globals.LrKC_LatestVersion.Split(splitChars);
-                Globals.UpdateVersion = string.Concat(tmp2[1], " ", tmp2[2]);                
+                latestParts = Globals.LrKC_LatestVersion.Split(splitChars);
+                Globals.UpdateVersion = string.Concat(latestParts[1], " ", latestParts[2]);                
             }
             System.Diagnostics.Debug.Print("Update Version : " + Globals.UpdateVersion);
         }
