@@ -102,7 +102,7 @@ namespace LrSuperKeys
             string responseString;
             try
             {
-                responseString = await DownLoadFileInBackground4(NewsURL);
+                responseString = await DownloadStringInBackground(NewsURL);
             }
             catch (WebException)
             {
@@ -130,7 +130,7 @@ namespace LrSuperKeys
     string responseString;
     try
     {
-        responseString = await DownLoadFileInBackground4(UpdateURL);
+        responseString = await DownloadStringInBackground(UpdateURL);
     }
     catch (WebException e)
     {
@@ -178,7 +178,7 @@ namespace LrSuperKeys
                 Globals.ShowMsg("Check for updates", appDelegate.VersionStatus);
             
         }
-        public static async Task<string> DownLoadFileInBackground4(string address)
+        public static async Task<string> DownloadStringInBackground(string address)
         {
            
             // A new WebClient is created for each request and released when it is done.
@@ -187,13 +187,13 @@ namespace LrSuperKeys
             return await client.DownloadStringTaskAsync(address);
         }
 
-        private static void DownloadProgressCallback4(object sender, DownloadProgressChangedEventArgs e)
+        private static void DownloadProgressCallback(object sender, DownloadProgressChangedEventArgs e)
         {
             // Displays the operation identifier, and the transfer progress.
             Debug.Print($"{e.ProgressPercentage}% downloaded.");
         }
 
-        private static void DownloadFileCallback2(object sender, AsyncCompletedEventArgs e)
+        private static void DownloadFileCallback(object sender, AsyncCompletedEventArgs e)
         {
             Debug.Print("Download finished.");
         }
