@@ -82,7 +82,7 @@ namespace LrSuperKeys
         }
 
 
-        //retrieve both the latest user news and the updates in parallel when program starts but obfuscated
+        //retrieve both the latest user news and the updates in parallel when program starts
         //can be called to refresh latest user news items
     public async static void CheckForNews()
 {

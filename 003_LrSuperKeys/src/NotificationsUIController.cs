@@ -5,7 +5,7 @@ using AppKit;
 namespace LrSuperKeys
 {
 	#region NotificationsUIController
-    //this class is instantiated and overrides the base NSWindowContollerClass 
+    //this class is instantiated and overrides the base NSWindowController class
     //for the actual NSWindow class set up in the Storyboard.
 
 
