@@ -111,8 +111,8 @@ namespace LrSuperKeys
 			// the helper is not the active app, AppKit has no main window.
 			mnuConfigLrSK.Activated += (sender, e) => { ((MainUI)Globals.mainUI).View.Window.MakeKeyAndOrderFront(null); };
 			mnuRequestPermission.Activated += (sender, e) => { Accessibility.Check(); Accessibility.Request(); };
-			mnuEnableLrSK.Activated += (sender, e) => { KeyboardHook_ToggleLRSKEnabled(); };
-			mnuDisableLrSK.Activated += (sender, e) => { KeyboardHook_ToggleLRSKEnabled(); };
+			mnuEnableLrSK.Activated += (sender, e) => { ToggleLRSKEnabled(); };
+			mnuDisableLrSK.Activated += (sender, e) => { ToggleLRSKEnabled(); };
 			// Quit goes through WillTerminate so the icon is removed and the Lua connection closed
 			// before the process ends.
 			mnuQuitLrSK.Activated += (sender, e) => { this.WillTerminate(null); };
@@ -122,7 +122,7 @@ namespace LrSuperKeys
 		/// Both Enable and Disable call this same toggle; the visible item is then chosen from the
 		/// resulting state, not from which item was clicked.
 		/// </summary>
-		void KeyboardHook_ToggleLRSKEnabled()
+		void ToggleLRSKEnabled()
 		{
 			try
 			{
