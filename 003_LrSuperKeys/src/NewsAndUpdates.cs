@@ -64,25 +64,25 @@ namespace LrSuperKeys
         private static void FormatVersionString()
         {
             //version should be 1.n P.N CAUTION - internal version may include newer alpha code not reflected in the official release versions!
-            string[] tmp;
-            string[] tmp2;
+            string[] revParts;
+            string[] latestParts;
             char[] splitChars = new char[] { ' ', '.' };
-            tmp = Globals.LrKCControl_Rev.Split(splitChars);
+            revParts = Globals.LrKCControl_Rev.Split(splitChars);
             if (Globals.LrKC_LatestVersion==null)  //no news has been loaded so grab the version from the stored strings
             {
-                Globals.UpdateVersion = string.Concat(tmp[1], " ", tmp[2]);
+                Globals.UpdateVersion = string.Concat(revParts[1], " ", revParts[2]);
             }
             else
             {
                 //the latest version 
-                tmp2 = Globals.LrKC_LatestVersion.Split(splitChars);
-                Globals.UpdateVersion = string.Concat(tmp2[1], " ", tmp2[2]);                
+                latestParts = Globals.LrKC_LatestVersion.Split(splitChars);
+                Globals.UpdateVersion = string.Concat(latestParts[1], " ", latestParts[2]);                
             }
             System.Diagnostics.Debug.Print("Update Version : " + Globals.UpdateVersion);
         }
 
 
-        //retrieve both the latest user news and the updates in parallel when program starts but obfuscated
+        //retrieve both the latest user news and the updates in parallel when program starts
         //can be called to refresh latest user news items
     public async static void CheckForNews()
 {
@@ -102,7 +102,7 @@ namespace LrSuperKeys
             string responseString;
             try
             {
-                responseString = await DownLoadFileInBackground4(NewsURL);
+                responseString = await DownloadStringInBackground(NewsURL);
             }
             catch (WebException)
             {
@@ -130,7 +130,7 @@ namespace LrSuperKeys
     string responseString;
     try
     {
-        responseString = await DownLoadFileInBackground4(UpdateURL);
+        responseString = await DownloadStringInBackground(UpdateURL);
     }
     catch (WebException e)
     {
@@ -178,7 +178,7 @@ namespace LrSuperKeys
                 Globals.ShowMsg("Check for updates", appDelegate.VersionStatus);
             
         }
-        public static async Task<string> DownLoadFileInBackground4(string address)
+        public static async Task<string> DownloadStringInBackground(string address)
         {
            
             // A new WebClient is created for each request and released when it is done.
@@ -187,13 +187,13 @@ namespace LrSuperKeys
             return await client.DownloadStringTaskAsync(address);
         }
 
-        private static void DownloadProgressCallback4(object sender, DownloadProgressChangedEventArgs e)
+        private static void DownloadProgressCallback(object sender, DownloadProgressChangedEventArgs e)
         {
             // Displays the operation identifier, and the transfer progress.
             Debug.Print($"{e.ProgressPercentage}% downloaded.");
         }
 
-        private static void DownloadFileCallback2(object sender, AsyncCompletedEventArgs e)
+        private static void DownloadFileCallback(object sender, AsyncCompletedEventArgs e)
         {
             Debug.Print("Download finished.");
         }
