@@ -34,7 +34,7 @@ namespace LrSuperKeys
 		/// The control panel's calls (mask selections, control refreshes) go to the plug-in, one
 		/// line each.
 		/// </summary>
-		public static void SendMessageToWebView_func(object sender, string message)
+		public static void SendMessageToPlugin(object sender, string message)
 		{
 			lrSocketTX.SendCommand(message);
 		}

@@ -244,9 +244,9 @@ namespace LrSuperKeys
 
             AppSettings.ActiveLocalAdjustmentsPreset = cboLocalPresets.SelectedValue.ToString();
 
-            // Only the dismiss path asks the web view to reload controls; SelectionChanged just
+            // Only the dismiss path asks the plug-in to reload controls; SelectionChanged just
             // stores the choice.
-            SendMessageToWebView_func(this, "refreshLocalAdjustmentControls()");
+            SendMessageToPlugin(this, "refreshLocalAdjustmentControls()");
         }
 
         private void KeyboardHook_ToggleLRSKEnabled()
@@ -291,27 +291,27 @@ namespace LrSuperKeys
         /// </summary>
         private void BtnSelectSky_Activated(object sender, EventArgs e)
         {
-            SendMessageToWebView_func(this, "bits--editMasking--1--DefaultSelectAi();");
+            SendMessageToPlugin(this, "bits--editMasking--1--DefaultSelectAi();");
         }
 
         private void BtnSelectSubject_Activated(object sender, EventArgs e)
         {
-            SendMessageToWebView_func(this, "bits--editMasking--1--DefaultSelectSubject();");
+            SendMessageToPlugin(this, "bits--editMasking--1--DefaultSelectSubject();");
         }
 
         private void BtnSelectBackground_Activated(object sender, EventArgs e)
         {
-            SendMessageToWebView_func(this, "bits--editMasking--1--DefaultSelectBackground();");
+            SendMessageToPlugin(this, "bits--editMasking--1--DefaultSelectBackground();");
         }
 
         private void BtnSelectObjects_Activated(object sender, EventArgs e)
         {
-            SendMessageToWebView_func(this, "bits--editMasking--1--DefaultSelectObject();");
+            SendMessageToPlugin(this, "bits--editMasking--1--DefaultSelectObject();");
         }
 
         private void BtnSelectPeople_Activated(object sender, EventArgs e)
         {
-            SendMessageToWebView_func(this, "bits--editMasking--1--DefaultSelectPeople();");
+            SendMessageToPlugin(this, "bits--editMasking--1--DefaultSelectPeople();");
         }
 
         /// <summary>
@@ -484,7 +484,7 @@ namespace LrSuperKeys
                                         cboLocalPresets.StringValue = key;
                                         AppSettings.ActiveLocalAdjustmentsPreset = skTextView.TextField.StringValue;
 
-                                        SendMessageToWebView_func(this, "refreshLocalAdjustmentControls()");
+                                        SendMessageToPlugin(this, "refreshLocalAdjustmentControls()");
                                         break;
                                 }
 
