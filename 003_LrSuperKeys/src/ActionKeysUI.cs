@@ -469,7 +469,7 @@ namespace LrSuperKeys
              switch (AppSettings.UpdateDataStore(ActionsObj))
             {
                 case FileIOObject.SuccessObj success:
-                    PrepareAndSendPrompt("Action Complete", "Shortcut Configuration", success.Real);
+                    PrepareAndSendPrompt("Action Complete", "Shortcut Configuration", success.Message);
                     break;
                 case FileIOObject.WriteFileError writeFileError when writeFileError.Error is not null:
                     PrepareAndSendPrompt("Action Error", "Write Error", writeFileError.Error.Message);
@@ -499,7 +499,7 @@ namespace LrSuperKeys
             switch (AppSettings.UpdateDataStore(UpdatedActionStore))
             {
                 case FileIOObject.SuccessObj s:
-                    PrepareAndSendPrompt("Removed Shortcut", "Shortcut Configuration", s.Real);
+                    PrepareAndSendPrompt("Removed Shortcut", "Shortcut Configuration", s.Message);
                     break;
                 case FileIOObject.WriteFileError writeFileError when writeFileError.Error is not null:
                     PrepareAndSendPrompt("Action Error", "Write Error", writeFileError.Error.Message);

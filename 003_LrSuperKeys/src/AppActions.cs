@@ -28,7 +28,7 @@ namespace LrSuperKeys
 			try
 			{
 				ActionClass.LoadShortcuts();
-				return new FileIOObject.SuccessObj { Real = Globals.ShortCutsXMLFile };
+				return new FileIOObject.SuccessObj { Message = Globals.ShortCutsXMLFile };
 			}
 			catch (JsonException e)
 			{

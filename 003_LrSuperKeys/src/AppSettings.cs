@@ -48,7 +48,7 @@ namespace LrSuperKeys
 				DataStore = previous;
 				return new FileIOObject.WriteFileError { Error = e };
 			}
-			return new FileIOObject.SuccessObj { Real = "Shortcuts saved" };
+			return new FileIOObject.SuccessObj { Message = "Shortcuts saved" };
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace LrSuperKeys
 
 		public class SuccessObj
 		{
-			public string Real;
+			public string Message;
 		}
 	}
 }
