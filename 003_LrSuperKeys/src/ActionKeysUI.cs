@@ -542,7 +542,7 @@ namespace LrSuperKeys
         #region load
         private void ShortCutsUI_Load(object sender, EventArgs e)
         {
-            StoreData.Instance.SetTimer();
+            StoreData.Instance.ReadStore();
         }
 
         #endregion

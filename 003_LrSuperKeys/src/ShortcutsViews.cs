@@ -36,7 +36,7 @@ namespace LrSuperKeys
 		/// Reads the store from its file when the page loads; a file that can't be read leaves
 		/// the store as it was (the page's buttons report the error).
 		/// </summary>
-		public void SetTimer()
+		public void ReadStore()
 		{
 			AppActions.ReadActionsFile();
 		}
