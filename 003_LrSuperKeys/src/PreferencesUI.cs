@@ -178,7 +178,7 @@ namespace LrSuperKeys
 									
 			//save the value of UpdateLrRate to app settings but not UI
 			LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRateGSA(gsaValue);
-			LrSuperKeysApp.sharedMenuBarManager.mySettings.UpdateValue = gsaValue;
+			LrSuperKeysApp.sharedMenuBarManager.mySettings.UpdateLrRate = gsaValue;
 		}
 		
 

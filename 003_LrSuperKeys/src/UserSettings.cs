@@ -66,7 +66,7 @@ namespace LrSuperKeys
 		/// <summary>
 		/// The editor update rate last set.
 		/// </summary>
-		public double UpdateValue
+		public double UpdateLrRate
 		{
 			set { SetSetting(Prefs.UpdateLrRate, value); }
 		}
