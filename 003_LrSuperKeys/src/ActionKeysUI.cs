@@ -306,12 +306,12 @@ namespace LrSuperKeys
             // Clears the stack first (its layout and its subviews), so the redraw does not stack
             // new rows on top of the old ones.
             ShortCutsStackView.ArrangedSubviews.ToList().ForEach(it => { ShortCutsStackView.RemoveArrangedSubview(it); it.RemoveFromSuperview(); });
-            var Actions = AppActions.GetAllActions();
-            var ActionsSorter = AppActions.AlwaysSortActionsFilesFirst(Actions).ToList();
+            var actions = AppActions.GetAllActions();
+            var sortedActions = AppActions.AlwaysSortActionsFilesFirst(actions).ToList();
 
-            for(var i=0;i < ActionsSorter.Count;i++)
+            for(var i=0;i < sortedActions.Count;i++)
             {
-                var Action = ActionsSorter[i];
+                var action = sortedActions[i];
 
                 var superKeyTextView = new SKTextView
                 {
@@ -321,29 +321,29 @@ namespace LrSuperKeys
 
                 superKeyTextView.Action += UpdateActionKeyPress;
 
-                superKeyTextView.TextField.ToolTip = Action.IsEnabled ? "Disable" : "Enable";
+                superKeyTextView.TextField.ToolTip = action.IsEnabled ? "Disable" : "Enable";
 
 
                 bool hasKey = false;
                 // actionKey takes precedence over ActionValue as the key shown.
-                if (!(Action.actionKey is null))
+                if (!(action.actionKey is null))
                 {
-                    superKeyTextView.SuperKeyArea.StringValue = Action.actionKey;
-                    superKeyTextView.ModifierKeyArea.AddKeyCaps = Action.actionModifiers.ToString();
+                    superKeyTextView.SuperKeyArea.StringValue = action.actionKey;
+                    superKeyTextView.ModifierKeyArea.AddKeyCaps = action.actionModifiers.ToString();
 
                     hasKey = true;
 
                 }
-                else if (Action.ActionValue != null)
+                else if (action.ActionValue != null)
                 {
-                    superKeyTextView.SuperKeyArea.StringValue = Action.ActionValue.ToString();
-                    superKeyTextView.ModifierKeyArea.AddKeyCaps = Action.ModifierKey.ToString();
+                    superKeyTextView.SuperKeyArea.StringValue = action.ActionValue.ToString();
+                    superKeyTextView.ModifierKeyArea.AddKeyCaps = action.ModifierKey.ToString();
 
                     hasKey = true;
 
                 }
 
-                if (hasKey == true || Action.Commands is not null)
+                if (hasKey || action.Commands is not null)
                 {
                     superKeyTextView.ModifierKeyArea.Hidden = false;
                     superKeyTextView.ShortCutLabel.Hidden = true;
@@ -351,16 +351,16 @@ namespace LrSuperKeys
 
                 }
                 else           
-                    superKeyTextView.ShortCutLabel.Hidden = !Action.Group;
+                    superKeyTextView.ShortCutLabel.Hidden = !action.Group;
                 
 
-                superKeyTextView.TextField.StringValue = Action.ShortcutName;
+                superKeyTextView.TextField.StringValue = action.ShortcutName;
 
 
-                // The Tag holds the row's index in the sorted list, not in Actions.
+                // The Tag holds the row's index in the sorted list, not in actions.
                 superKeyTextView.Tag = i;
 
-                switch (Action.IsEnabled)
+                switch (action.IsEnabled)
                 {
                     case true:
                         superKeyTextView.TextField.TextColor = NSColor.Highlight;
@@ -373,7 +373,7 @@ namespace LrSuperKeys
                 var keyArea = superKeyTextView.SuperKeyArea;
                 keyArea.SetButtonType(NSButtonType.MomentaryChange);
                 keyArea.BezelStyle = NSBezelStyle.ShadowlessSquare;
-                keyArea.Activated += (s, e) => { SetSpecialKey(keyArea, Action);  };
+                keyArea.Activated += (s, e) => { SetSpecialKey(keyArea, action);  };
 
 
                 superKeyTextView.Action += (sender, key, modifierKey) =>
@@ -389,8 +389,8 @@ namespace LrSuperKeys
 
             // i1 and i2 are positions in the sorted list, as the rows stand (-1 and 0 when no
             // action has IsInAPackage null).
-            var i1 = ActionsSorter.IndexOf(ActionsSorter.FirstOrDefault(w => w.IsInAPackage is null));
-            var i2 = ActionsSorter.IndexOf(ActionsSorter.LastOrDefault(w => w.IsInAPackage is null)) + 1;
+            var i1 = sortedActions.IndexOf(sortedActions.FirstOrDefault(w => w.IsInAPackage is null));
+            var i2 = sortedActions.IndexOf(sortedActions.LastOrDefault(w => w.IsInAPackage is null)) + 1;
 
             PackageTextCollection packageTextCollection = new(ShortCutsStackView, i1, i2);
 
