@@ -379,7 +379,7 @@ namespace LrSuperKeys
                 superKeyTextView.Action += (sender, key, modifierKey) =>
                 {
                     lblShortCutPathInfo.Tag = superKeyTextView.Tag;
-                    superKeyTextView.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyTextView, (ModifierKeyTypes)superKeyTextView.flags);
+                    superKeyTextView.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyTextView, superKeyTextView.flags);
                 };
 
                 ShortCutsStackView.AddArrangedSubview(superKeyTextView);
@@ -565,7 +565,7 @@ namespace LrSuperKeys
             superKeyLabel.Key_Down += (sender, key, modifierKey) => UpdateActionKeyPress(sender, key.ToString(), modifierKey);
             superKeyLabel.Action += (object sender, string key, ModifierKeyTypes modifierKey) =>
             {
-                superKeyLabel.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyLabel, (ModifierKeyTypes)superKeyLabel.flags);
+                superKeyLabel.OpenMenu(actionsMenu, NSApplication.SharedApplication.CurrentEvent, superKeyLabel, superKeyLabel.flags);
             };
 
             // Seeds the action with the empty label text before NullifyProps clears its props.
