@@ -282,7 +282,7 @@ namespace LrSuperKeys
 
         private void ChkCompactList_Activated(object sender, EventArgs e)
         {
-            AppSettings.ListCompact = (chkCompactList.State == NSCellStateValue.On) ? true : false;
+            AppSettings.ListCompact = chkCompactList.State == NSCellStateValue.On;
         }
 
 
