@@ -113,11 +113,11 @@ namespace LrSuperKeys
 			// Only the identifiers "Left", "Right", "Up" and "Down" are mapped to a settings key.
 			var key = "";
 			// The sender must be an NSStepper, or the cast throws.
-			var progressIndicator = (NSStepper)sender;
-			var nudgeValue = progressIndicator.DoubleValue;
-			var stringValue = progressIndicator.Identifier;
+			var stepper = (NSStepper)sender;
+			var nudgeValue = stepper.DoubleValue;
+			var direction = stepper.Identifier;
 			
-			switch(stringValue)
+			switch(direction)
 			{
 				case "Left":
 					// Left and Up pass 4, while Right and Down pass -4.
@@ -390,7 +390,7 @@ namespace LrSuperKeys
 		{			
 			NSCellStateValue checkboxState = new NSCellStateValue();
 			// true maps to On and false maps to Off.
-			checkboxState = defaultValue == false ? NSCellStateValue.Off : NSCellStateValue.On;
+			checkboxState = defaultValue ? NSCellStateValue.On : NSCellStateValue.Off;
 			
 			//Set the Button
 			chkBox.State = checkboxState;	
