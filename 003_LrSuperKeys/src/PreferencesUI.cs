@@ -198,64 +198,64 @@ namespace LrSuperKeys
 				var key = checkbox.Identifier.Replace ("CheckBox", "");
 
 				// Save setting value
-				LrSuperKeysApp.sharedMenuBarManager.mySettings.SetSetting (key, state == NSCellStateValue.On ? true : false);
+				LrSuperKeysApp.sharedMenuBarManager.mySettings.SetSetting (key, state == NSCellStateValue.On);
 				
 				// Save property value in SharedMenuBarManager
 				switch (key)
 				{
 					case "MinimizeOnStart":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MinimizeOnStart = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MinimizeOnStart = state == NSCellStateValue.On;
 						break;
 					case "InvertMouseWheel":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_InvertMouseWheel = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_InvertMouseWheel = state == NSCellStateValue.On;
 						break;
 					case "HUDFollowActiveScreen":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_HUDFollowActiveScreen = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_HUDFollowActiveScreen = state == NSCellStateValue.On;
 						break;
 					case "AutoHideHUD":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideHUD = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideHUD = state == NSCellStateValue.On;
 						break;
 					case "AutoHideSuperMenu":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideSpeedMenu = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideSpeedMenu = state == NSCellStateValue.On;
 						break;
 					case "RevealPanels":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels = state == NSCellStateValue.On;
 						Globals.LrKC_Prefs_RevealPanelAfterToggle = LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels;
 						LrCSettings.UpdatePluginRevealPanels();
 						break;
 					case "PresetsInCatalog":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog = state == NSCellStateValue.On;
 						Globals.LrKC_Prefs_AllowPresetsInCatalog = LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog;
 						LrCSettings.SetPresetsInCatalogFlagInPlugin();
 						break;
 					case "ShowLrSKReady":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady = state == NSCellStateValue.On;
 						break;
 					case "FlipShiftHotkeys":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_FlipShiftHotkeys = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_FlipShiftHotkeys = state == NSCellStateValue.On;
 						break;
 					case "CheckForUpdates":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_CheckForUpdates = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_CheckForUpdates = state == NSCellStateValue.On;
 						break;
 					case "MouseBackForwardNav":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav = state == NSCellStateValue.On;
 						break;
 					case "MouseDownForDrag":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseDownForDrag = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseDownForDrag = state == NSCellStateValue.On;
 						break;
 					case "ContrainCrop":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop = state == NSCellStateValue.On;
 						Globals.LrKC_Prefs_ConstrainCrop = LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop;
 						LrCSettings.UpdatePluginConstrainCrop();
 						break;
 					case "LeftDoubleClickReset":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset = state == NSCellStateValue.On;
 						break;
 					case "EnableHUD":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_EnableHUD = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_EnableHUD = state == NSCellStateValue.On;
 						break;
 					case "MiddleMouseClickReset":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MiddleMouseClickReset = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MiddleMouseClickReset = state == NSCellStateValue.On;
 						break;
 				}												
 			}
