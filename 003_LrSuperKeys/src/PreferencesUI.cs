@@ -113,11 +113,11 @@ namespace LrSuperKeys
 			// Only the identifiers "Left", "Right", "Up" and "Down" are mapped to a settings key.
 			var key = "";
 			// The sender must be an NSStepper, or the cast throws.
-			var progressIndicator = (NSStepper)sender;
-			var nudgeValue = progressIndicator.DoubleValue;
-			var stringValue = progressIndicator.Identifier;
+			var stepper = (NSStepper)sender;
+			var nudgeValue = stepper.DoubleValue;
+			var direction = stepper.Identifier;
 			
-			switch(stringValue)
+			switch(direction)
 			{
 				case "Left":
 					// Left and Up pass 4, while Right and Down pass -4.
@@ -178,7 +178,7 @@ namespace LrSuperKeys
 									
 			//save the value of UpdateLrRate to app settings but not UI
 			LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRateGSA(gsaValue);
-			LrSuperKeysApp.sharedMenuBarManager.mySettings.UpdateValue = gsaValue;
+			LrSuperKeysApp.sharedMenuBarManager.mySettings.UpdateLrRate = gsaValue;
 		}
 		
 
@@ -198,64 +198,64 @@ namespace LrSuperKeys
 				var key = checkbox.Identifier.Replace ("CheckBox", "");
 
 				// Save setting value
-				LrSuperKeysApp.sharedMenuBarManager.mySettings.SetSetting (key, state == NSCellStateValue.On ? true : false);
+				LrSuperKeysApp.sharedMenuBarManager.mySettings.SetSetting (key, state == NSCellStateValue.On);
 				
 				// Save property value in SharedMenuBarManager
 				switch (key)
 				{
 					case "MinimizeOnStart":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MinimizeOnStart = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MinimizeOnStart = state == NSCellStateValue.On;
 						break;
 					case "InvertMouseWheel":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_InvertMouseWheel = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_InvertMouseWheel = state == NSCellStateValue.On;
 						break;
 					case "HUDFollowActiveScreen":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_HUDFollowActiveScreen = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_HUDFollowActiveScreen = state == NSCellStateValue.On;
 						break;
 					case "AutoHideHUD":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideHUD = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideHUD = state == NSCellStateValue.On;
 						break;
 					case "AutoHideSuperMenu":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideSpeedMenu = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_AutoHideSpeedMenu = state == NSCellStateValue.On;
 						break;
 					case "RevealPanels":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels = state == NSCellStateValue.On;
 						Globals.LrKC_Prefs_RevealPanelAfterToggle = LrSuperKeysApp.sharedMenuBarManager.Setting_RevealPanels;
 						LrCSettings.UpdatePluginRevealPanels();
 						break;
 					case "PresetsInCatalog":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog = state == NSCellStateValue.On;
 						Globals.LrKC_Prefs_AllowPresetsInCatalog = LrSuperKeysApp.sharedMenuBarManager.Setting_PresetsInCatalog;
 						LrCSettings.SetPresetsInCatalogFlagInPlugin();
 						break;
 					case "ShowLrSKReady":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady = state == NSCellStateValue.On;
 						break;
 					case "FlipShiftHotkeys":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_FlipShiftHotkeys = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_FlipShiftHotkeys = state == NSCellStateValue.On;
 						break;
 					case "CheckForUpdates":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_CheckForUpdates = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_CheckForUpdates = state == NSCellStateValue.On;
 						break;
 					case "MouseBackForwardNav":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseBackForwardNav = state == NSCellStateValue.On;
 						break;
 					case "MouseDownForDrag":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseDownForDrag = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MouseDownForDrag = state == NSCellStateValue.On;
 						break;
 					case "ContrainCrop":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop = state == NSCellStateValue.On;
 						Globals.LrKC_Prefs_ConstrainCrop = LrSuperKeysApp.sharedMenuBarManager.Setting_ContrainCrop;
 						LrCSettings.UpdatePluginConstrainCrop();
 						break;
 					case "LeftDoubleClickReset":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_LeftDoubleClickReset = state == NSCellStateValue.On;
 						break;
 					case "EnableHUD":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_EnableHUD = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_EnableHUD = state == NSCellStateValue.On;
 						break;
 					case "MiddleMouseClickReset":
-						LrSuperKeysApp.sharedMenuBarManager.Setting_MiddleMouseClickReset = state == NSCellStateValue.On ? true : false;
+						LrSuperKeysApp.sharedMenuBarManager.Setting_MiddleMouseClickReset = state == NSCellStateValue.On;
 						break;
 				}												
 			}
@@ -390,7 +390,7 @@ namespace LrSuperKeys
 		{			
 			NSCellStateValue checkboxState = new NSCellStateValue();
 			// true maps to On and false maps to Off.
-			checkboxState = defaultValue == false ? NSCellStateValue.Off : NSCellStateValue.On;
+			checkboxState = defaultValue ? NSCellStateValue.On : NSCellStateValue.Off;
 			
 			//Set the Button
 			chkBox.State = checkboxState;	
