@@ -66,7 +66,7 @@ namespace LrSuperKeys
             // The send socket must be connected before announcing readiness; if the connection
             // fails nothing is sent.
             Lightroom.SocketTX_Connect();
-            if (Lightroom.bLightroom_Connected == false)
+            if (!Lightroom.bLightroom_Connected)
                 return;
 
             if (LrSuperKeysApp.sharedMenuBarManager.Setting_ShowLrSKReady)
@@ -77,7 +77,7 @@ namespace LrSuperKeys
         public static void SendAppReadyToLrC()
         {
             Lightroom.SocketTX_Connect();
-            if (Lightroom.bLightroom_Connected == false)
+            if (!Lightroom.bLightroom_Connected)
                 return;
 
             Lightroom.SocketTX_writeStringToSocket("AppReady");
@@ -92,13 +92,13 @@ namespace LrSuperKeys
             // The timer runs while the update rate is below its top stop (SendInterval + 2, the rule
             // of UpdateUpdateLrRate); at the top stop each value goes out directly. Either switch
             // clears any pending buffered value so stale data is not sent.
-            if ((SpeedKeys.UpdateLrRate >= Globals.SendInterval + 2) && (sendTimer.Enabled == true))
+            if ((SpeedKeys.UpdateLrRate >= Globals.SendInterval + 2) && sendTimer.Enabled)
             {
                 sendBufferValue = 0;
                 sendBufferParam = "";
                 sendTimer.Stop();
             }
-            else if ((SpeedKeys.UpdateLrRate < Globals.SendInterval + 2) && (sendTimer.Enabled == false))
+            else if ((SpeedKeys.UpdateLrRate < Globals.SendInterval + 2) && !sendTimer.Enabled)
             {
                 sendBufferValue = 0;
                 sendBufferParam = "";
@@ -157,7 +157,7 @@ namespace LrSuperKeys
         static void UpdateHSLSelectorbyScreenZone(int Zone)
         {
             // IF HSLSelector is Enabled
-            if (AppDelegate.pnlHSLSelector.Hidden == false)
+            if (!AppDelegate.pnlHSLSelector.Hidden)
             {
                 // Hides every selector subview first, so only the one for the new zone is left
                 // visible; zone 0 maps to option 1.
@@ -180,7 +180,7 @@ namespace LrSuperKeys
                     {
                         // HIDDEN hides every subview; an option flips its own visibility, so
                         // calling twice with the same option restores the previous state.
-                        subview.Hidden = (HSLOption == Globals.HSLoptions.HIDDEN || subview.Hidden == false) ? true : false;
+                        subview.Hidden = HSLOption == Globals.HSLoptions.HIDDEN || !subview.Hidden;
                     }
                 }
                 catch
