@@ -154,7 +154,7 @@ namespace LrSuperKeys
             }    
         }
 
-        static void UpdateHSLSelectorbyScreenZone(int Zone)
+        static void UpdateHSLSelectorbyScreenZone(int zone)
         {
             // IF HSLSelector is Enabled
             if (!AppDelegate.pnlHSLSelector.Hidden)
@@ -162,7 +162,7 @@ namespace LrSuperKeys
                 // Hides every selector subview first, so only the one for the new zone is left
                 // visible; zone 0 maps to option 1.
                 ToggleHSLSelector(Globals.HSLoptions.HIDDEN);
-                ToggleHSLSelector((Globals.HSLoptions)Zone + 1);
+                ToggleHSLSelector((Globals.HSLoptions)zone + 1);
             }
         }
 
