@@ -267,10 +267,10 @@ namespace LrSuperKeys
             {
                 _Enabled = value;
 
-                if (this._HideClearButton == false)
+                if (!this._HideClearButton)
                     ClearButton.Hidden = !value || this.Hidden;
 
-                if (value == true)
+                if (value)
                 {
                     this.BackgroundColor = AppColors.HighlightColor;
                     this.NeedsDisplay = true;
@@ -304,7 +304,7 @@ namespace LrSuperKeys
                 TextField.Activated += (sender, e) =>
                 {
                     userNumber.Value = TextField.StringValue;
-                    userNumber.SetUserNumber(36, 0);
+                    userNumber.SetUserNumber((ushort)NSKey.Return, 0);
                     TextField.StringValue = userNumber.Value;
                 };
             }
@@ -422,10 +422,10 @@ namespace LrSuperKeys
 
         #region Action Callbacks
         /// <summary>
-        /// Runs when the UserNumber class is done validated the number. Is passed the TVSKValue returned
+        /// Runs when the UserNumber class is done validated the number. Is passed the value returned
         /// by the UserNumber class.
         /// </summary>
-        /// <param name="sender">TVSKValue object calling the method.</param>
+        /// <param name="sender">UserNumber object calling the method.</param>
         /// <param name="value">Value returns from the validation steps to display to TextView</param>
         private void UserNumber_NumberValidated(UserNumber sender, string value)
         {
