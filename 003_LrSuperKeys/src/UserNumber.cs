@@ -75,10 +75,10 @@ namespace LrSuperKeys
         public void SetUserNumber(ushort keyCode, NSEventModifierMask modifierFlags)
         {
             var inv = System.Globalization.CultureInfo.InvariantCulture;
-            switch (keyCode)
+            switch ((NSKey)keyCode)
             {
-                case 36:
-                case 76:
+                case NSKey.Return:
+                case NSKey.KeypadEnter:
                     if (string.IsNullOrEmpty(Value))
                         Value = _defaultValue.ToString(inv);
                     if (decimal.TryParse(Value, System.Globalization.NumberStyles.Number, inv, out tmpValue)
@@ -91,7 +91,7 @@ namespace LrSuperKeys
                     else
                         Value = _originalValue;   // refused: the old value stays
                     break;
-                case 53:
+                case NSKey.Escape:
                     Value = _originalValue;
                     break;
             }
