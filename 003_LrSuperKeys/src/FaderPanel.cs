@@ -168,7 +168,7 @@ namespace LrSuperKeys
 				}
 				else
 				{
-					_fadeMultiplier = (nfloat)(((HUDFadeOutRate - _fadeMultiplier + 2)));
+					_fadeMultiplier = HUDFadeOutRate - _fadeMultiplier + 2;
 				}
 
 				// Once the next step would reach zero, alpha is clamped to 0, the panel is hidden

@@ -68,10 +68,10 @@ namespace LrSuperKeys
                 }
 
                 //This is superior and means the hud moves where the user wants it to move.
-                var screen2 = screens.FirstOrDefault(s => s.Frame.Contains(locationInScreen.Location));
+                var pointerScreen = screens.FirstOrDefault(s => s.Frame.Contains(locationInScreen.Location));
 
                 //but on Main monitor
-                if (screen2 == null)
+                if (pointerScreen == null)
                 {
                     // Fallback when no screen contains the point.
                     visibleFrame = NSScreen.MainScreen.VisibleFrame;
@@ -86,8 +86,8 @@ namespace LrSuperKeys
                     return;
                 }
 
-                System.Diagnostics.Debug.Print("Double click Frame: " + screen2.VisibleFrame);
-                visibleFrame = screen2.VisibleFrame;
+                System.Diagnostics.Debug.Print("Double click Frame: " + pointerScreen.VisibleFrame);
+                visibleFrame = pointerScreen.VisibleFrame;
                 visibleFrame.Y += visibleFrame.Height - this.Frame.Height;
                 visibleFrame.Width = this.Frame.Width;
                 visibleFrame.Height = this.Frame.Height;

@@ -23,8 +23,8 @@ namespace LrSuperKeys
 		int horizontalSpacer;
 		System.Collections.Generic.List<SpeedKeysUIRow> SpeedKeysRows = new System.Collections.Generic.List<SpeedKeysUIRow>();
 		// The settings the two development-key rows show.
-		string settingscol70;
-		string settingscol73;
+		string devKey0Setting;
+		string devKey1Setting;
 
         #region Constructors
 
@@ -58,7 +58,7 @@ namespace LrSuperKeys
 			set {
 				if (btnLoadDefaultKeys == null)
 					return;
-				if(value == true) {
+				if(value) {
 					btnLoadDefaultKeys.Hidden = true;
 				} else {
 					btnLoadDefaultKeys.Hidden = false;
@@ -163,14 +163,14 @@ namespace LrSuperKeys
 
 			//Speed Menu Cascade Modes Rows Located Here:
 			//cascade1Mode
-			var cascade1ModeView = new SpeedKeysUIRow("cascade1Mode", "Development Key 0", settingscol70); 
+			var cascade1ModeView = new SpeedKeysUIRow("cascade1Mode", "Development Key 0", devKey0Setting); 
 			// Leading and Trailing gravities put the two rows at opposite ends of the horizontal
 			// stack, with horizontalSpacer as the minimum gap.
 			rowStackRowView.AddView(cascade1ModeView.View, NSStackViewGravity.Leading);
 			SpeedKeysRows.Add(cascade1ModeView);
 			
 			//cascade2Mode
-			var cascade2ModeView = new SpeedKeysUIRow("cascade2Mode", "Development Key 1", settingscol73);
+			var cascade2ModeView = new SpeedKeysUIRow("cascade2Mode", "Development Key 1", devKey1Setting);
 			rowStackRowView.AddView(cascade2ModeView.View, NSStackViewGravity.Trailing);
 			SpeedKeysRows.Add(cascade2ModeView);
 			
@@ -201,7 +201,7 @@ namespace LrSuperKeys
 					RevealPanelsCheckBoxView.View.Enabled = true;
 					break;
 			}
-            EditChangeValuesActivated += (RevealPanelsCheckBoxView as SpeedKeysUIRow).CheckBoxEnableSpeedKeyRow;
+            EditChangeValuesActivated += RevealPanelsCheckBoxView.CheckBoxEnableSpeedKeyRow;
 			
 			//Re-Added the Reset Speed Menu Panel Button to the Panel Button separate horizontal area.
 			//Load Default Keys Button
