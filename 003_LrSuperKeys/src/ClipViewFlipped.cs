@@ -3,10 +3,6 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 
-using AppKit;
-using CoreGraphics;
-using Foundation;
-
 namespace LrSuperKeys
 {
 	[Register("ClipViewFlipped")]

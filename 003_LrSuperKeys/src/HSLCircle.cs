@@ -118,13 +118,13 @@ namespace LrSuperKeys
 
             // The fixed divisor 120 assumes exactly three channels; angles 0, 120 and 240 map to
             // indexes 0, 1 and 2.
-            var fontStr = ChannelNames[(int)angle / 120];
+            var label = ChannelNames[(int)angle / 120];
             ctx.SelectFont("Arial", 10, CGTextEncoding.MacRoman);
             ctx.SetTextDrawingMode(CGTextDrawingMode.Fill);
             ctx.SetFillColor(1, 1, 0, 1);
             // Shifts the label left by about 3 points per character so it sits roughly centred on
             // the divider's inner end.
-            ctx.ShowTextAtPoint(x1 - fontStr.Length * 3, y1 + 5, fontStr);
+            ctx.ShowTextAtPoint(x1 - label.Length * 3, y1 + 5, label);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

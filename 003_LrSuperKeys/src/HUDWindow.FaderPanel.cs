@@ -1,7 +1,6 @@
-// Left out of the build (see LrSuperKeys.csproj): the copy of FaderPanel that stood at the end of
-// HUDWindow.cs, moved here unchanged. Its base (NSPanel) and every member collide with
-// FaderPanel.cs, which is the one built; what this copy added there (creating tmrFade with its
-// Elapsed handler) FaderPanel.cs now does in its constructor.
+// Left out of the build (see LrSuperKeys.csproj): an older FaderPanel. Its base (NSPanel) and
+// every member collide with FaderPanel.cs, which is the one built; what this one adds (creating
+// tmrFade with its Elapsed handler) FaderPanel.cs does in its constructor.
 using System;
 using System.Timers;
 using AppKit;

@@ -33,24 +33,24 @@ namespace LrSuperKeys
             //as the first NSView sublist in the the NSWindow Content View
 
             //call the stack view to update its details
-            var skViewers = (NSStackView)SpeedKeysStackView;
+            var skViewers = SpeedKeysStackView;
 
             //get the current subview list from the Content view as this is actaully what the NSStackView manages
             //IMPORTANT for this to be enabled - the view must have a zero-XXXX layout constraints set
             //otherwise the Stack view wont position the NSViews at all
             Debug.Print("Fetching the stack subivews and turning them off");
             // Take the arranged list before removing, so the loop walks a fixed set of views.
-            var l = skViewers.ArrangedSubviews;
+            var arrangedViews = skViewers.ArrangedSubviews;
 
             //get the panels ready for a new lot of controls (min 7 maximum of 10)
 
             NSTextField[] xviewsarray = new NSTextField[2];
 
-            foreach (var x in l)  //remove all current controls of either type
+            foreach (var view in arrangedViews)  //remove all current controls of either type
             {
                 // Out of the stack's layout, and out of its subviews, which AppKit would keep.
-                skViewers.RemoveArrangedSubview((NSView)x);
-                ((NSView)x).RemoveFromSuperview();
+                skViewers.RemoveArrangedSubview(view);
+                view.RemoveFromSuperview();
             }
             skViewers.InvalidateIntrinsicContentSize();
             Debug.Print("removed existing subviews and added blank ones");

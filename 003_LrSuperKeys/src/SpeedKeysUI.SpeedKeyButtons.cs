@@ -1,6 +1,6 @@
-// Left out of the build (see LrSuperKeys.csproj): SpeedKeysUI.CreateSpeedKeyButtons, moved here
-// unchanged. Nothing calls it, and it needs a content-view key list, a SpeedKeyHUD class and a
-// window controller on the view that the program does not have.
+// Left out of the build (see LrSuperKeys.csproj): SpeedKeysUI.CreateSpeedKeyButtons. Nothing
+// calls it, and it needs a content-view key list, a SpeedKeyHUD class and a window controller on
+// the view that the program does not have.
 using AppKit;
 
 namespace LrSuperKeys
