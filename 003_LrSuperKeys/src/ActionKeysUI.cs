@@ -15,11 +15,6 @@ namespace LrSuperKeys
 	[Register("ShortCutsUI")]
 	public class ActionKeysUI : NSView
 	{
-        ///
-        /// UI
-        /// ///
-        /// ///
-        
 		[Outlet]
 		NSView AddNewShortcutView { get; set; }
 		[Outlet]
@@ -50,11 +45,6 @@ namespace LrSuperKeys
 		AppKit.NSStackView SKStackView { get; set; }
 		[Outlet]
 		AppKit.NSButton SpaceBarCheckBox { get; set; }
-
-        ///
-        /// internal
-        /// ///
-        /// ///
 
         SKTextView superKeyLabel;
         NSMenu actionsMenu;
@@ -209,8 +199,7 @@ namespace LrSuperKeys
                     return;
                 }
 
-                var w = new Wrapper(actionSelected);
-                newAction = w.fromJson();
+                newAction = new Wrapper(actionSelected).fromJson();
             }
 
             CreateShortcutStackView();
@@ -437,7 +426,7 @@ namespace LrSuperKeys
         private void BtnSaveAction_Activated(object sender, EventArgs e)
         {
 
-            Actions ActionsObj;
+            Actions updatedStore;
             // The cast throws if the Tag is not an int.
             var selectedIdx = (int)lblShortCutPathInfo.Tag;
             // A new shortcut is named by the text typed in its label.
@@ -455,7 +444,7 @@ namespace LrSuperKeys
                 _ => newAction
             };
 
-            (ActionsObj, actionToUpdate) = (actionToUpdate, newAction) switch
+            (updatedStore, actionToUpdate) = (actionToUpdate, newAction) switch
             {
                     // save an action
                     (null, _) =>  (AppActions.SaveAction(newAction), null),
@@ -466,7 +455,7 @@ namespace LrSuperKeys
              };
 
              // Results not listed here, and errors whose Error is null, produce no prompt.
-             switch (AppSettings.UpdateDataStore(ActionsObj))
+             switch (AppSettings.UpdateDataStore(updatedStore))
             {
                 case FileIOObject.SuccessObj success:
                     PrepareAndSendPrompt("Action Complete", "Shortcut Configuration", success.Message);
@@ -494,9 +483,9 @@ namespace LrSuperKeys
 
         private void RemoveShortcut_Activated(object sender, EventArgs e)
         {
-            var allActionKeys = AppActions.GetAllActions();
-            var UpdatedActionStore = AppActions.DeleteAction(lblShortCutPathInfo.Tag, allActionKeys);
-            switch (AppSettings.UpdateDataStore(UpdatedActionStore))
+            var allActions = AppActions.GetAllActions();
+            var updatedStore = AppActions.DeleteAction(lblShortCutPathInfo.Tag, allActions);
+            switch (AppSettings.UpdateDataStore(updatedStore))
             {
                 case FileIOObject.SuccessObj s:
                     PrepareAndSendPrompt("Removed Shortcut", "Shortcut Configuration", s.Message);

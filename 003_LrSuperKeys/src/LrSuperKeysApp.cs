@@ -180,12 +180,12 @@ namespace LrSuperKeys
 			/// <summary>
 			/// The editor update rate goes to the engine's send timer.
 			/// </summary>
-			public void GetUpdateLrRateGSA(double rate)
+			public void SetUpdateLrRate(double rate)
 			{
 				SpeedKeys.UpdateUpdateLrRate((int)rate);
 			}
 
-			public double GetUpdateLrRateGSA()
+			public double GetUpdateLrRate()
 			{
 				return (double)mySettings.GetSetting(Prefs.UpdateLrRate, (double)Globals.DefaultUpdateLrRate);
 			}

@@ -145,7 +145,7 @@ namespace LrSuperKeys
         private void UpdateLrRate_Scroll(object sender, EventArgs e)
         {
 			// Switch based on value of slider
-			string keyText=string.Empty;
+			string rateText=string.Empty;
 			var lrrText=string.Empty;
 			
 			// The range is reset to 0 through 100 on every scroll, replacing the maximum set in
@@ -159,26 +159,26 @@ namespace LrSuperKeys
 				/* Patch to a bug that sometimes causes the updates lr rate slider to force a value of 0 once triggered. */
 				UpdateLrRate.DoubleValue = CriticalLrRate;
 			}
-			double gsaValue = UpdateLrRate.DoubleValue;
+			double rate = UpdateLrRate.DoubleValue;
 			
 			// At or above CriticalLrRate the label shows an infinity sign instead of the number.
 			if (UpdateLrRate.IntValue >= CriticalLrRate)
 			{
-				keyText = "\u221E";
+				rateText = "\u221E";
 			}
 			else
 			{
-				keyText = UpdateLrRate.IntValue.ToString() ;
+				rateText = UpdateLrRate.IntValue.ToString() ;
 			}
 			
 			// Shows the integer value as a fraction with two decimals, using the invariant culture
 			// so the decimal point is always ".". For example, 37 gives "37 (0.37) ".
 			lrrText = (UpdateLrRate.IntValue/100.0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
-			UpdateLrRateLabel.StringValue = keyText+" ("+lrrText+") ";
+			UpdateLrRateLabel.StringValue = rateText+" ("+lrrText+") ";
 									
 			//save the value of UpdateLrRate to app settings but not UI
-			LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRateGSA(gsaValue);
-			LrSuperKeysApp.sharedMenuBarManager.mySettings.UpdateLrRate = gsaValue;
+			LrSuperKeysApp.sharedMenuBarManager.SetUpdateLrRate(rate);
+			LrSuperKeysApp.sharedMenuBarManager.mySettings.UpdateLrRate = rate;
 		}
 		
 
@@ -346,7 +346,7 @@ namespace LrSuperKeys
 			UpdateDragSensitivity();
 			
 			// Set Update Lr Rate to what we saved
-			UpdateLrRate.DoubleValue = LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRateGSA();
+			UpdateLrRate.DoubleValue = LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRate();
 			// Called directly so the label reflects the loaded value without waiting for a user
 			// scroll.
 			UpdateLrRate_Scroll(this, new EventArgs());

@@ -17,7 +17,7 @@ namespace LrSuperKeys
             sendTimer = new System.Timers.Timer(Math.Max(70, UpdateLrRate));
             sendTimer.Elapsed += sendTimer_Elapsed;
             // The saved update rate and drag sensitivity apply from the start.
-            UpdateUpdateLrRate((int)LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRateGSA());
+            UpdateUpdateLrRate((int)LrSuperKeysApp.sharedMenuBarManager.GetUpdateLrRate());
             UpdateDragSensitivity((int)LrSuperKeysApp.sharedMenuBarManager.GetPrefDragSensitivity());
 
             lrSocketRX.CommandReceived += SocketRXreceivedCmd;
