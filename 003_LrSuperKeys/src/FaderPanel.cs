@@ -70,7 +70,6 @@ namespace LrSuperKeys
 		public bool HandleMoving { set;  get; }
 		public string SavePosPrefName { set; get; }
 		public nfloat MaxOpacity { set; get; }
-		public nfloat Alpha { get => AlphaValue; set => AlphaValue = value; }
 
 		bool _delayFadeIN;
 		public bool DelayFadeIN
@@ -103,7 +102,7 @@ namespace LrSuperKeys
 
 			if (_delayFadeIN)
 			{
-				Alpha = MaxOpacity;
+				AlphaValue = MaxOpacity;
 				OrderFront(this);
 			}
 			else
@@ -173,9 +172,9 @@ namespace LrSuperKeys
 
 				// Once the next step would reach zero, alpha is clamped to 0, the panel is hidden
 				// and the timer drops to 100 ms.
-				if ((Alpha - _fadeMultiplier) <= 0.0)
+				if ((AlphaValue - _fadeMultiplier) <= 0.0)
 				{
-					Alpha = 0.0f;
+					AlphaValue = 0.0f;
 					_fade = false;
 					_fadeMultiplier = 0;
 					tmrFade.Interval = 100;
@@ -183,9 +182,9 @@ namespace LrSuperKeys
 				}
 				else
 				{
-					Alpha -= _fadeMultiplier;
+					AlphaValue -= _fadeMultiplier;
 				}
-                DockSpeed.Instance.ReportHUDOpacityLevel(Alpha);
+                DockSpeed.Instance.ReportHUDOpacityLevel(AlphaValue);
 			}
 		}
 

@@ -23,11 +23,11 @@ namespace LrSuperKeys
 
 
         /// <summary>
-        /// Returns without fading when Alpha is already at or above the opacity setting.
+        /// Returns without fading when AlphaValue is already at or above the opacity setting.
         /// </summary>
         public void FadeOut(bool ReturnFocusToLR)
         {
-            if(Alpha>= HUDOpcitySettingValue)
+            if(AlphaValue>= HUDOpcitySettingValue)
                 return; //dont do it anymore causes problems with accessibility itnerop
 
             //Free up the time to write the new item to HUD and overwrite it without screening
@@ -51,9 +51,9 @@ namespace LrSuperKeys
         private void tmrFade_Tick(object sender, ElapsedEventArgs e)
         {           
             // Drops 0.01 per tick, so from 1.0 the fade takes about 100 ticks, roughly one second.
-            Alpha = Alpha -(nfloat) 0.01; //step in 10 ms over 1 seconds (.1 = 1 second)
+            AlphaValue = AlphaValue -(nfloat) 0.01; //step in 10 ms over 1 seconds (.1 = 1 second)
 
-            if (Alpha <= 0)
+            if (AlphaValue <= 0)
             {
                 // The timer stops once alpha reaches zero.
                 IsVisible = false;

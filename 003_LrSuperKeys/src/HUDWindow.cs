@@ -157,7 +157,7 @@ namespace LrSuperKeys
                     LrCPanelController.IsSettingsSideCarOpen = true;
                     LrCPanelController.ShowHideSetupSideCar(LrCPanelController.IsSettingsSideCarOpen);
 
-                    Alpha = (float)HUDOpcitySettingValue;
+                    AlphaValue = (float)HUDOpcitySettingValue;
                 }
             }
             else
@@ -184,7 +184,7 @@ namespace LrSuperKeys
             //then we refresh the side cars to make sure the layout is correct
             LrCPanelController.ShowHideSetupSideCar(LrCPanelController.IsSettingsSideCarOpen);
             // Restores the configured opacity when visible, or full opacity when hidden.
-            Alpha = IsVisible ? (float)HUDOpcitySettingValue : 1;
+            AlphaValue = IsVisible ? (float)HUDOpcitySettingValue : 1;
         }
 
 
